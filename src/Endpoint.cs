@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public static class Endpoint
+{
+    public const string serverBase = "http://203.0.113.10:8001";
+    public const string epLogin = "/users/login";
+    public const string epRegister = "/users/register";
+    public const string epMe = "/users/me";
+    public static WWWHeader hAppJson = new WWWHeader("Content-type", "application/json");
+
+    public static WWW MakeWWW(string endpoint, params string[] parameters)
+    {
+        string str = serverBase + endpoint;
+
+        // The endpoint is joined to the base first, so any {0} placeholders in it are filled from
+        // parameters.
+        return new WWW(string.Format(str, parameters));
+    }
+}

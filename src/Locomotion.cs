@@ -1,0 +1,9 @@
+using Lanvano.SteeringBehaviours;
+using UnityEngine;
+
+/// <summary>
+/// No members yet.
+/// </summary>
+public class Locomotion : MonoBehaviour
+{
+}

@@ -1,0 +1,61 @@
+using System.Security.Cryptography;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class LoginManager : MonoBehaviour
+{
+    public ValidationField username;
+    public ValidationField password;
+
+    private EndLevelCameraTransition endTransition;
+	
+	private void Start()
+	{
+        endTransition = FindObjectOfType<EndLevelCameraTransition>();
+	}
+
+	public void OnLoginButtonPressed()
+	{
+        if (!username.IsValid() || !password.IsValid())
+        {
+            return;
+        }
+        
+        TestOnMessageOK();
+	}
+
+	public void ForgotPassword()
+	{
+		
+	}
+
+    private void OnLoginSuccessful()
+    {
+        PopupManager.Instance.ClearPopups();
+
+        if (endTransition == null)
+        {
+            return;
+        }
+
+        LoginSceneStateMachine.Instance.ChangeState(LoginSceneStateMachine.LoginState.FinishLogin);
+    }
+
+    private void OnLoginFailed(string error)
+    {
+        PopupManager.Instance.MessagePopup(error, TestOnMessageOK);
+    }
+
+    private void TestOnMessageOK()
+    {
+        PopupManager.Instance.ClearPopups();
+
+        if (endTransition == null)
+        {
+            return;
+        }
+
+        LoginSceneStateMachine.Instance.ChangeState(LoginSceneStateMachine.LoginState.FinishLogin);
+    }
+}

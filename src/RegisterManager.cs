@@ -1,0 +1,53 @@
+using UnityEngine;
+
+using UnityEngine.UI;
+
+public class RegisterManager : MonoBehaviour 
+{
+	public ValidationField username;
+	public Text age;
+	public ValidationField password;
+	public ValidationField confirmPassword;
+	
+	
+	
+	/// <summary>
+	/// Single &amp; evaluates every field so each one can show its own error.
+	/// </summary>
+	public void FinishRegistration()
+	{
+		bool valid = username.IsValid() & password.IsValid() & confirmPassword.IsValid();
+
+		// A mismatch shows a popup and blocks registration even when each field is valid alone.
+		if(password.StrText != confirmPassword.StrText)
+		{
+			valid = false;
+			PopupManager.Instance.MessagePopup("Passwords do not match!");		
+		}
+		
+		if (valid)
+			TestOnMessageOK();
+	}
+	
+	private void OnRegisterSuccess()
+	{
+		CharacterCreateManager.Instance.SetRegistrationDetails(
+		                                 username.StrText,
+		                                 int.Parse(age.text),
+		                                 password.StrText);
+	}
+	
+	private void OnRegisterError(string error)
+	{
+		TestOnMessageOK();
+	}
+	
+	private void TestOnMessageOK()
+	{
+		// int.Parse throws if the age text is empty or not numeric.
+		CharacterCreateManager.Instance.SetRegistrationDetails(
+			username.StrText,
+			int.Parse(age.text),
+		    password.StrText);
+	}
+}
