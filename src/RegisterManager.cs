@@ -22,7 +22,7 @@ public class RegisterManager : MonoBehaviour
 		if(password.StrText != confirmPassword.StrText)
 		{
 			valid = false;
-			PopupManager.Instance.MessagePopup("Passwords do not match!");		
+			PopupManager.Instance.MessagePopup("Passwords do not match!", null);		
 		}
 		
 		if (valid)
