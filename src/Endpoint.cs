@@ -9,6 +9,16 @@ public static class Endpoint
     public const string epLogin = "/users/login";
     public const string epRegister = "/users/register";
     public const string epMe = "/users/me";
+    public const string epLogout = "/users/logout";
+    public const string epEmail = "/users/me/email";
+    public const string epProfile = "/users/me/profile";
+    public const string epForgottenPassword = "/users/forgotten-password";
+    public const string epUser = "/users/{0}";
+    public const string epFriends = "/friends";
+    public const string epDeleteFriend = "/friends/{0}/delete";
+    public const string epInvites = "/invites";
+    public const string epAcceptInvite = "/invites/accept";
+    public const string epRejectInvite = "/invites/{0}/reject";
     public static WWWHeader hAppJson = new WWWHeader("Content-type", "application/json");
 
     public static WWW MakeWWW(string endpoint, params string[] parameters)

@@ -1,0 +1,7 @@
+namespace Lanvano.Backend.Client
+{
+    public class AddFriendRequest
+    {
+        public string Username;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Lanvano.Backend.Client
+{
+    public class FriendModel
+    {
+        public string UserId;
+        public string Username;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Lanvano.Backend.Client
+{
+    public class LoginUserRequest
+    {
+        public string Username;
+        public string Password;
+    }
+}

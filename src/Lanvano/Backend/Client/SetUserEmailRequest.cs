@@ -1,0 +1,7 @@
+namespace Lanvano.Backend.Client
+{
+    public class SetUserEmailRequest
+    {
+        public string Email;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lanvano.Backend.Client
+{
+    public class SetUserEmailResult : ResultBase
+    {
+        public string Email;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lanvano.Backend.Client
+{
+    public class UserProfileRequest
+    {
+        public UserProfileModel Profile;
+    }
+}

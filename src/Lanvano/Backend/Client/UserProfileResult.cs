@@ -1,0 +1,7 @@
+namespace Lanvano.Backend.Client
+{
+    public class UserProfileResult : ResultBase
+    {
+        public UserProfileModel Profile;
+    }
+}
