@@ -1,4 +1,5 @@
 using System.Security.Cryptography;
+using Lanvano.Backend.Client;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -22,7 +23,8 @@ public class LoginManager : MonoBehaviour
             return;
         }
         
-        TestOnMessageOK();
+        LoginUserRequest request = new LoginUserRequest { Username = username.StrText, Password = password.StrText };
+        ClientApi.LoginUser(request, result => OnLoginSuccessful(), error => OnLoginFailed(error.Message));
 	}
 
 	public void ForgotPassword()

@@ -1,3 +1,4 @@
+using Lanvano.Backend.Client;
 using UnityEngine;
 
 using UnityEngine.UI;
@@ -26,7 +27,8 @@ public class RegisterManager : MonoBehaviour
 		}
 		
 		if (valid)
-			TestOnMessageOK();
+			ClientApi.RegisterUser(new RegisterUserRequest { Username = username.StrText, Password = password.StrText, Age = int.Parse(age.text) },
+			                       result => OnRegisterSuccess(), error => OnRegisterError(error.Message));
 	}
 	
 	private void OnRegisterSuccess()
