@@ -21,11 +21,15 @@ public class LoginSceneStateMachine : MonoBehaviour
     private static LoginSceneStateMachine instance = null;
 
     public LoginSceneCamera sceneCamera;
+    public LoginState initialState = LoginState.LoginDialog;
     /// <summary>
     /// One panel per state, in the order of LoginState; an entry may be left empty.
     /// </summary>
     public GameObject[] statePanels;
 
+    /// <summary>
+    /// The camera too starts out at the login dialog.
+    /// </summary>
     private LoginState currentState = LoginState.LoginDialog;
 
     public static LoginSceneStateMachine Instance
@@ -44,6 +48,7 @@ public class LoginSceneStateMachine : MonoBehaviour
     {
         sceneCamera.OnTransitionComplete.AddListener(OnTransitionComplete);
         ShowPanel(currentState);
+        ChangeState(initialState);
     }
 
     public void ChangeState(LoginState state)
