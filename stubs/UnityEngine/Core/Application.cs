@@ -1,0 +1,285 @@
+// Stands in for Unity 5's Application, SceneManagement, PlayerPrefs (kept in memory and in PlayerPrefs.FilePath),
+// Resources (files under Engine.ResourcesRoot), TextAsset, Screen, SystemInfo and QualitySettings.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Russian = 30, Spanish = 34, Unknown = 42 }
+    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+
+    public sealed class Application
+    {
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static string version = "1.0";
+        public static string unityVersion { get { return "5.6.0f3"; } }
+        public static int targetFrameRate = -1;
+        public static bool runInBackground;
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static string dataPath { get { return Path.GetFullPath(Path.Combine(Engine.ResourcesRoot, "..")); } }
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+
+        static string persistent;
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (persistent == null)
+                {
+                    persistent = Path.Combine(Path.GetTempPath(), "unity-stub-persistent");
+                    Directory.CreateDirectory(persistent);
+                }
+                return persistent;
+            }
+        }
+
+        public static string temporaryCachePath { get { return persistentDataPath; } }
+
+        public static int loadedLevel { get { return Engine.sceneOrder.IndexOf(Engine.activeScene); } }
+        public static string loadedLevelName { get { return Engine.activeScene; } }
+        public static int levelCount { get { return Engine.sceneOrder.Count; } }
+
+        public static void LoadLevel(string name) { Engine.LoadScene(name); }
+        public static void LoadLevel(int index) { Engine.LoadScene(SceneName(index)); }
+        public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadSceneAsync(name); }
+        public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadSceneAsync(SceneName(index)); }
+
+        internal static string SceneName(int index) { return index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index; }
+
+        public static void Quit() { Engine.Quit(); }
+
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+    }
+
+    public sealed class PlayerPrefs
+    {
+        public static string FilePath;
+        static Dictionary<string, object> values = new Dictionary<string, object>();
+        internal static void LoadFile()
+        {
+            values.Clear();
+            if (FilePath == null || !File.Exists(FilePath)) return;
+            foreach (string line in File.ReadAllLines(FilePath))
+            {
+                string[] p = line.Split(new[] { '\t' }, 3);
+                if (p.Length < 3) continue;
+                string key = Uri.UnescapeDataString(p[1]), text = Uri.UnescapeDataString(p[2]);
+                if (p[0] == "int") values[key] = int.Parse(text, CultureInfo.InvariantCulture);
+                else if (p[0] == "float") values[key] = float.Parse(text, CultureInfo.InvariantCulture);
+                else values[key] = text;
+            }
+        }
+
+        public static void SetInt(string key, int value) { values[key] = value; }
+        public static void SetFloat(string key, float value) { values[key] = value; }
+        public static void SetString(string key, string value) { values[key] = value ?? ""; }
+
+        static T Get<T>(string key, T defaultValue)
+        {
+            object v;
+            return values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
+        }
+
+        public static int GetInt(string key) { return Get(key, 0); }
+        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
+        public static float GetFloat(string key) { return Get(key, 0f); }
+        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
+        public static string GetString(string key) { return Get(key, ""); }
+        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteKey(string key) { values.Remove(key); }
+        public static void DeleteAll() { values.Clear(); }
+
+        public static IEnumerable<KeyValuePair<string, object>> All() { return values.OrderBy(p => p.Key, StringComparer.Ordinal); }
+
+        public static void Save()
+        {
+            if (FilePath == null) return;
+            var lines = All().Select(p => (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Uri.EscapeDataString(p.Key) + "\t"
+                + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+            File.WriteAllLines(FilePath, lines);
+        }
+    }
+
+    public class PlayerPrefsException : Exception
+    {
+        public PlayerPrefsException(string error) : base(error) { }
+    }
+
+    public class TextAsset : Object
+    {
+        internal byte[] data = new byte[0];
+
+        public TextAsset() { }
+        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
+
+        public string text { get { return new StreamReader(new MemoryStream(data), true).ReadToEnd(); } }
+        public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
+    }
+
+    public sealed class Resources
+    {
+        internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly string[] images = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".gif", ".bmp", ".tif", ".exr" };
+        static readonly string[] sounds = { ".wav", ".mp3", ".ogg", ".aif", ".aiff" };
+
+        static string Rel(string file) { return Path.GetRelativePath(Engine.ResourcesRoot, file).Replace('\\', '/'); }
+
+        static IEnumerable<string> Files(string dir)
+        {
+            return Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal) : Enumerable.Empty<string>();
+        }
+
+        static Type DefaultType(string ext)
+        {
+            ext = ext.ToLowerInvariant();
+            return images.Contains(ext) ? typeof(Texture2D) : sounds.Contains(ext) ? typeof(AudioClip) : typeof(TextAsset);
+        }
+
+        static Object Make(string file, Type type)
+        {
+            string ext = Path.GetExtension(file);
+            if (type == null || type == typeof(Object)) type = DefaultType(ext);
+            else if (type == typeof(Texture)) type = typeof(Texture2D);
+            if (type != typeof(TextAsset) && type != typeof(Sprite) && type != typeof(Texture2D) && type != typeof(AudioClip)) return null;
+            Type kind = DefaultType(ext);
+            if (kind != typeof(TextAsset) && kind != (type == typeof(AudioClip) ? type : typeof(Texture2D)) || type == typeof(TextAsset) && kind != type) return null;
+            string key = Rel(file) + "|" + type.Name;
+            Object asset;
+            if (cache.TryGetValue(key, out asset) && asset) return asset;
+            string name = Path.GetFileNameWithoutExtension(file);
+            if (type == typeof(TextAsset)) asset = new TextAsset { data = File.ReadAllBytes(file) };
+            else if (type == typeof(AudioClip)) asset = AudioClip.FromFile(file, name);
+            else if (type == typeof(Sprite)) asset = Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+            else asset = new Texture2D(1, 1);
+            asset.name = name;
+            cache[key] = asset;
+            return asset;
+        }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string dir = Path.GetDirectoryName(Path.Combine(Engine.ResourcesRoot, path));
+            string name = Path.GetFileName(path);
+            if (!Directory.Exists(dir)) return null;
+            foreach (string f in Directory.GetFiles(dir, name + ".*").Where(f => !f.EndsWith(".meta") && Path.GetFileNameWithoutExtension(f) == name).OrderBy(f => f, StringComparer.Ordinal))
+            {
+                Object o = Make(f, systemTypeInstance);
+                if (o != null) return o;
+            }
+            return null;
+        }
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string full = Path.Combine(Engine.ResourcesRoot, path);
+            var found = Files(full).Select(f => Make(f, systemTypeInstance)).Where(o => o != null).ToList();
+            Object single = Load(path, systemTypeInstance);
+            if (single != null && !found.Contains(single)) found.Insert(0, single);
+            return found.ToArray();
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true, progressValue = 1f }; }
+
+        public static void UnloadAsset(Object assetToUnload) { }
+    }
+
+    public struct Resolution
+    {
+        public int width, height, refreshRate;
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public sealed class Screen
+    {
+        public static int width { get; internal set; } = 1280;
+        public static int height { get; internal set; } = 720;
+        public static float dpi = 96f;
+        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+        public static int sleepTimeout = -2;
+        public static bool fullScreen;
+        public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+    }
+
+    public sealed class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "stub-device-0001"; } }
+        public static string deviceModel { get { return "Stand-in PC"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+        public static int systemMemorySize { get { return 4096; } }
+        public static int processorCount { get { return Environment.ProcessorCount; } }
+    }
+
+    public sealed class QualitySettings
+    {
+        static int level = 5;
+        public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+        public static void IncreaseLevel() { IncreaseLevel(false); }
+        public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level + 1); }
+        public static void DecreaseLevel() { DecreaseLevel(false); }
+        public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level - 1); }
+        public static int vSyncCount = 1;
+        public static int antiAliasing;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene
+    {
+        internal string sceneName;
+        public string name { get { return sceneName; } }
+        public int buildIndex { get { return Engine.sceneOrder.IndexOf(sceneName); } }
+        public bool isLoaded { get { return sceneName == Engine.activeScene; } }
+        public bool IsValid() { return sceneName != null; }
+        public GameObject[] GetRootGameObjects() { return Engine.Objects().Where(g => g.transform.parentT == null).ToArray(); }
+    }
+
+    public class SceneManager
+    {
+        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static void RaiseLoaded() { if (sceneLoaded != null) sceneLoaded(GetActiveScene(), LoadSceneMode.Single); }
+
+        public static Scene GetActiveScene() { return new Scene { sceneName = Engine.activeScene }; }
+        public static int sceneCountInBuildSettings { get { return Engine.sceneOrder.Count; } }
+        public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
+        public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Application.SceneName(sceneBuildIndex)); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadSceneAsync(sceneName); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.LoadSceneAsync(Application.SceneName(sceneBuildIndex)); }
+    }
+}

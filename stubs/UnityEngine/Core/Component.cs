@@ -1,0 +1,179 @@
+// Stands in for Unity 5's Component, Behaviour, MonoBehaviour (coroutines, Invoke, print), ScriptableObject and
+// the yield instructions that coroutines wait on. The frame loop that drives them is Engine.
+using System;
+using System.Collections;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken, enabledCalled, started;
+
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go != null ? go.transform : null; } }
+        public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public bool CompareTag(string tag) { return go.CompareTag(tag); }
+
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(string type) { return go.GetComponent(type); }
+        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public void GetComponents<T>(System.Collections.Generic.List<T> results) { go.GetComponents(results); }
+        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
+        public Component GetComponentInChildren(Type type, bool includeInactive) { return go.GetComponentInChildren(type, includeInactive); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return go.GetComponentsInParent(type, includeInactive); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
+
+        public void SendMessage(string methodName) { go.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool on = true;
+
+        public bool enabled
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                if (value) Engine.Wake(this);
+                else Engine.Sleep(this, false);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return on && go != null && go.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout = true;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            object result = Engine.CallMethod(this, methodName, value == null ? null : new[] { value });
+            var routine = result as IEnumerator;
+            if (routine == null)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            return Engine.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
+        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+        public bool IsInvoking() { return Engine.invokes.Any(i => i.owner == this); }
+        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            FillSerialized(o, 0);
+            Engine.Send(o, "Awake", null);
+            Engine.Send(o, "OnEnable", null);
+            return o;
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+    }
+
+    #region Yield instructions
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        float until;
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal string method;
+        internal object wait;
+        internal double until;
+        internal int frame, fixedStep;
+        internal bool done;
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal string scene;
+        internal float progressValue;
+        internal bool done;
+
+        public bool allowSceneActivation = true;
+        public int priority;
+        public bool isDone { get { return done; } }
+        public float progress { get { return progressValue; } }
+    }
+    #endregion
+}

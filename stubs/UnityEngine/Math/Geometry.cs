@@ -1,0 +1,186 @@
+// Stand-in for UnityEngine.Ray, Rect, Plane and LayerMask (Unity 5).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 m_Origin;
+        Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+
+        public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+    }
+
+    [Serializable]
+    public struct Rect : IEquatable<Rect>
+    {
+        float m_XMin, m_YMin, m_Width, m_Height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            m_XMin = x; m_YMin = y; m_Width = width; m_Height = height;
+        }
+
+        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
+
+        public float x { get { return m_XMin; } set { m_XMin = value; } }
+        public float y { get { return m_YMin; } set { m_YMin = value; } }
+        public float width { get { return m_Width; } set { m_Width = value; } }
+        public float height { get { return m_Height; } set { m_Height = value; } }
+        public Vector2 position { get { return new Vector2(m_XMin, m_YMin); } set { m_XMin = value.x; m_YMin = value.y; } }
+        public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
+        public Vector2 center
+        {
+            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
+            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
+        }
+        public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
+        public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
+        public float xMin { get { return m_XMin; } set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; } }
+        public float yMin { get { return m_YMin; } set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; } }
+        public float xMax { get { return m_Width + m_XMin; } set { m_Width = value - m_XMin; } }
+        public float yMax { get { return m_Height + m_YMin; } set { m_Height = value - m_YMin; } }
+
+        public void Set(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
+
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
+
+        public bool Overlaps(Rect other)
+        {
+            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
+        }
+
+        public static Vector2 NormalizedToPoint(Rect rect, Vector2 normalized)
+        {
+            return new Vector2(Mathf.Lerp(rect.x, rect.xMax, normalized.x), Mathf.Lerp(rect.y, rect.yMax, normalized.y));
+        }
+
+        public static Vector2 PointToNormalized(Rect rect, Vector2 point)
+        {
+            return new Vector2(Mathf.InverseLerp(rect.x, rect.xMax, point.x), Mathf.InverseLerp(rect.y, rect.yMax, point.y));
+        }
+
+        public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+
+        public bool Equals(Rect other) { return this == other; }
+        public override bool Equals(object other) { return other is Rect && this == (Rect)other; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+        }
+    }
+
+    public struct Plane
+    {
+        Vector3 m_Normal;
+        float m_Distance;
+
+        public Plane(Vector3 inNormal, Vector3 inPoint)
+        {
+            m_Normal = inNormal.normalized;
+            m_Distance = -Vector3.Dot(m_Normal, inPoint);
+        }
+
+        public Plane(Vector3 inNormal, float d)
+        {
+            m_Normal = inNormal.normalized;
+            m_Distance = d;
+        }
+
+        public Plane(Vector3 a, Vector3 b, Vector3 c)
+        {
+            m_Normal = Vector3.Cross(b - a, c - a).normalized;
+            m_Distance = -Vector3.Dot(m_Normal, a);
+        }
+
+        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
+        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+
+        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { this = new Plane(inNormal, inPoint); }
+        public void Set3Points(Vector3 a, Vector3 b, Vector3 c) { this = new Plane(a, b, c); }
+
+        public float GetDistanceToPoint(Vector3 inPt) { return Vector3.Dot(m_Normal, inPt) + m_Distance; }
+        public bool GetSide(Vector3 inPt) { return GetDistanceToPoint(inPt) > 0f; }
+        public bool SameSide(Vector3 a, Vector3 b) { return GetSide(a) == GetSide(b); }
+        public Vector3 ClosestPointOnPlane(Vector3 point) { return point - m_Normal * GetDistanceToPoint(point); }
+
+        public bool Raycast(Ray ray, out float enter)
+        {
+            float vdot = Vector3.Dot(ray.direction, m_Normal);
+            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+            if (Math.Abs(vdot) < Mathf.Epsilon)
+            {
+                enter = 0f;
+                return false;
+            }
+            enter = ndot / vdot;
+            return enter > 0f;
+        }
+    }
+
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly Dictionary<int, string> layerNames = new Dictionary<int, string>
+        {
+            { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" }
+        };
+
+        int m_Mask;
+
+        public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int intVal) { LayerMask m = new LayerMask(); m.m_Mask = intVal; return m; }
+
+        public static string LayerToName(int layer)
+        {
+            string name;
+            return layerNames.TryGetValue(layer, out name) ? name : "";
+        }
+
+        public static int NameToLayer(string layerName)
+        {
+            foreach (var pair in layerNames)
+                if (pair.Value == layerName)
+                    return pair.Key;
+            return -1;
+        }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string name in layerNames)
+            {
+                int layer = NameToLayer(name);
+                if (layer != -1)
+                    mask |= 1 << layer;
+            }
+            return mask;
+        }
+    }
+}

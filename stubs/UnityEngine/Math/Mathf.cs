@@ -1,0 +1,236 @@
+// Stand-in for UnityEngine.Mathf (Unity 5): float math helpers.
+using System;
+
+namespace UnityEngine
+{
+    public struct Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Infinity = float.PositiveInfinity;
+        public const float NegativeInfinity = float.NegativeInfinity;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+        public static readonly float Epsilon = float.Epsilon;
+
+        public static float Sin(float f) { return (float)Math.Sin(f); }
+        public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Tan(float f) { return (float)Math.Tan(f); }
+        public static float Asin(float f) { return (float)Math.Asin(f); }
+        public static float Acos(float f) { return (float)Math.Acos(f); }
+        public static float Atan(float f) { return (float)Math.Atan(f); }
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static float Abs(float f) { return Math.Abs(f); }
+        public static int Abs(int value) { return Math.Abs(value); }
+        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+        public static float Exp(float power) { return (float)Math.Exp(power); }
+        public static float Log(float f) { return (float)Math.Log(f); }
+        public static float Log(float f, float p) { return (float)Math.Log(f, p); }
+        public static float Log10(float f) { return (float)Math.Log10(f); }
+        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+        public static float Floor(float f) { return (float)Math.Floor(f); }
+        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
+        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+
+        public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
+        public static float Max(float a, float b) { return a > b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
+
+        public static float Min(params float[] values)
+        {
+            if (values.Length == 0)
+                return 0f;
+            float m = values[0];
+            for (int i = 1; i < values.Length; i++)
+                if (values[i] < m) m = values[i];
+            return m;
+        }
+
+        public static int Min(params int[] values)
+        {
+            if (values.Length == 0)
+                return 0;
+            int m = values[0];
+            for (int i = 1; i < values.Length; i++)
+                if (values[i] < m) m = values[i];
+            return m;
+        }
+
+        public static float Max(params float[] values)
+        {
+            if (values.Length == 0)
+                return 0f;
+            float m = values[0];
+            for (int i = 1; i < values.Length; i++)
+                if (values[i] > m) m = values[i];
+            return m;
+        }
+
+        public static int Max(params int[] values)
+        {
+            if (values.Length == 0)
+                return 0;
+            int m = values[0];
+            for (int i = 1; i < values.Length; i++)
+                if (values[i] > m) m = values[i];
+            return m;
+        }
+
+        public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
+        public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
+        public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
+
+        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
+
+        public static float LerpAngle(float a, float b, float t)
+        {
+            return a + DeltaAngle(a, b) * Clamp01(t);
+        }
+
+        public static float InverseLerp(float a, float b, float value)
+        {
+            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
+        }
+
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            if (Math.Abs(target - current) <= maxDelta)
+                return target;
+            return current + Sign(target - current) * maxDelta;
+        }
+
+        public static float MoveTowardsAngle(float current, float target, float maxDelta)
+        {
+            float delta = DeltaAngle(current, target);
+            if (-maxDelta < delta && delta < maxDelta)
+                return target;
+            return MoveTowards(current, current + delta, maxDelta);
+        }
+
+        public static float SmoothStep(float from, float to, float t)
+        {
+            t = Clamp01(t);
+            t = t * t * (3f - 2f * t);
+            return from + (to - from) * t;
+        }
+
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+        }
+
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+        }
+
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+        {
+            smoothTime = Max(0.0001f, smoothTime);
+            float omega = 2f / smoothTime;
+            float k = omega * deltaTime;
+            float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
+            float maxChange = maxSpeed * smoothTime;
+            float change = Clamp(current - target, -maxChange, maxChange);
+            float goal = current - change;
+            float temp = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * temp) * decay;
+            float output = goal + (change + temp) * decay;
+            if ((target - current > 0f) == (output > target))
+            {
+                output = target;
+                currentVelocity = 0f;
+            }
+            return output;
+        }
+
+        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
+        {
+            return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+        }
+
+        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+        {
+            target = current + DeltaAngle(current, target);
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
+        }
+
+        public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+
+        public static float PingPong(float t, float length)
+        {
+            t = Repeat(t, length * 2f);
+            return length - Math.Abs(t - length);
+        }
+
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = Repeat(target - current, 360f);
+            if (delta > 180f)
+                delta -= 360f;
+            return delta;
+        }
+
+        public static bool Approximately(float a, float b)
+        {
+            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+        }
+
+        internal static string Format(float value, string format)
+        {
+            string text = value.ToString(format, System.Globalization.CultureInfo.InvariantCulture);
+            if (text.StartsWith("-") && text.TrimStart('-').Trim('0', '.') == "")
+                text = text.Substring(1);
+            return text;
+        }
+
+        static readonly int[] perm = BuildPermutation();
+
+        static int[] BuildPermutation()
+        {
+            var rng = new System.Random(1337);
+            int[] p = new int[512];
+            int[] basePerm = new int[256];
+            for (int i = 0; i < 256; i++)
+                basePerm[i] = i;
+            for (int i = 255; i > 0; i--)
+            {
+                int j = rng.Next(i + 1);
+                int tmp = basePerm[i]; basePerm[i] = basePerm[j]; basePerm[j] = tmp;
+            }
+            for (int i = 0; i < 512; i++)
+                p[i] = basePerm[i & 255];
+            return p;
+        }
+
+        static float Fade(float t) { return t * t * t * (t * (t * 6f - 15f) + 10f); }
+
+        static float Grad(int hash, float x, float y)
+        {
+            switch (hash & 3)
+            {
+                case 0: return x + y;
+                case 1: return -x + y;
+                case 2: return x - y;
+                default: return -x - y;
+            }
+        }
+
+        public static float PerlinNoise(float x, float y)
+        {
+            int xi = FloorToInt(x) & 255, yi = FloorToInt(y) & 255;
+            float xf = x - Floor(x), yf = y - Floor(y);
+            float u = Fade(xf), v = Fade(yf);
+            int aa = perm[perm[xi] + yi], ab = perm[perm[xi] + yi + 1];
+            int ba = perm[perm[xi + 1] + yi], bb = perm[perm[xi + 1] + yi + 1];
+            float x1 = LerpUnclamped(Grad(aa, xf, yf), Grad(ba, xf - 1f, yf), u);
+            float x2 = LerpUnclamped(Grad(ab, xf, yf - 1f), Grad(bb, xf - 1f, yf - 1f), u);
+            return Clamp01((LerpUnclamped(x1, x2, v) + 1f) * 0.5f);
+        }
+    }
+}

@@ -1,0 +1,219 @@
+// Stand-in for UnityEngine.Vector3 (Unity 5): a 3D vector with Unity's operators and helpers.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector3 : IEquatable<Vector3>
+    {
+        public const float kEpsilon = 1e-5f;
+
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return x;
+                    case 1: return y;
+                    case 2: return z;
+                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: x = value; break;
+                    case 1: y = value; break;
+                    case 2: z = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+                }
+            }
+        }
+
+        public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+        public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+        public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+        public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+        public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+        public Vector3 normalized { get { return Normalize(this); } }
+
+        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
+        public void Normalize() { this = Normalize(this); }
+        public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
+
+        public static Vector3 Normalize(Vector3 value)
+        {
+            float mag = value.magnitude;
+            return mag > kEpsilon ? value / mag : zero;
+        }
+
+        public static float Magnitude(Vector3 v) { return v.magnitude; }
+        public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
+        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        }
+        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+        {
+            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        }
+
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 delta = target - current;
+            float dist = delta.magnitude;
+            if (dist <= maxDistanceDelta || dist == 0f)
+                return target;
+            return current + delta / dist * maxDistanceDelta;
+        }
+
+        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+        {
+            if (vector.sqrMagnitude > maxLength * maxLength)
+                return vector.normalized * maxLength;
+            return vector;
+        }
+
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float denom = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            if (denom < 1e-15f)
+                return 0f;
+            float cos = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
+            return (float)Math.Acos(cos) * Mathf.Rad2Deg;
+        }
+
+        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+        {
+            float sqr = Dot(onNormal, onNormal);
+            if (sqr < Mathf.Epsilon)
+                return zero;
+            return onNormal * Dot(vector, onNormal) / sqr;
+        }
+
+        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
+        {
+            return vector - Project(vector, planeNormal);
+        }
+
+        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
+        {
+            return inDirection - 2f * Dot(inNormal, inDirection) * inNormal;
+        }
+
+        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
+        {
+            normal.Normalize();
+            tangent = ProjectOnPlane(tangent, normal).normalized;
+        }
+
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
+
+        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
+        {
+            float magA = a.magnitude, magB = b.magnitude;
+            if (magA < kEpsilon || magB < kEpsilon)
+                return LerpUnclamped(a, b, t);
+            Vector3 dirA = a / magA, dirB = b / magB;
+            float angle = (float)Math.Acos(Mathf.Clamp(Dot(dirA, dirB), -1f, 1f));
+            float mag = magA + (magB - magA) * t;
+            if (angle < 1e-6f)
+                return LerpUnclamped(dirA, dirB, t).normalized * mag;
+            Vector3 axis = Cross(dirA, dirB);
+            if (axis.sqrMagnitude < 1e-12f)
+                axis = Cross(dirA, Math.Abs(dirA.x) < 0.9f ? right : up);
+            Vector3 dir = Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis) * dirA;
+            return dir * mag;
+        }
+
+        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
+        {
+            float magA = current.magnitude, magB = target.magnitude;
+            float mag = Mathf.MoveTowards(magA, magB, maxMagnitudeDelta);
+            if (magA < kEpsilon || magB < kEpsilon)
+                return MoveTowards(current, target, maxMagnitudeDelta);
+            Vector3 dirA = current / magA, dirB = target / magB;
+            float angle = (float)Math.Acos(Mathf.Clamp(Dot(dirA, dirB), -1f, 1f));
+            if (angle <= maxRadiansDelta)
+                return dirB * mag;
+            Vector3 axis = Cross(dirA, dirB);
+            if (axis.sqrMagnitude < 1e-12f)
+                axis = Cross(dirA, Math.Abs(dirA.x) < 0.9f ? right : up);
+            return (Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * dirA) * mag;
+        }
+
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
+        }
+
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+        }
+
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+        {
+            smoothTime = Math.Max(0.0001f, smoothTime);
+            float omega = 2f / smoothTime;
+            float k = omega * deltaTime;
+            float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
+            Vector3 change = ClampMagnitude(current - target, maxSpeed * smoothTime);
+            Vector3 goal = current - change;
+            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * temp) * decay;
+            Vector3 output = goal + (change + temp) * decay;
+            if (Dot(target - current, output - target) > 0f)
+            {
+                output = target;
+                currentVelocity = zero;
+            }
+            return output;
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+        public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < kEpsilon * kEpsilon; }
+        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+        public bool Equals(Vector3 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z); }
+        public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+
+        public override string ToString()
+        {
+            return ToString("F1");
+        }
+
+        public string ToString(string format)
+        {
+            return "(" + Mathf.Format(x, format) + ", " + Mathf.Format(y, format) + ", " + Mathf.Format(z, format) + ")";
+        }
+    }
+}

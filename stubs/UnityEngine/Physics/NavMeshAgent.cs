@@ -1,0 +1,116 @@
+// Stand-in for Unity 5's NavMeshAgent (UnityEngine namespace): an agent that walks in a straight line to its
+// destination at its speed, turning toward where it goes at its angular speed, and stops within stoppingDistance.
+using System;
+
+namespace UnityEngine
+{
+    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float angularSpeed = 120f;
+        public float acceleration = 8f;
+        public float stoppingDistance;
+        public bool autoBraking = true;
+        public bool autoRepath = true;
+        public bool autoTraverseOffMeshLink = true;
+        public bool updatePosition = true;
+        public bool updateRotation = true;
+        public float baseOffset;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public int areaMask = -1;
+        public int avoidancePriority = 50;
+        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+
+        Vector3 m_Destination;
+        bool m_HasPath;
+        bool m_Stopped;
+        Vector3 m_Velocity;
+        Vector3 m_NextPosition;
+        bool m_NextSet;
+
+        public Vector3 destination
+        {
+            get { return m_HasPath ? m_Destination : transform.position; }
+            set { SetDestination(value); }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            m_Destination = target;
+            m_HasPath = true;
+            return true;
+        }
+
+        public bool hasPath { get { return m_HasPath; } }
+        public bool pathPending { get { return false; } }
+        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
+        public bool isOnOffMeshLink { get { return false; } }
+        public bool isPathStale { get { return false; } }
+        public Vector3 steeringTarget { get { return destination; } }
+
+        public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
+        public void Stop() { m_Stopped = true; }
+        public void Resume() { m_Stopped = false; }
+
+        public void ResetPath()
+        {
+            m_HasPath = false;
+            m_Velocity = Vector3.zero;
+        }
+
+        public void CompleteOffMeshLink() { }
+
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            m_NextPosition = newPosition;
+            m_NextSet = false;
+            m_Velocity = Vector3.zero;
+            return true;
+        }
+
+        public Vector3 nextPosition
+        {
+            get { return m_NextSet ? m_NextPosition : transform.position; }
+            set { m_NextPosition = value; m_NextSet = true; }
+        }
+
+        public float remainingDistance { get { return m_HasPath ? Vector3.Distance(nextPosition, m_Destination) : 0f; } }
+
+        public Vector3 desiredVelocity
+        {
+            get
+            {
+                if (!m_HasPath || m_Stopped)
+                    return Vector3.zero;
+                Vector3 delta = m_Destination - nextPosition;
+                if (delta.magnitude <= Math.Max(stoppingDistance, 1e-4f))
+                    return Vector3.zero;
+                return delta.normalized * speed;
+            }
+        }
+
+        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+
+        void Update()
+        {
+            float dt = Time.deltaTime;
+            Vector3 from = nextPosition;
+            m_Velocity = desiredVelocity;
+            Vector3 step = m_Velocity * dt;
+            if (m_HasPath && step.magnitude > Vector3.Distance(from, m_Destination))
+                step = m_Destination - from;
+            Vector3 to = from + step;
+            m_NextPosition = to;
+            m_NextSet = !updatePosition;
+            if (updatePosition)
+                transform.position = to;
+            Vector3 flat = new Vector3(m_Velocity.x, 0f, m_Velocity.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-8f)
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
+        }
+    }
+}

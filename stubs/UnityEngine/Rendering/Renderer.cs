@@ -1,0 +1,157 @@
+// Stand-in for Unity 5's Renderer, MeshRenderer, SkinnedMeshRenderer and SpriteRenderer: the state a renderer keeps
+// (materials, sorting, bounds from its mesh and transform, visibility from the enabled cameras); nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        bool m_Enabled = true;
+        Material[] m_Materials = new Material[0];
+        bool m_Instanced;
+
+        public int sortingOrder;
+        public int sortingLayerID;
+        public string sortingLayerName = "Default";
+        public bool receiveShadows = true;
+        public int lightmapIndex = -1;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set
+            {
+                if (m_Materials.Length == 0) m_Materials = new Material[1];
+                m_Materials[0] = value;
+                m_Instanced = false;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_Materials.Clone(); }
+            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Instanced = false; }
+        }
+
+        public Material material
+        {
+            get
+            {
+                if (m_Materials.Length == 0)
+                    m_Materials = new Material[] { new Material(Shader.Find("Standard")) };
+                Instance();
+                return m_Materials[0];
+            }
+            set { sharedMaterial = value; m_Instanced = true; }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                Instance();
+                return (Material[])m_Materials.Clone();
+            }
+            set { sharedMaterials = value; m_Instanced = true; }
+        }
+
+        void Instance()
+        {
+            if (m_Instanced)
+                return;
+            for (int i = 0; i < m_Materials.Length; i++)
+                if (m_Materials[i] != null)
+                    m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
+            m_Instanced = true;
+        }
+
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        public bool isVisible
+        {
+            get
+            {
+                if (!m_Enabled || !gameObject.activeInHierarchy)
+                    return false;
+                Bounds b = bounds;
+                foreach (Camera c in Camera.allCameras)
+                    if ((c.cullingMask & (1 << gameObject.layer)) != 0 && (c.Sees(b.center) || c.Sees(b.ClosestPoint(c.transform.position + c.transform.forward * c.nearClipPlane))))
+                        return true;
+                return false;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+        public override Bounds bounds
+        {
+            get
+            {
+                MeshFilter filter = GetComponent<MeshFilter>();
+                if (filter == null || filter.sharedMesh == null)
+                    return base.bounds;
+                Bounds local = filter.sharedMesh.bounds;
+                return Collider.WorldBox(transform, local.center, local.size);
+            }
+        }
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        readonly Dictionary<int, float> m_BlendShapeWeights = new Dictionary<int, float>();
+
+        public Mesh sharedMesh;
+        public Transform rootBone;
+        public Transform[] bones = new Transform[0];
+        public bool updateWhenOffscreen;
+
+        public float GetBlendShapeWeight(int index)
+        {
+            float weight;
+            return m_BlendShapeWeights.TryGetValue(index, out weight) ? weight : 0f;
+        }
+
+        public void SetBlendShapeWeight(int index, float value) { m_BlendShapeWeights[index] = value; }
+
+        public Bounds localBounds
+        {
+            get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); }
+        }
+
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sharedMesh == null)
+                    return base.bounds;
+                Bounds local = sharedMesh.bounds;
+                return Collider.WorldBox(rootBone != null ? rootBone : transform, local.center, local.size);
+            }
+        }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public bool flipY;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sprite == null)
+                    return base.bounds;
+                Rect r = sprite.rect;
+                Vector2 size = new Vector2(r.width, r.height) / sprite.pixelsPerUnit;
+                Vector2 center = (size * 0.5f) - sprite.pivot / sprite.pixelsPerUnit;
+                return Collider.WorldBox(transform, center, size);
+            }
+        }
+    }
+}

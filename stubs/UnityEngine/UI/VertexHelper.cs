@@ -1,0 +1,119 @@
+// Stands in for Unity 5's UI mesh building: UIVertex, VertexHelper (vertices plus triangle indices),
+// IMeshModifier and BaseMeshEffect (UnityEngine.UI). A Graphic fills a VertexHelper when its mesh is rebuilt and then
+// hands it to every IMeshModifier on its object.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public Color32 color;
+        public Vector2 uv0;
+        public Vector2 uv1;
+        public Vector4 tangent;
+
+        public static readonly UIVertex simpleVert = new UIVertex { position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) };
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper
+    {
+        readonly List<UIVertex> m_Verts = new List<UIVertex>();
+        readonly List<int> m_Indices = new List<int>();
+
+        public int currentVertCount { get { return m_Verts.Count; } }
+        public int currentIndexCount { get { return m_Indices.Count; } }
+
+        public void Clear()
+        {
+            m_Verts.Clear();
+            m_Indices.Clear();
+        }
+
+        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
+
+        public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
+
+        public void AddVert(UIVertex v) { m_Verts.Add(v); }
+
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
+        {
+            UIVertex v = UIVertex.simpleVert;
+            v.position = position;
+            v.color = color;
+            v.uv0 = uv0;
+            m_Verts.Add(v);
+        }
+
+        public void AddTriangle(int idx0, int idx1, int idx2)
+        {
+            m_Indices.Add(idx0);
+            m_Indices.Add(idx1);
+            m_Indices.Add(idx2);
+        }
+
+        public void AddUIVertexQuad(UIVertex[] verts)
+        {
+            int start = m_Verts.Count;
+            for (int i = 0; i < 4; i++) m_Verts.Add(verts[i]);
+            AddTriangle(start, start + 1, start + 2);
+            AddTriangle(start + 2, start + 3, start);
+        }
+
+        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
+        {
+            int start = m_Verts.Count;
+            m_Verts.AddRange(verts);
+            if (indices != null) foreach (int i in indices) m_Indices.Add(start + i);
+        }
+
+        // A triangle list: every three vertices make one triangle.
+        public void AddUIVertexTriangleStream(List<UIVertex> verts)
+        {
+            int start = m_Verts.Count;
+            m_Verts.AddRange(verts);
+            for (int i = 0; i + 2 < verts.Count; i += 3) AddTriangle(start + i, start + i + 1, start + i + 2);
+        }
+
+        // The mesh as a triangle list: one vertex per index.
+        public void GetUIVertexStream(List<UIVertex> stream)
+        {
+            stream.Clear();
+            foreach (int i in m_Indices) stream.Add(m_Verts[i]);
+        }
+    }
+
+    public interface IMeshModifier
+    {
+        void ModifyMesh(VertexHelper verts);
+    }
+
+    public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+    {
+        Graphic m_Graphic;
+
+        protected Graphic graphic
+        {
+            get { return m_Graphic != null ? m_Graphic : (m_Graphic = GetComponent<Graphic>()); }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (graphic != null) graphic.SetVerticesDirty();
+        }
+
+        protected override void OnDisable()
+        {
+            if (graphic != null) graphic.SetVerticesDirty();
+            base.OnDisable();
+        }
+
+        public abstract void ModifyMesh(VertexHelper vh);
+    }
+}
