@@ -1,7 +1,8 @@
 // Stand-in for Unity 5's Animator, AnimatorStateInfo, StateMachineBehaviour and RuntimeAnimatorController. There is no
-// controller asset: parameters exist once set, and states are declared with the stub-only DefineState (what the asset
-// would hold). The first state of a layer is its default and loops; another state plays for its length and then the
-// layer goes back to the default. Play/CrossFade take effect at the animator's next update, as in the engine.
+// controller asset: parameters exist once set, and states are declared with the stub-only DefineState, their
+// transitions (on a trigger, or at the state's end) with DefineTransition (what the asset would hold). The first state
+// of a layer is its default and loops; another state plays for its length and then the layer goes back to the default,
+// unless a transition leads elsewhere. Play/CrossFade take effect at the animator's next update, as in the engine.
 // Root motion: the float parameter "Speed" (units/s) moves the object along its forward and "AngularSpeed" (degrees/s,
 // as BurgerCustomerController computes it) turns it; a script with OnAnimatorMove gets the motion in deltaPosition/
 // deltaRotation instead.
@@ -88,6 +89,13 @@ namespace UnityEngine
         }
 
         [Serializable]
+        class Transition
+        {
+            public int from, trigger;
+            public string to;
+        }
+
+        [Serializable]
         class Parameter
         {
             public string name;
@@ -111,6 +119,7 @@ namespace UnityEngine
         List<Layer> m_Layers = new List<Layer>();
         Dictionary<int, Parameter> m_Parameters = new Dictionary<int, Parameter>();
         List<Binding> m_Behaviours = new List<Binding>();
+        List<Transition> m_Transitions = new List<Transition>();
         List<int> m_Warned = new List<int>();
         Vector3 m_DeltaPosition;
         Quaternion m_DeltaRotation = Quaternion.identity;
@@ -156,6 +165,11 @@ namespace UnityEngine
                 length = length > 0f ? length : 1f,
                 loop = loop || l.states.Count == 0
             });
+        }
+
+        public void DefineTransition(string from, string to, string trigger = null)
+        {
+            m_Transitions.Add(new Transition { from = StringToHash(from), to = to, trigger = trigger == null ? 0 : StringToHash(trigger) });
         }
 
         public void AddBehaviour(StateMachineBehaviour behaviour, string state = null, int layer = 0)
@@ -434,6 +448,21 @@ namespace UnityEngine
             Notify(l.current, index, "Enter");
         }
 
+        bool FollowTransition(Layer l, int index)
+        {
+            foreach (Transition t in m_Transitions)
+            {
+                Parameter p;
+                State target = l.states.Find(s => s.name == t.to);
+                if (t.from != l.current.state.hash || target == null) continue;
+                if (t.trigger == 0 ? l.current.time < l.current.state.length : !m_Parameters.TryGetValue(t.trigger, out p) || p.value == 0f) continue;
+                if (t.trigger != 0) m_Parameters[t.trigger].value = 0f;
+                Switch(l, index, target, 0f);
+                return true;
+            }
+            return false;
+        }
+
         void Update()
         {
             float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
@@ -463,6 +492,7 @@ namespace UnityEngine
                         Notify(l.next, i, "Enter");
                     }
                 }
+                else if (l.next == null && FollowTransition(l, i)) { }
                 else if (l.next == null && !l.current.state.loop && l.current.time >= l.current.state.length)
                     Switch(l, i, l.states[0], 0f);
 
