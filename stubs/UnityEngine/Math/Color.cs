@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Color and UnityEngine.Color32 (Unity 5): RGBA colours as floats and as bytes.
+// Stand-in for UnityEngine.Color, UnityEngine.Color32 and UnityEngine.ColorUtility (Unity 5): RGBA colours as floats
+// and as bytes, and as hex strings.
 using System;
 
 namespace UnityEngine
@@ -149,5 +150,14 @@ namespace UnityEngine
         }
 
         public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
+    }
+
+    public static class ColorUtility
+    {
+        public static string ToHtmlStringRGB(Color color)
+        {
+            Color32 c = color;
+            return string.Format("{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
+        }
     }
 }
