@@ -1,5 +1,6 @@
 // Stands in for Unity 5's WWW: real HTTP through one shared HttpClient, so cookies are kept between
-// requests. A coroutine's `yield return www` waits while keepWaiting (the request is not done).
+// requests. A coroutine's `yield return www` waits while keepWaiting (the request is not done); as simulated frames
+// outrun real time, asking keepWaiting first gives the request up to 10 s of real time to finish.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -15,6 +16,7 @@ namespace UnityEngine
         static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { CookieContainer = s_Cookies, UseCookies = true });
 
         volatile bool m_Done;
+        readonly Task m_Sending;
         byte[] m_Bytes = new byte[0];
         string m_Error;
         readonly Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
@@ -43,7 +45,7 @@ namespace UnityEngine
             }
             if (postData != null && request.Content.Headers.ContentType == null)
                 request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-            _ = Send(request);
+            m_Sending = Send(request);
         }
 
         async Task Send(HttpRequestMessage request)
@@ -70,7 +72,7 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return m_Done; } }
-        public bool keepWaiting { get { return !m_Done; } }
+        public bool keepWaiting { get { m_Sending.Wait(TimeSpan.FromSeconds(10)); return !m_Done; } }
         public float progress { get { return m_Done ? 1f : 0f; } }
         public float uploadProgress { get { return m_Done ? 1f : 0f; } }
         public string error { get { return m_Done ? m_Error : null; } }
