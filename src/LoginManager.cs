@@ -46,7 +46,7 @@ public class LoginManager : MonoBehaviour
 
     private void OnLoginFailed(string error)
     {
-        PopupManager.Instance.MessagePopup(error, TestOnMessageOK);
+        PopupManager.Instance.MessagePopup(error, null);
     }
 
     private void TestOnMessageOK()
