@@ -41,7 +41,7 @@ public class RegisterManager : MonoBehaviour
 	
 	private void OnRegisterError(string error)
 	{
-		TestOnMessageOK();
+		PopupManager.Instance.MessagePopup(error, null);
 	}
 	
 	private void TestOnMessageOK()
