@@ -189,10 +189,10 @@ public class PopupManager : MonoBehaviour {
 
         // Let's sort all of our popups and find the active ones
         popups.Sort();
-        // After sorting, the first entry may still be inactive when nothing is shown.
+        // After sorting, an inactive first entry means nothing is shown.
         p = popups[0];
 
-        return p;
+        return p.IsActive ? p : null;
     }
 
     private void SetPopupActive(GameObject popup) {
