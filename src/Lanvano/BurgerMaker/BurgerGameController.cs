@@ -25,8 +25,8 @@ namespace Lanvano.BurgerMaker
 		public BurgerTimer    timer;
 		public BurgerTutorial tutorial;
 
-		public MenuEnableDisable pauseMenu;
-		public MenuEnableDisable levelUnlockMenu;
+		public EnableDisableMenus pauseMenu;
+		public EnableDisableMenus levelUnlockMenu;
 		public AudioToggle       sfxButton;
 		public AudioToggle       musicButton;
 

@@ -6,18 +6,18 @@ namespace Lanvano.BurgerMaker
 	/// <summary>
 	/// Logic for the level complete menu.
 	/// </summary>
-	[RequireComponent(typeof(MenuEnableDisable))]
+	[RequireComponent(typeof(EnableDisableMenus))]
 	public class BurgerLevelCompleteMenu : MonoBehaviour
 	{
 		public Text dayText;
 		public Text earnedCoinsText;
 		public Text totalCoinsText;
 
-		MenuEnableDisable enableDisable;
+		EnableDisableMenus enableDisable;
 
 		void Awake()
 		{
-			enableDisable = GetComponent<MenuEnableDisable>();
+			enableDisable = GetComponent<EnableDisableMenus>();
 		}
 
 		void Start()

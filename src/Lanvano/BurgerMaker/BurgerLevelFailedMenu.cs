@@ -6,7 +6,7 @@ namespace Lanvano.BurgerMaker
 	/// <summary>
 	/// Logic for the level failed / game over menu.
 	/// </summary>
-	[RequireComponent(typeof(MenuEnableDisable))]
+	[RequireComponent(typeof(EnableDisableMenus))]
 	public class BurgerLevelFailedMenu : MonoBehaviour
 	{
 		public Text targetCoinsText;
@@ -15,12 +15,12 @@ namespace Lanvano.BurgerMaker
 		public Button tryAgainButton;
 		public Text tryAgainButtonText;
 
-		MenuEnableDisable enableDisable;
+		EnableDisableMenus enableDisable;
 		Color tryAgainButtonTextColor;
 
 		void Awake()
 		{
-			enableDisable = GetComponent<MenuEnableDisable>();
+			enableDisable = GetComponent<EnableDisableMenus>();
 			tryAgainButtonTextColor = tryAgainButtonText.color;
 		}
 
