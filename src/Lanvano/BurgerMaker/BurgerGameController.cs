@@ -262,10 +262,9 @@ namespace Lanvano.BurgerMaker
 		{
 			int lastIndex = barSeatIndex;
 
-			// Steps round the ring starting after the last seat handed out. The start seat itself
-			// is checked last only when barSeatIndex is -1. Otherwise the loop stops on reaching
-			// it, so that seat is never checked on this call. On a full bar, barSeatIndex ends up
-			// back where it started.
+			// Steps round the ring starting after the last seat handed out. The loop stops on
+			// reaching that seat again, so it is checked last, after the loop. On a full bar,
+			// barSeatIndex ends up back where it started.
 			while ((barSeatIndex = (barSeatIndex + 1) % barSeatPositions.Length) != lastIndex)
 			{
 				BurgerSeatPosition pos = barSeatPositions[barSeatIndex];
@@ -273,6 +272,8 @@ namespace Lanvano.BurgerMaker
 				if (!pos.IsTaken())
 					return pos;
 			}
+			if (lastIndex >= 0 && !barSeatPositions[lastIndex].IsTaken())
+				return barSeatPositions[lastIndex];
 
 			// Nothing found.
 			return null;
