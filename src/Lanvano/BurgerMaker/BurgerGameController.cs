@@ -84,6 +84,7 @@ namespace Lanvano.BurgerMaker
 		/// ResetGameStats clears it.
 		/// </summary>
 		static int totalCoins  = 0;
+		int  lastPlayTimeReset = 0;
 
 
 		void Start()
@@ -231,8 +232,10 @@ namespace Lanvano.BurgerMaker
 
 			SingletonMonoBehaviour<BurgerAudioManager>.Instance.StopAllSounds();
 
-			// Time.realtimeSinceStartup is the time since launch, not the length of this day.
-			GlobalSettings.AddLocalPlayTime(BurgerUtils.bmPlayTimeKey, (int)Time.realtimeSinceStartup);
+			// Only the time since the last reset is added.
+			int now = (int)Time.realtimeSinceStartup;
+			GlobalSettings.AddLocalPlayTime(BurgerUtils.bmPlayTimeKey, now - lastPlayTimeReset);
+			lastPlayTimeReset = now;
 		}
 
 		public void ResetGameStats()
