@@ -1,0 +1,5 @@
+public interface IDragMorphObservable
+{
+	void Subscribe(IDragMorphObserver observer);
+	void Unsubscribe(IDragMorphObserver observer);
+}
