@@ -1,0 +1,9 @@
+namespace Lanvano.BurgerMaker
+{
+    public enum CustomerMood
+    {
+        Angry,
+        Happy,
+        Impatient
+    }
+}
