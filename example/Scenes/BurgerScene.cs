@@ -230,7 +230,7 @@ namespace Example
             audioManager.levelFailed = Clip("LevelFailed");
             audioManager.mouseHitSounds = new[] { Clip("MouseHit") };
 
-            // The bar: four stools, each reached from a point behind it, and two doors
+            // The bar: four stools, each reached from a point behind it, and two doors out of the drop rays' reach
             var seats = new List<BurgerSeatPosition>();
             for (int i = 0; i < 4; i++)
             {
@@ -241,9 +241,9 @@ namespace Example
                 seat.path = new[] { Point("Approach", seat.transform, new Vector3(x, 0f, 2.5f)), Point("Stool", seat.transform, new Vector3(x, 0f, 0.6f)) };
                 seats.Add(seat);
             }
-            Transform door1 = Point("Door1", bar.transform, new Vector3(-6f, 0f, 3f));
+            Transform door1 = Point("Door1", bar.transform, new Vector3(-9f, 0f, 4f));
             door1.rotation = Quaternion.LookRotation(Vector3.right);
-            Transform door2 = Point("Door2", bar.transform, new Vector3(6f, 0f, 3f));
+            Transform door2 = Point("Door2", bar.transform, new Vector3(9f, 0f, 4f));
             door2.rotation = Quaternion.LookRotation(Vector3.left);
 
             // Prefabs of what the game makes while it runs
@@ -418,7 +418,7 @@ namespace Example
         {
             RectTransform rect = Rect(name, parent, position, new Vector2(60f, 60f));
             rect.gameObject.AddComponent<Image>();
-            rect.gameObject.AddComponent<Toggle>();
+            rect.gameObject.AddComponent<Toggle>().isOn = true;
             var toggle = rect.gameObject.AddComponent<AudioToggle>();
             toggle.audioMixer = new AudioMixer();
             toggle.audioMixer.Expose(parameter, 0f);
