@@ -25,8 +25,8 @@ namespace Lanvano.BurgerMaker
 		public BurgerTimer    timer;
 		public BurgerTutorial tutorial;
 
-		public MenuEnableDisable pauseMenu;
-		public MenuEnableDisable levelUnlockMenu;
+		public EnableDisableMenus pauseMenu;
+		public EnableDisableMenus levelUnlockMenu;
 		public AudioToggle       sfxButton;
 		public AudioToggle       musicButton;
 
@@ -84,6 +84,7 @@ namespace Lanvano.BurgerMaker
 		/// ResetGameStats clears it.
 		/// </summary>
 		static int totalCoins  = 0;
+		int  lastPlayTimeReset = 0;
 
 
 		void Start()
@@ -231,8 +232,10 @@ namespace Lanvano.BurgerMaker
 
 			SingletonMonoBehaviour<BurgerAudioManager>.Instance.StopAllSounds();
 
-			// Time.realtimeSinceStartup is the time since launch, not the length of this day.
-			GlobalSettings.AddLocalPlayTime(BurgerUtils.bmPlayTimeKey, (int)Time.realtimeSinceStartup);
+			// Only the time since the last reset is added.
+			int now = (int)Time.realtimeSinceStartup;
+			GlobalSettings.AddLocalPlayTime(BurgerUtils.bmPlayTimeKey, now - lastPlayTimeReset);
+			lastPlayTimeReset = now;
 		}
 
 		public void ResetGameStats()
@@ -262,10 +265,9 @@ namespace Lanvano.BurgerMaker
 		{
 			int lastIndex = barSeatIndex;
 
-			// Steps round the ring starting after the last seat handed out. The start seat itself
-			// is checked last only when barSeatIndex is -1. Otherwise the loop stops on reaching
-			// it, so that seat is never checked on this call. On a full bar, barSeatIndex ends up
-			// back where it started.
+			// Steps round the ring starting after the last seat handed out. The loop stops on
+			// reaching that seat again, so it is checked last, after the loop. On a full bar,
+			// barSeatIndex ends up back where it started.
 			while ((barSeatIndex = (barSeatIndex + 1) % barSeatPositions.Length) != lastIndex)
 			{
 				BurgerSeatPosition pos = barSeatPositions[barSeatIndex];
@@ -273,6 +275,8 @@ namespace Lanvano.BurgerMaker
 				if (!pos.IsTaken())
 					return pos;
 			}
+			if (lastIndex >= 0 && !barSeatPositions[lastIndex].IsTaken())
+				return barSeatPositions[lastIndex];
 
 			// Nothing found.
 			return null;
