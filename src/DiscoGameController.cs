@@ -97,7 +97,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
 
     private float currentTime;
 
-    private DiscoEnableDisable enableDisable;
+    private EnableDisableMenus enableDisable;
 
     private SongsDatabase songsDatabase;
     private int starsReached;
@@ -121,7 +121,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
     #region MonoBehaviour
     private void Start()
     {
-        enableDisable = GetComponent<DiscoEnableDisable>();
+        enableDisable = GetComponent<EnableDisableMenus>();
         playerAnim = inGameCamera.target.GetComponent<Animator>();
         projector.enabled = true;
     }
@@ -228,7 +228,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
         albetixFemaleDanceAnimator.SetBool("Dance", true);
         Invoke("StartBotsAnimation", 1f);
 
-        DiscoEnableDisable getReadyHolder = getReadyTextHolder.GetComponent<DiscoEnableDisable>();
+        EnableDisableMenus getReadyHolder = getReadyTextHolder.GetComponent<EnableDisableMenus>();
         getReadyHolder.Disable();
     }
     private void StartBotsAnimation()
@@ -650,7 +650,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
         {
             letter.color = new Color(letter.color.r, letter.color.g, letter.color.b, 0f);
         }
-        DiscoEnableDisable getReadyHolder = getReadyTextHolder.GetComponent<DiscoEnableDisable>();
+        EnableDisableMenus getReadyHolder = getReadyTextHolder.GetComponent<EnableDisableMenus>();
         getReadyHolder.Enable();
         // This cancels a pending dance start so the replay's own intro is not cut short.
         CancelInvoke("StartAlbetixAnimation");

@@ -19,7 +19,7 @@ public class DiscoGameOver : MonoBehaviour {
 	public Image levelDifficultyImage;
 	public Sprite[] gameOverImages;
 
-	DiscoEnableDisable enableDisable;
+	EnableDisableMenus enableDisable;
 
 	DiscoGameController controller;
 
@@ -36,7 +36,7 @@ public class DiscoGameOver : MonoBehaviour {
 	}
 
 	void Awake () {
-		enableDisable = GetComponent<DiscoEnableDisable>();
+		enableDisable = GetComponent<EnableDisableMenus>();
 	}
 	
 	// Update is called once per frame

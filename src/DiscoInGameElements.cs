@@ -3,14 +3,14 @@ using UnityEngine.UI;
 
 public class DiscoInGameElements : MonoBehaviour {
 
-	DiscoEnableDisable enableDisable;
+	EnableDisableMenus enableDisable;
 
 	// Use this for initialization
 	void Start () {
 	}
 
 	void Awake () {
-		enableDisable = GetComponent<DiscoEnableDisable>();
+		enableDisable = GetComponent<EnableDisableMenus>();
 	}
 	
 	// Update is called once per frame
@@ -19,7 +19,7 @@ public class DiscoInGameElements : MonoBehaviour {
 	}	
 
 	/// <summary>
-	/// Hides the in-game UI through DiscoEnableDisable on the same object.
+	/// Hides the in-game UI through EnableDisableMenus on the same object.
 	/// </summary>
 	public void Hide () {
 		enableDisable.Disable();
