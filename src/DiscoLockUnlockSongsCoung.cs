@@ -51,10 +51,11 @@ public class DiscoLockUnlockSongsCoung : MonoBehaviour {
 				int starsRequiredInt = Int32.Parse (starsRequiredString);
 
 				// A song is unlocked when the saved stars reach its requirement, e.g. 5 stars
-				// unlock songs needing 0 to 5.
+				// unlock songs needing 0 to 5. The flag is saved for the song list's Play button.
 				if (starsColected >= starsRequiredInt)
 				{
 					unlockedSongsCount++;
+					PlayerPrefs.SetInt(levelDiff + el.Element("index").Value + "isUnlocked", 1);
 				}
 
 			}
