@@ -685,6 +685,8 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
         combo = 0;
         hits = 0;
         miss = 0;
+        starsReached = 0;
+        maxCombo = 0;
         multiplier = 1;
         perfectPercent = 0;
         albetixFemaleDanceAnimator.speed = 1;
