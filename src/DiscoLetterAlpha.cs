@@ -17,7 +17,7 @@ public class DiscoLetterAlpha : MonoBehaviour {
 
 	void OnEnable ()
 	{
-		alpha = 0;
+		alpha = 1;
 	}
 
 	void OnDisable ()
@@ -30,8 +30,6 @@ public class DiscoLetterAlpha : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// As written alpha is 0 at enable and only ever decreases, so the letter stays
-		// transparent.
 		if (alpha > 0f && controller.isWordColecionFinnished)
 			alpha -= 0.015f;
 
