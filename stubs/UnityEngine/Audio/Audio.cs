@@ -106,7 +106,7 @@ namespace UnityEngine
         public void Play()
         {
             if (m_Clip == null) return;
-            if (m_Playing) m_Time = 0f;
+            if (m_Playing && !m_Paused) m_Time = 0f;
             m_Playing = true;
             m_Paused = false;
             m_Delay = -1f;
