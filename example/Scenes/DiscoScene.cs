@@ -134,7 +134,6 @@ namespace Example
             controller.star2 = MakeImage(stars, "Star2", "Star");
             controller.star3 = MakeImage(stars, "Star3", "Star");
             controller.progressBar = MakeProgressBar(gamePanel);
-            controller.progressBar.ResetBar();
             var word = MakeImage(gamePanel, "Word", null);
             word.color = new Color(1, 1, 1, 0);
             controller.wordHolder = word.gameObject;
@@ -310,7 +309,7 @@ namespace Example
                         note.text3d.text == "" ? "" : "[" + note.text3d.text + "]", child.position.y, child.tag == "NoteLong" ? " held" : "");
                 }
                 return string.Format(CultureInfo.InvariantCulture,
-                    "disco: {0}{1} score {2} combo {3} {4} hits {5} misses {6} | word {7} {8} collected | song {9} {10:0.00}s{11} | stars bar {12:0.00} | sound {13}{14}\nnotes (lane@height, buttons at 0):{15}",
+                    "disco: {0} song {1} | score {2} combo {3} {4} hits {5} misses {6} | word {7} {8} collected | song {9} {10:0.00}s{11} | stars bar {12:0.00} | sound {13}{14}\nnotes (lane@height, buttons at 0):{15}",
                     controller.levelDiff, controller.songIndex, controller.score, controller.combo, controller.multiplierText.text,
                     controller.hits, controller.miss, controller.wordToDisplay, controller.letterCount, song.clip.name, song.time,
                     song.isPlaying ? " playing" : "", controller.progressBar.fillImage.fillAmount, AudioListener.volume,
@@ -405,6 +404,7 @@ namespace Example
         {
             var bar = Child(parent, "ProgressBar").AddComponent<ProgressBar>();
             bar.fillImage = MakeImage(bar.gameObject, "Fill", null);
+            bar.fillImage.fillAmount = 0;
             return bar;
         }
 
