@@ -590,9 +590,12 @@ namespace Lanvano.ExplorationGame
          // 0 - 1
          if (takenSprites[0].itemName == takenSprites[1].itemName)
          {
-            // This check takes any entry. The later checks accept only entries not already in a
-            // slot.
             inGameImages = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            {
+               inGameImages = Random.Range(0, usedImages.Length);
+            }
+
             takenSprites[0] = usedImages[inGameImages];
             img[0].sprite = usedImages[inGameImages].sprite;
          }
