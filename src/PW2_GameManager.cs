@@ -474,6 +474,9 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 		if (takenSprites[0].itemName == takenSprites[1].itemName)
 		{
 			rnd = Random.Range (0, usedImages.Count);
+			while (ArrayItemContain (takenSprites, usedImages [rnd])) {
+				rnd = Random.Range (0, usedImages.Count);
+			}
 			takenSprites [0] = usedImages [rnd];
 			img[0].sprite = usedImages[rnd].sprite;
 		}
