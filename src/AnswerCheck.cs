@@ -155,8 +155,7 @@ public class AnswerCheck : SingletonMonoBehaviour<AnswerCheck>, IAnswersOnClick 
 
 
 
-		// Adds a listener on every answer without removing, so each click may play the answer
-		// several times.
+		gameManagerInstance.summeryScreenAnswers.GetComponent<Button>().onClick.RemoveListener(audioManager.PlayButtonAnswer);
 		gameManagerInstance.summeryScreenAnswers.GetComponent<Button>().onClick.AddListener(audioManager.PlayButtonAnswer);
 
 
