@@ -270,7 +270,17 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 		if (summeryScreen.activeSelf)
 		{
 			SummeryScreenTextDisplay();
-			
+
+			// As the sibling quiz does: 3, 4 and 5 correct shake for 0.45, 0.75 and 1.5 s, once per
+			// summary; the effects are started every frame and act while their flags allow.
+			if (canShake && correctWords >= 3)
+			{
+				ShakeCamera(0.02f, correctWords == 3 ? 0.45f : correctWords == 4 ? 0.75f : 1.5f);
+			}
+			canShake = false;
+			AnimateSummeryScreen();
+			StartCoroutine(PlaySummeryParticles());
+			StartCoroutine(PlaySummerySounds());
 		}
 		if (levelSelectMenu.activeSelf)
 		{
