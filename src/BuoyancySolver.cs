@@ -90,7 +90,7 @@ public class BuoyancySolver : MonoBehaviour
 			// This math is based on a linear interpolation between fluids surface's current height
 			// And the sample point's half height.
 			// It's technically not 100% correct but good enough for buoyancy simulation given we don't have fluid flow.
-			float submergedVolumePercent = submergedDistance / (2f*currSamplePoint.halfDepth) + 0.5f;
+			float submergedVolumePercent = submergedDistance / (2f*currSamplePoint.halfDepth);
 			if (submergedVolumePercent > 1f)
 			{ 
 				submergedVolumePercent = 1f;
