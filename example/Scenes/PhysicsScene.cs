@@ -53,9 +53,9 @@ namespace Example
                 boid.maxSpeed = 2f;
                 boid.maxForce = 3f;
                 boid.boundingVolume = bounds.GetComponent<Renderer>();
-                Props(boid.separationProps, 0.5f, 1.5f, -0.5f, 0.2f, 1f);
-                Props(boid.cohensionProps, 1f, 5f, 0f, 0.6f, 1f);
-                Props(boid.alignmentProps, 1f, 5f, 0f, 0.6f, 1f);
+                Props(boid.separationProps, 0.5f, 1.5f, -0.5f, 0.2f, 3f);
+                Props(boid.cohensionProps, 1f, 5f, 0f, 0.6f, 2f);
+                Props(boid.alignmentProps, 1f, 5f, 0f, 0.6f, 2f);
                 boids.Add(boid);
             }
             foreach (WanderingBoid boid in boids)
