@@ -98,18 +98,23 @@ public class PhysicsTests
         Start();
         WanderingBoid[] boids = Object.FindObjectsOfType<WanderingBoid>();
         Bounds volume = Get<Renderer>("Flock/Bounds").bounds;
-        Vector3[] start = boids.Select(b => b.transform.position).ToArray();
+        Vector3[] last = boids.Select(b => b.transform.position).ToArray();
+        var travelled = new float[boids.Length];
         for (int i = 0; i < 60; i++)
         {
             Host.Exec("wait 0.5");
-            foreach (WanderingBoid boid in boids)
+            for (int b = 0; b < boids.Length; b++)
             {
-                Assert.True(volume.Contains(boid.transform.position));
-                Assert.Equal(0f, boid.transform.position.y);
-                Assert.True(boid.Velocity.magnitude <= boid.maxSpeed + 1e-4f);
+                Vector3 position = boids[b].transform.position;
+                Assert.True(volume.Contains(position));
+                Assert.Equal(0f, position.y);
+                Assert.True(boids[b].Velocity.magnitude <= boids[b].maxSpeed + 1e-4f);
+                Assert.All(boids.Take(b), other => Assert.True((other.transform.position - position).magnitude > 0.25f));
+                travelled[b] += (position - last[b]).magnitude;
+                last[b] = position;
             }
         }
-        Assert.All(boids.Select((b, i) => (b.transform.position - start[i]).magnitude), moved => Assert.True(moved > 0.5f));
+        Assert.All(travelled, distance => Assert.True(distance > 2f));
     }
 
     [Fact]
