@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum RACE {offering, grounder, sim};
+public enum RACE {offering, grounder, sim, Human};
 public enum GENDER {male, female};
 
 /// <summary>

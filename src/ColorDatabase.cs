@@ -35,9 +35,9 @@ public class ColorDatabase : MonoBehaviour {
 
 	public TintColor GetRandom(GENDER gender)
 	{
-		if(gender == GENDER.MALE)
+		if(gender == GENDER.male)
 		{
-			// An empty list falls back to the default tint; any gender other than MALE uses the
+			// An empty list falls back to the default tint; any gender other than male uses the
 			// female list.
 			if(maleColors.Length==0) return TintColor.DefaultMaleTint;
 			return maleColors[UnityEngine.Random.Range(0, maleColors.Length)];
@@ -51,7 +51,7 @@ public class ColorDatabase : MonoBehaviour {
 
 	public TintColor GetColor(int index, GENDER gender)
 	{
-		if(gender == GENDER.MALE)
+		if(gender == GENDER.male)
 		{
 			// An out-of-range index returns Magenta instead of throwing.
 			if(index < 0 || index >= maleColors.Length) return TintColor.Magenta;
@@ -66,7 +66,7 @@ public class ColorDatabase : MonoBehaviour {
 
 	public TintColor GetColor(string name, GENDER gender)
 	{
-		if(gender == GENDER.MALE)
+		if(gender == GENDER.male)
 		{
 			return FindByName(name, maleColors);
 		}
@@ -98,8 +98,8 @@ public class ColorDatabase : MonoBehaviour {
 			// Check if this file has content
 			if(!doc.Root.HasElements)return;
 			// Get the numbers of TintColor
-			int numOfMale 	 	= doc.Root.Elements("TintColor").Count(x => (GENDER)Enum.Parse(typeof(GENDER),x.Attribute("gender").Value)==GENDER.MALE);
-			int numOfFemale  	= doc.Root.Elements("TintColor").Count(x => (GENDER)Enum.Parse(typeof(GENDER),x.Attribute("gender").Value)==GENDER.FEMALE);
+			int numOfMale 	 	= doc.Root.Elements("TintColor").Count(x => (GENDER)Enum.Parse(typeof(GENDER),x.Attribute("gender").Value)==GENDER.male);
+			int numOfFemale  	= doc.Root.Elements("TintColor").Count(x => (GENDER)Enum.Parse(typeof(GENDER),x.Attribute("gender").Value)==GENDER.female);
 
 			maleColors = new TintColor[numOfMale];	
 			femaleColors = new TintColor[numOfFemale];
@@ -116,7 +116,7 @@ public class ColorDatabase : MonoBehaviour {
 				tempTint.mainColor 			= Utils.HexToColor(element.Element("Main").Value);
 				tempTint.secondaryColor 	= Utils.HexToColor(element.Element("Secondary").Value);
 
-				if(gender == GENDER.MALE)
+				if(gender == GENDER.male)
 				{
 					maleColors[maleIndex] = tempTint;
 					maleIndex++;

@@ -114,7 +114,7 @@ public class LoginSceneCamera : MonoBehaviour
             return;
 
 		CharacterCreateManager.Instance.SetRace(RACE.Human);
-		CharacterCreateManager.Instance.SetGender(GENDER.Male);
+		CharacterCreateManager.Instance.SetGender(GENDER.male);
 
         ChangeTarget(0);
     }
@@ -125,7 +125,7 @@ public class LoginSceneCamera : MonoBehaviour
             return;
 
 		CharacterCreateManager.Instance.SetRace(RACE.Human);
-		CharacterCreateManager.Instance.SetGender(GENDER.Female);
+		CharacterCreateManager.Instance.SetGender(GENDER.female);
 
         ChangeTarget(1);
     }
