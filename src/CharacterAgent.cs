@@ -66,8 +66,7 @@ public class CharacterAgent : MonoBehaviour {
             angle = AngleSigned(transform.forward, agent.desiredVelocity, transform.up);
         }
         
-        if(speed > 0 && gameObject.tag == "Player")
-            Debug.Log(speed);
+        locomotion.Motion(speed, angle, jump, new CharacterAgentEx.ClimbData());
     }
 
     void JumpFinished()
