@@ -50,7 +50,7 @@ public class PortraitCamera : MonoBehaviour
         TakeSnapshot();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         EquipmentManager.EquipmentChangedEvent -= OnEquipmentChanged;
         Spawner.PlayerSpawnedEvent -= OnPlayerSpawned;
