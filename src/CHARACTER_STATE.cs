@@ -1,0 +1,6 @@
+public enum CHARACTER_STATE
+{
+    Idle,
+    Interacting,
+    OscarMike
+}
