@@ -1,0 +1,9 @@
+public enum EQUIP_SLOT
+{
+    Head,
+    Body,
+    Legs,
+    Feet,
+    Hands,
+    Back
+}
