@@ -1,0 +1,6 @@
+public enum ITEM_TYPE
+{
+    Basic,
+    Consumable,
+    Equipable
+}
