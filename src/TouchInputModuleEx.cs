@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Turns taps (the primary pointer pressed and released on the same object) into PointerData: the
-/// object and world point under the pointer, found by a ray from the main camera, and whether the
-/// tap came within doubleTapTime of the previous one. The data goes to every active
+/// solid object and world point under the pointer, found by a ray from the main camera, and whether
+/// the tap came within doubleTapTime of the previous one. The data goes to every active
 /// CharacterNavigator.
 /// </summary>
 public class TouchInputModuleEx : MonoBehaviour
@@ -63,7 +63,7 @@ public class TouchInputModuleEx : MonoBehaviour
     {
         Camera cam = Camera.main;
         RaycastHit hit;
-        if (cam == null || !Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, maxDistance, raycastMask))
+        if (cam == null || !Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, maxDistance, raycastMask, QueryTriggerInteraction.Ignore))
             return null;
 
         var data = new PointerData();
