@@ -2,8 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Slides objects in from beyond an edge of the screen. The edge directions are the camera's up and
-/// right, or the world's when no camera is given.
+/// Slides objects in from beyond an edge of the screen.
 /// </summary>
 public static class Tweenings
 {
@@ -16,12 +15,12 @@ public static class Tweenings
     }
 
     /// <summary>
-    /// Puts go distance beyond the given edge and tweens it back to where it is now.
+    /// Puts go just beyond the given edge of the screen and tweens it back to where it is now.
     /// </summary>
-    public static void MoveFromOutScreen(Camera cam, float distance, GameObject go, POSITION from, bool islocal, float time, iTween.EaseType easeType)
+    public static void MoveFromOutScreen(Camera cam, float size, GameObject go, POSITION from, bool islocal, float time, iTween.EaseType easeType)
     {
         Vector3 target = islocal ? go.transform.localPosition : go.transform.position;
-        Vector3 start = CalculateDirectedPosition(cam, distance, go, from, islocal);
+        Vector3 start = CalculateDirectedPosition(cam, size, go, from, islocal);
 
         if (islocal)
             go.transform.localPosition = start;
@@ -37,24 +36,33 @@ public static class Tweenings
     }
 
     /// <summary>
-    /// Where go is, moved distance towards the given edge.
+    /// Where go would be just beyond the given edge of the screen, its other coordinate kept. size is
+    /// its extent across that edge, in pixels; its pivot is taken at its centre. A UI object is placed
+    /// in screen pixels, any other object through cam.
     /// </summary>
-    public static Vector3 CalculateDirectedPosition(Camera cam, float distance, GameObject go, POSITION towards, bool islocal)
+    public static Vector3 CalculateDirectedPosition(Camera cam, float size, GameObject go, POSITION outside, bool islocal)
     {
-        Vector3 up = cam != null ? cam.transform.up : Vector3.up;
-        Vector3 right = cam != null ? cam.transform.right : Vector3.right;
-        Vector3 position = islocal ? go.transform.localPosition : go.transform.position;
+        bool world = cam != null && !(go.transform is RectTransform);
+        Vector3 p = world ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
 
-        switch (towards)
+        switch (outside)
         {
             case POSITION.Top:
-                return position + up * distance;
+                p.y = Screen.height + size * 0.5f;
+                break;
             case POSITION.Bottom:
-                return position - up * distance;
+                p.y = -size * 0.5f;
+                break;
             case POSITION.Left:
-                return position - right * distance;
+                p.x = -size * 0.5f;
+                break;
             default:
-                return position + right * distance;
+                p.x = Screen.width + size * 0.5f;
+                break;
         }
+
+        if (world)
+            p = cam.ScreenToWorldPoint(p);
+        return islocal && go.transform.parent != null ? go.transform.parent.InverseTransformPoint(p) : p;
     }
 }
