@@ -39,6 +39,7 @@ namespace UnityEngine
 
         public bool SetDestination(Vector3 target)
         {
+            target.y = nextPosition.y; // the navmesh is flat: a point on a wall or roof is taken at the agent's height
             m_Destination = target;
             m_HasPath = true;
             return true;
