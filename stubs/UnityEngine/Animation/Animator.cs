@@ -96,6 +96,14 @@ namespace UnityEngine
         }
 
         [Serializable]
+        class ClipEvent
+        {
+            public int state, layer;
+            public float time;
+            public string function, parameter;
+        }
+
+        [Serializable]
         class Binding
         {
             public StateMachineBehaviour behaviour;
@@ -111,6 +119,7 @@ namespace UnityEngine
         List<Layer> m_Layers = new List<Layer>();
         Dictionary<int, Parameter> m_Parameters = new Dictionary<int, Parameter>();
         List<Binding> m_Behaviours = new List<Binding>();
+        List<ClipEvent> m_Events = new List<ClipEvent>();
         List<int> m_Warned = new List<int>();
         Vector3 m_DeltaPosition;
         Quaternion m_DeltaRotation = Quaternion.identity;
@@ -162,6 +171,22 @@ namespace UnityEngine
         {
             GetLayer(layer);
             m_Behaviours.Add(new Binding { behaviour = behaviour, state = state == null ? 0 : StringToHash(state), layer = layer, owner = GetInstanceID() });
+        }
+
+        /// <summary>An animation event of the state's clip: SendMessage(function, parameter) each time the state passes normalizedTime.</summary>
+        public void AddEvent(string state, float normalizedTime, string function, string parameter = null, int layer = 0)
+        {
+            m_Events.Add(new ClipEvent { state = StringToHash(state), layer = layer, time = normalizedTime, function = function, parameter = parameter });
+        }
+
+        void FireEvents(Playing p, int layer, float from)
+        {
+            foreach (ClipEvent e in m_Events.ToArray())
+                if (e.layer == layer && e.state == p.state.hash && Math.Floor(p.time / p.state.length - e.time) > Math.Floor(from / p.state.length - e.time))
+                {
+                    if (e.parameter == null) SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
+                    else SendMessage(e.function, e.parameter, SendMessageOptions.DontRequireReceiver);
+                }
         }
         #endregion
 
@@ -467,6 +492,7 @@ namespace UnityEngine
                     Switch(l, i, l.states[0], 0f);
 
                 l.current.time += dt;
+                FireEvents(l.current, i, l.current.time - dt);
                 if (l.next != null)
                 {
                     l.next.time += dt;
