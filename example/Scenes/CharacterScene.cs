@@ -69,6 +69,10 @@ namespace Example
             portrait.portraitPoint.localPosition = new Vector3(0f, 1.6f, 1.2f);
             portrait.portraitPoint.localEulerAngles = new Vector3(0f, 180f, 0f);
 
+            var tints = Child(root, "ColorDatabase", Vector3.zero).AddComponent<ColorDatabase>();
+            tints.colorDataXml = Resources.Load<TextAsset>("Character/TintColors");
+            tints.LoadData(); // what the editor's Reset put in the scene
+
             var inventory = Child(root, "InventoryManager", Vector3.zero).AddComponent<InventoryManager>();
             inventory.startingItems = new[]
             {
@@ -307,11 +311,15 @@ namespace Example
         static void BuildEquipToggles(GameObject canvas, GameObject player)
         {
             var panel = Ui(canvas, "Equipment", new Vector2(-520f, 200f), new Vector2(200f, 240f));
+            var headGroup = panel.AddComponent<ToggleGroup>();
+            headGroup.allowSwitchOff = true;
             var items = new[] { Equipable(11, "Cap", EQUIP_SLOT.Head), Equipable(12, "Helmet", EQUIP_SLOT.Head), Equipable(13, "Jacket", EQUIP_SLOT.Body), Equipable(14, "Boots", EQUIP_SLOT.Feet) };
             for (int i = 0; i < items.Length; i++)
             {
                 var go = Ui(panel, items[i].title, new Vector2(0f, 90f - 60f * i), new Vector2(180f, 50f));
                 var toggle = go.AddComponent<Toggle>();
+                if (items[i].equipSlot == EQUIP_SLOT.Head)
+                    toggle.group = headGroup;
                 Label(go, "Label", Vector2.zero, items[i].title);
                 var equipToggle = go.AddComponent<EquipableItemToggle>();
                 equipToggle.itemData = items[i];
@@ -393,6 +401,7 @@ namespace Example
                 sb.AppendLine("Player animator Speed=" + F(animator.GetFloat("Speed")) + " RotationAngle=" + F(animator.GetFloat("RotationAngle"))
                     + " RandomIdle=" + animator.GetInteger("RandomIdle") + " RandomIndex=" + animator.GetInteger("RandomIndex"));
                 var material = player.transform.Find("Body").GetComponent<Renderer>().sharedMaterial;
+                sb.AppendLine("Player head Smile=" + F(player.transform.Find("Head").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0)));
                 sb.AppendLine("Player colours main=" + Utils.ColorToHex(material.GetColor("_MainColor")) + " secondary=" + Utils.ColorToHex(material.GetColor("_SecondaryColor")));
                 var worn = player.GetComponent<CharacterEquipment>().GetItems();
                 sb.AppendLine("Player wears: " + (worn == null ? "nothing" : string.Join(", ", Array.ConvertAll(worn, i => i.equipSlot + "=" + i.title))));
@@ -401,13 +410,26 @@ namespace Example
             {
                 var animator = remote.GetComponent<Animator>();
                 sb.AppendLine("RemotePlayer at " + V(remote.transform.position) + " facing " + F(remote.transform.eulerAngles.y)
-                    + ", animator Speed=" + F(animator.GetFloat("Speed")) + " RotationAngle=" + F(animator.GetFloat("RotationAngle")));
+                    + ", animator Speed=" + F(animator.GetFloat("Speed")) + " RotationAngle=" + F(animator.GetFloat("RotationAngle"))
+                    + ", head Smile=" + F(remote.transform.Find("Head").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0)));
             }
             var door = Host.Find("World/Door");
             sb.AppendLine("Door leaves at " + F(door.transform.Find("Door1").localEulerAngles.y) + " and " + F(door.transform.Find("Door2").localEulerAngles.y) + " degrees");
             var gas = Host.Find("World/Gas");
             sb.AppendLine("Gas particles " + (gas.GetComponentInChildren<ParticleSystem>().isPlaying ? "playing" : "stopped")
                 + ", sounds played: " + string.Join(", ", gas.GetComponent<AudioSource>().Played.ConvertAll(c => c.name)));
+            if (ColorDatabase.Instance != null)
+            {
+                sb.Append("Tint catalogue:");
+                foreach (GENDER gender in new[] { GENDER.male, GENDER.female })
+                {
+                    sb.Append(" " + gender);
+                    for (int i = 0; ColorDatabase.Instance.GetColor(i, gender).name != "Magenta"; i++)
+                        sb.Append(" " + ColorDatabase.Instance.GetColor(i, gender).name);
+                    sb.Append(";");
+                }
+                sb.AppendLine();
+            }
             var window = Host.Find("World/Canvas/Inventory");
             sb.AppendLine(window == null ? "Inventory window closed" : "Inventory window at " + V(window.transform.position));
             var portrait = Host.Find("World/PortraitCamera").GetComponent<Camera>();
