@@ -273,19 +273,19 @@ namespace Example
 
         static void BuildInventoryWindow(GameObject canvas)
         {
-            var window = Ui(canvas, "Inventory", new Vector2(0f, -200f), new Vector2(600f, 300f));
+            var window = Ui(canvas, "Inventory", new Vector2(380f, -240f), new Vector2(480f, 240f));
             window.AddComponent<Image>();
             var view = window.AddComponent<InventoryView>();
-            view.labelText = Label(window, "Title", new Vector2(0f, 130f), "Inventory");
+            view.labelText = Label(window, "Title", new Vector2(-120f, 100f), "Inventory");
 
-            var tabs = Ui(window, "Tabs", new Vector2(0f, 90f), new Vector2(560f, 40f));
+            var tabs = Ui(window, "Tabs", new Vector2(0f, 60f), new Vector2(460f, 40f));
             var group = tabs.AddComponent<ToggleGroup>();
             var tabPanel = tabs.AddComponent<InventoryTabPanel>();
             var types = new[] { ITEM_TYPE.Basic, ITEM_TYPE.Consumable, ITEM_TYPE.Equipable };
             tabPanel.tabToggles = new InventoryTabButton[types.Length];
             for (int i = 0; i < types.Length; i++)
             {
-                var tab = Ui(tabs, types[i].ToString(), new Vector2(-180f + 180f * i, 0f), new Vector2(160f, 40f));
+                var tab = Ui(tabs, types[i].ToString(), new Vector2(-150f + 150f * i, 0f), new Vector2(140f, 40f));
                 var toggle = tab.AddComponent<Toggle>();
                 toggle.group = group;
                 toggle.isOn = i == 0;
@@ -294,7 +294,7 @@ namespace Example
                 tabPanel.tabToggles[i].type = types[i];
             }
 
-            var slotPanel = Ui(window, "Slots", new Vector2(0f, -20f), new Vector2(560f, 160f)).AddComponent<InventorySlotPanel>();
+            var slotPanel = Ui(window, "Slots", new Vector2(0f, -40f), new Vector2(460f, 120f)).AddComponent<InventorySlotPanel>();
             var slot = new GameObject("Slot", typeof(RectTransform));
             var inventorySlot = slot.AddComponent<InventorySlot>();
             inventorySlot.icon = Ui(slot, "Icon", Vector2.zero, new Vector2(64f, 64f)).AddComponent<Image>();
@@ -302,7 +302,7 @@ namespace Example
             Engine.MakePrefab(slot);
             slotPanel.slotPrefab = inventorySlot;
 
-            var close = Ui(window, "Close", new Vector2(260f, 130f), new Vector2(60f, 30f));
+            var close = Ui(window, "Close", new Vector2(200f, 100f), new Vector2(60f, 30f));
             close.AddComponent<Image>();
             close.AddComponent<Button>().onClick.AddListener(view.Close);
             Label(close, "Label", Vector2.zero, "Close");

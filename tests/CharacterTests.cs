@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CharacterTests
+{
+    static GameObject Player { get { return Host.Find("World/Player"); } }
+    static GameObject Remote { get { return Host.Find("World/RemotePlayer"); } }
+    static GameObject Runner { get { return Host.Find("World/Runner"); } }
+
+    static void Start()
+    {
+        PlayerPrefs.DeleteAll();
+        Host.Start("character");
+    }
+
+    static string Tap(Vector3 world, bool twice = false)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        string output = Host.Exec(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", p.x, p.y)) + Host.Exec("key Mouse0");
+        return twice ? output + Host.Exec("key Mouse0") : output;
+    }
+
+    static string Wait(float seconds)
+    {
+        return Host.Exec(string.Format(CultureInfo.InvariantCulture, "wait {0}", seconds));
+    }
+
+    static float Flat(Vector3 a, Vector3 b)
+    {
+        return Vector2.Distance(new Vector2(a.x, a.z), new Vector2(b.x, b.z));
+    }
+
+    static string RunnerState()
+    {
+        return Runner.GetComponent<CharacterAgentSM>().GetStateMachine().CurrentState.GetType().Name;
+    }
+
+    static string Worn()
+    {
+        EquipableItem[] items = Player.GetComponent<CharacterEquipment>().GetItems();
+        return items == null ? "" : string.Join(",", items.Select(i => i.equipSlot + "=" + i.title));
+    }
+
+    #region Jobs
+    [Theory]
+    [InlineData(false, 1.9f, 2f)]
+    [InlineData(true, 4f, 5f)]
+    public void TapOnTheGroundWalksThereAndADoubleTapRuns(bool doubleTap, float minPace, float maxPace)
+    {
+        Start();
+        var target = new Vector3(4f, 0f, -3f);
+        Tap(target, doubleTap);
+
+        float pace = 0f;
+        for (int i = 0; i < 120; i++)
+        {
+            Engine.Step(1);
+            pace = Math.Max(pace, Player.GetComponent<Animator>().GetFloat("Speed"));
+        }
+        Wait(2f);
+
+        Assert.InRange(pace, minPace, maxPace);
+        Assert.True(Flat(Player.transform.position, target) <= 0.5f);
+        Assert.Equal(CHARACTER_STATE.OscarMike, Player.GetComponent<CharacterNavigator>().CurrentState);
+        Assert.True(Player.GetComponent<Animator>().GetFloat("Speed") < 0.05f);
+    }
+
+    [Fact]
+    public void ATapOnTheInventoryWindowIsIgnored()
+    {
+        Start();
+        Wait(1f);
+
+        Host.Exec("mouse 1020 120");
+        Host.Exec("key Mouse0");
+        Wait(1f);
+
+        Assert.Equal(Vector3.zero, Player.transform.position);
+        Assert.Equal(CHARACTER_STATE.Idle, Player.GetComponent<CharacterNavigator>().CurrentState);
+    }
+
+    [Theory]
+    [InlineData("Building", "Building interacts")]
+    [InlineData("NPC", "NPC interacts")]
+    [InlineData("Player", null)]
+    public void TapOnABuildingOrNpcWalksThereThenInteracts(string target, string expected)
+    {
+        Start();
+        GameObject go = Host.Find("World/" + target);
+        Vector3 centre = go.GetComponent<Collider>().bounds.center;
+
+        string output = Tap(centre) + Wait(3f);
+
+        if (expected == null)
+        {
+            Assert.DoesNotContain("interacts", output);
+            Assert.Equal(Vector3.zero, Player.transform.position);
+            return;
+        }
+        Assert.Contains(expected, output);
+        Assert.True(Flat(Player.transform.position, centre) < 2f);
+        Assert.False(Player.GetComponent<NavMeshAgent>().hasPath);
+    }
+
+    [Fact]
+    public void TheStickRunsRelativeToTheCameraAndTheRunnerFallsOffTheGround()
+    {
+        Start();
+        Vector3 start = Runner.transform.position;
+        Assert.Equal("IdleState", RunnerState());
+
+        Host.Exec("axis Horizontal 1");
+        Wait(0.5f);
+
+        Assert.Equal("RunningState", RunnerState());
+        Assert.True(Runner.transform.position.x - start.x > 1f);
+        Wait(0.5f);
+        Vector3 before = Runner.transform.position;
+        Wait(0.2f);
+        Vector3 step = Runner.transform.position - before;
+        Assert.True(step.x > 1.5f && Math.Abs(step.z) < 0.1f * step.x);
+
+        Wait(3f);
+
+        Assert.Equal("FallingState", RunnerState());
+        Assert.True(Runner.transform.position.y < -1f);
+    }
+
+    [Fact]
+    public void ClickingTheChestUsesItUnlessItIsBusy()
+    {
+        Start();
+
+        Assert.Contains("Chest is used by Runner", Host.Exec("click World/Chest"));
+        Wait(1f);
+        Assert.DoesNotContain("used", Host.Exec("click World/Chest"));
+        Wait(1.5f);
+        Assert.Contains("Chest is used by Runner", Host.Exec("click World/Chest"));
+    }
+
+    [Fact]
+    public void SpawnPutsTheSavedColoursAndEquipmentOnThePlayer()
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetString("MainColor", "FF000080");
+        PlayerPrefs.SetString("SecColor", "00FF00FF");
+        PlayerPrefs.SetString("Equipment", "13,Body,Jacket;14,Feet,Boots");
+        Host.Start("character");
+
+        Material material = Player.transform.Find("Body").GetComponent<Renderer>().sharedMaterial;
+        Assert.Equal("FF000080", Utils.ColorToHex(material.GetColor("_MainColor")));
+        Assert.Equal("00FF00FF", Utils.ColorToHex(material.GetColor("_SecondaryColor")));
+        Assert.Same(material, Player.transform.Find("Head").GetComponent<Renderer>().sharedMaterial);
+        Assert.Equal("Body=Jacket,Feet=Boots", Worn());
+        Assert.True(Player.transform.Find("Models/Jacket").gameObject.activeSelf);
+        Assert.False(Player.transform.Find("Models/Cap").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnEquipToggleThatIsOnEquipsItsItemAndThePortraitIsRetaken()
+    {
+        Start();
+        Camera portrait = Host.Find("World/PortraitCamera").GetComponent<Camera>();
+        Assert.Equal(1, portrait.renderCount);
+
+        Host.Exec("toggle World/Canvas/Equipment/Cap on");
+        Host.Exec("toggle World/Canvas/Equipment/Jacket on");
+        Host.Exec("toggle World/Canvas/Equipment/Helmet on");
+        Host.Exec("toggle World/Canvas/Equipment/Jacket off");
+
+        Assert.Equal("Head=Helmet,Body=Jacket", Worn());
+        Assert.False(Player.transform.Find("Models/Cap").gameObject.activeSelf);
+        Assert.True(Player.transform.Find("Models/Helmet").gameObject.activeSelf);
+        Assert.Equal(4, portrait.renderCount);
+        Assert.Equal("12,Head,Helmet;13,Body,Jacket", PlayerPrefs.GetString("Equipment"));
+        Assert.Equal(Player.transform.TransformPoint(new Vector3(0f, 1.6f, 1.2f)), portrait.transform.position);
+    }
+
+    [Fact]
+    public void TheInventoryWindowSlidesInShowsTheStacksOfATabAndSlidesOutToClose()
+    {
+        Start();
+        Transform window = Host.Find("World/Canvas/Inventory").transform;
+        Assert.True(window.position.y < 0f);
+
+        Wait(0.6f);
+        Assert.True(Vector3.Distance(new Vector3(1020f, 120f, 0f), window.position) < 0.01f);
+        Assert.Equal("5", Host.Find("World/Canvas/Inventory/Slots/Slot0/Count").GetComponent<Text>().text);
+
+        Host.Exec("click World/Canvas/Inventory/Tabs/Consumable");
+        Wait(0.1f);
+        Assert.Equal("Apple", Host.Find("World/Canvas/Inventory/Slots/Slot0/Icon").GetComponent<Image>().sprite.name);
+        Assert.Equal("3", Host.Find("World/Canvas/Inventory/Slots/Slot0/Count").GetComponent<Text>().text);
+        Assert.Equal("1", Host.Find("World/Canvas/Inventory/Slots/Slot1/Count").GetComponent<Text>().text);
+
+        Host.Exec("click World/Canvas/Inventory/Close");
+        Wait(0.2f);
+        Assert.NotNull(Host.Find("World/Canvas/Inventory"));
+        Wait(0.4f);
+        Assert.Null(Host.Find("World/Canvas/Inventory"));
+    }
+
+    [Fact]
+    public void TheRemoteCopyFollowsTheOwnerAFractionOfASecondBehind()
+    {
+        Start();
+        Tap(new Vector3(8f, 0f, -4f));
+        var track = new List<KeyValuePair<float, Vector3>>();
+        for (int i = 0; i < 60; i++)
+        {
+            Engine.Step(1);
+            track.Add(new KeyValuePair<float, Vector3>(Time.realtimeSinceStartup, Player.transform.position));
+        }
+
+        float then = Time.realtimeSinceStartup - 0.15f;
+        Vector3 expected = track.Last(p => p.Key <= then + 0.001f).Value;
+        Assert.True(Vector3.Distance(expected, Remote.transform.position) < 0.15f);
+        Assert.True(Vector3.Distance(Player.transform.position, Remote.transform.position) > 0.5f);
+        Assert.Equal(Player.transform.rotation.eulerAngles.y, Remote.transform.rotation.eulerAngles.y, 0);
+        Assert.Equal(Player.GetComponent<Animator>().GetFloat("Speed"), Remote.GetComponent<Animator>().GetFloat("Speed"), 0);
+        Assert.False(Remote.GetComponent<CharacterNavigator>().enabled);
+        Assert.False(Player.GetComponent<NetworkPlayer>().enabled);
+    }
+
+    [Fact]
+    public void AnimationHelpersPickVariantsSwitchPropsAndRunTheirEvents()
+    {
+        Start();
+        Animator animator = Player.GetComponent<Animator>();
+        Assert.InRange(animator.GetInteger("RandomIdle"), 1, 3);
+        Assert.InRange(animator.GetInteger("RandomIndex"), 0, 4);
+        Func<string, bool> shown = name => Player.transform.Find("Props/" + name) != null && Player.transform.Find("Props/" + name).gameObject.activeSelf;
+
+        Wait(0.3f);
+        Assert.True(shown("Umbrella"));
+        Assert.False(shown("Broom"));
+        Wait(0.5f);
+        Assert.True(shown("Broom"));
+        Assert.True(shown("Sparkle(Clone)"));
+        Wait(0.6f);
+        Assert.Null(Player.transform.Find("Props/Sparkle(Clone)"));
+        Wait(0.5f);
+        Assert.False(shown("Broom"));
+        Assert.False(shown("Umbrella"));
+    }
+
+    [Fact]
+    public void TheEyesFixRestoresTheEyesAndClearsTheFaceOnDisable()
+    {
+        Start();
+        var head = Player.transform.Find("Head").GetComponent<SkinnedMeshRenderer>();
+        Transform eye = Player.transform.Find("Head/LeftEye");
+        Vector3 rest = eye.localPosition;
+        Assert.Equal(0f, Remote.transform.Find("Head").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
+
+        eye.localPosition += Vector3.up;
+        eye.localRotation = Quaternion.Euler(30f, 0f, 0f);
+        Player.GetComponent<CharacterEyesFix>().enabled = false;
+
+        Assert.Equal(rest, eye.localPosition);
+        Assert.Equal(Quaternion.identity, eye.localRotation);
+        Assert.Equal(0f, head.GetBlendShapeWeight(0));
+    }
+
+    [Fact]
+    public void TheDoorOpensForOthersButNotThePlayerAndTheGasPlaysOnEntry()
+    {
+        Start();
+        Transform door1 = Host.Find("World/Door/Door1").transform;
+        Player.GetComponent<PhotonView>().enabled = false;
+        Tap(new Vector3(-6f, 0f, -4f));
+        Wait(2.5f);
+        Assert.Equal(0f, door1.localEulerAngles.y, 1);
+
+        Player.GetComponent<PhotonView>().enabled = true;
+        Wait(1f);
+        Assert.Equal(270f, door1.localEulerAngles.y, 1);
+        Assert.Equal(90f, Host.Find("World/Door/Door2").transform.localEulerAngles.y, 1);
+
+        Tap(new Vector3(6f, 0f, -4f));
+        Wait(3f);
+        Assert.Equal(0f, door1.localEulerAngles.y, 1);
+        var gas = Host.Find("World/Gas");
+        Assert.True(gas.GetComponentInChildren<ParticleSystem>().isPlaying);
+        Assert.NotEmpty(gas.GetComponent<AudioSource>().Played);
+
+        Tap(new Vector3(0f, 0f, -8f));
+        Wait(3f);
+        Assert.False(gas.GetComponentInChildren<ParticleSystem>().isPlaying);
+    }
+    #endregion
+}
