@@ -295,4 +295,143 @@ public class CharacterTests
         Assert.False(gas.GetComponentInChildren<ParticleSystem>().isPlaying);
     }
     #endregion
+
+    #region Rules
+    [Theory]
+    [InlineData(0f, "IdleState")]
+    [InlineData(1f, "RunningState")]
+    public void ADroppedRunnerFallsThenLandsIdleOrRunningByItsInput(float input, string landed)
+    {
+        Start();
+        Runner.transform.position += Vector3.up * 3f;
+        Host.Exec("axis Vertical " + input.ToString(CultureInfo.InvariantCulture));
+        Engine.Step(3);
+        Assert.Equal("FallingState", RunnerState());
+
+        Wait(1.5f);
+
+        Assert.Equal(landed, RunnerState());
+        Assert.True(Math.Abs(Runner.transform.position.y) < 0.05f);
+        Assert.False(Runner.GetComponent<Rigidbody>().useGravity);
+    }
+
+    [Fact]
+    public void StacksHoldFiveOfAnItemAndVanishWhenEmptied()
+    {
+        Start();
+        InventoryManager inventory = InventoryManager.Instance;
+        var apple = new ItemDTO(1, "Apple", ITEM_TYPE.Consumable, null);
+
+        Assert.True(inventory.AddItem(apple));
+        Assert.True(inventory.AddItem(apple));
+        Assert.False(inventory.AddItem(apple));
+        Assert.Equal(5, inventory.GetItemsOfType(ITEM_TYPE.Consumable).First(st => st.item.id == 1).count);
+        Assert.Equal(7, inventory.startingItems.Count(i => i.id == 3));
+        Assert.Equal(5, inventory.GetItemsOfType(ITEM_TYPE.Basic).Single().count);
+
+        var tab = new ItemTab(new[] { apple, apple });
+        Assert.Equal(1, tab.RemoveItem(1));
+        Assert.Equal(0, tab.RemoveItem(1));
+        Assert.False(tab.Contains(1));
+        Assert.Equal(0, tab.RemoveItem(99));
+        Assert.Null(tab.GetItem(1));
+    }
+
+    [Theory]
+    [InlineData(InventoryManager.INVENTORY_STATE.InGame, "Basic,Consumable,Equipable", "Stone")]
+    [InlineData(InventoryManager.INVENTORY_STATE.Shop, "Consumable", "Apple,Potion")]
+    [InlineData(InventoryManager.INVENTORY_STATE.Equip, "Equipable", "Cap")]
+    public void EachInventoryModeShowsItsTabsAndOpensOnTheFirst(InventoryManager.INVENTORY_STATE mode, string tabs, string icons)
+    {
+        Start();
+        GameObject window = Host.Find("World/Canvas/Inventory");
+
+        window.GetComponentInChildren<InventoryTabPanel>().Setup(mode, window.GetComponent<InventoryView>().ChangeTab);
+        Engine.Step(1);
+
+        Assert.Equal(tabs, string.Join(",", window.transform.Find("Tabs").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
+        Assert.Equal(icons, string.Join(",", window.transform.Find("Slots").Cast<Transform>().Select(t => t.Find("Icon").GetComponent<Image>().sprite.name)));
+    }
+
+    [Fact]
+    public void SlotsTakeOnlyTheirKindAndGiveBackWhatTheyHeld()
+    {
+        Start();
+        var equipment = Player.GetComponent<CharacterEquipment>();
+
+        Assert.Null(equipment.GetItems());
+        Assert.Contains("Unable to find suitable equip slot", CaptureLog(() => Assert.False(equipment.Equip(new EquipableItem(20, "Gloves", EQUIP_SLOT.Hands)))));
+        Assert.Contains("No model named Crown", CaptureLog(() => Assert.False(equipment.Equip(new EquipableItem(21, "Crown", EQUIP_SLOT.Head)))));
+        Assert.True(equipment.Equip(new EquipableItem(11, "Cap", EQUIP_SLOT.Head)));
+        Assert.True(equipment.Equip(new EquipableItem(14, "Boots", EQUIP_SLOT.Feet)));
+
+        List<EquipableItem> removed = equipment.RemoveItemsInSlots(new[] { EQUIP_SLOT.Head, EQUIP_SLOT.Body });
+
+        Assert.Equal("Cap", removed.Single().title);
+        Assert.False(Player.transform.Find("Models/Cap").gameObject.activeSelf);
+        Assert.Equal("Feet=Boots", Worn());
+        Assert.Null(equipment.RemoveItemsInSlots(new[] { EQUIP_SLOT.Head }));
+    }
+
+    static string CaptureLog(Action action)
+    {
+        var output = new System.IO.StringWriter();
+        var old = Console.Out;
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(old); }
+        return output.ToString();
+    }
+
+    [Theory]
+    [InlineData(null, null)]
+    [InlineData("#336699", "336699FF")]
+    [InlineData("10203040", "10203040")]
+    public void SavedColoursRoundTripThroughHexAndDefaultToTheMaleTint(string saved, string shown)
+    {
+        PlayerPrefs.DeleteAll();
+        if (saved != null)
+            PlayerPrefs.SetString("MainColor", saved);
+        Host.Start("character");
+
+        Color main = Player.transform.Find("Body").GetComponent<Renderer>().sharedMaterial.GetColor("_MainColor");
+        Color expected = shown == null ? TintColor.DefaultMaleTint.mainColor : Utils.HexToColor(shown);
+        Assert.Equal(shown ?? Utils.ColorToHex(TintColor.DefaultMaleTint.mainColor), Utils.ColorToHex(main));
+        Assert.True(Math.Abs(expected.r - main.r) < 0.5f / 255f && Math.Abs(expected.b - main.b) < 0.5f / 255f);
+    }
+
+    [Theory]
+    [InlineData(GENDER.male, "Blue,Green,Red")]
+    [InlineData(GENDER.female, "Yellow,Pink")]
+    public void TheTintCatalogueGivesIndexedNamedAndRandomTintsPerGender(GENDER gender, string names)
+    {
+        Start();
+        ColorDatabase catalogue = ColorDatabase.Instance;
+        string[] expected = names.Split(',');
+
+        Assert.Equal(expected, Enumerable.Range(0, expected.Length).Select(i => catalogue.GetColor(i, gender).name));
+        Assert.Equal("Magenta", catalogue.GetColor(expected.Length, gender).name);
+        Assert.Equal("Magenta", catalogue.GetColor(-1, gender).name);
+        Assert.Equal(expected[1], catalogue.GetColor(expected[1], gender).name);
+        Assert.Equal(catalogue.GetColor(1, gender).mainColor, catalogue.GetColor(expected[1], gender).mainColor);
+        Assert.Equal("Magenta", catalogue.GetColor("Purple", gender).name);
+        Assert.Contains(catalogue.GetRandom(gender).name, expected);
+    }
+
+    [Fact]
+    public void TheRemoteCopyKeepsGoingAtItsLastSpeedWhenUpdatesStop()
+    {
+        Start();
+        Tap(new Vector3(8f, 0f, -4f));
+        Wait(0.6f);
+        Player.GetComponent<PhotonView>().enabled = false;
+        Engine.Step(1);
+        Vector3 last = Remote.transform.position;
+        Wait(0.5f);
+        Vector3 moved = Remote.transform.position - last;
+
+        Assert.True(moved.magnitude > 1.5f && moved.magnitude < 3.5f);
+        Assert.True(Vector3.Dot(moved.normalized, (new Vector3(8f, 0f, -4f) - last).normalized) > 0.9f);
+    }
+    #endregion
 }
