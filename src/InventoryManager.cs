@@ -21,9 +21,6 @@ public class InventoryManager : SingletonMonoBehaviour<InventoryManager>
 
     void Awake()
     {
-        if (startingItems == null)
-            return;
-
         foreach (var item in startingItems)
             AddItem(item);
     }
