@@ -433,5 +433,32 @@ public class CharacterTests
         Assert.True(moved.magnitude > 1.5f && moved.magnitude < 3.5f);
         Assert.True(Vector3.Dot(moved.normalized, (new Vector3(8f, 0f, -4f) - last).normalized) > 0.9f);
     }
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void TheDanceVariantIsSixFromADoubleMultiplierAndNeverSixBelow(int multiplier)
+    {
+        PlayerPrefs.DeleteAll();
+        Host.Start("disco");
+        SingletonMonoBehaviour<DiscoGameController>.Instance.multiplier = multiplier;
+        var dancer = new GameObject("Dancer");
+        var animator = dancer.AddComponent<Animator>();
+        animator.DefineState("Dance");
+        var picker = ScriptableObject.CreateInstance<RandomAnimationPicker>();
+        animator.AddBehaviour(picker);
+        var picks = new List<int>();
+
+        for (int i = 0; i < 200; i++)
+        {
+            animator.Rebind();
+            Engine.Step(1);
+            picks.Add(animator.GetInteger("RandomIdle"));
+        }
+
+        if (multiplier >= 2)
+            Assert.All(picks, p => Assert.Equal(6, p));
+        else
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 7, 8, 9 }, picks.Distinct().OrderBy(p => p));
+    }
     #endregion
 }
