@@ -1,3 +1,4 @@
+using Lanvano.Backend.Client;
 using UnityEngine;
 
 using UnityEngine.UI;
@@ -22,11 +23,12 @@ public class RegisterManager : MonoBehaviour
 		if(password.StrText != confirmPassword.StrText)
 		{
 			valid = false;
-			PopupManager.Instance.MessagePopup("Passwords do not match!");		
+			PopupManager.Instance.MessagePopup("Passwords do not match!", null);		
 		}
 		
 		if (valid)
-			TestOnMessageOK();
+			ClientApi.RegisterUser(new RegisterUserRequest { Username = username.StrText, Password = password.StrText, Age = int.Parse(age.text) },
+			                       result => OnRegisterSuccess(), error => OnRegisterError(error.Message));
 	}
 	
 	private void OnRegisterSuccess()
@@ -39,7 +41,7 @@ public class RegisterManager : MonoBehaviour
 	
 	private void OnRegisterError(string error)
 	{
-		TestOnMessageOK();
+		PopupManager.Instance.MessagePopup(error, null);
 	}
 	
 	private void TestOnMessageOK()
