@@ -40,36 +40,36 @@ namespace Example
             Transform ui = canvasGo.transform;
 
             // In-game panel
-            RectTransform inGame = Rect("InGame", ui, Vector2.zero, new Vector2(1280f, 720f));
+            RectTransform inGame = SceneParts.Rect("InGame", ui, Vector2.zero, new Vector2(1280f, 720f));
             var panelToggle = inGame.gameObject.AddComponent<ToggleAnimation>();
             panelToggle.offPosition = new Vector2(0f, -720f);
 
-            Text dayText = Label("Day", inGame, new Vector2(-560f, 320f));
-            Text targetText = Label("Target", inGame, new Vector2(-440f, 320f));
-            Text coinsLabel = Label("CoinsLabel", inGame, new Vector2(-300f, 320f), "Coins");
-            Text coinsText = Label("Coins", inGame, new Vector2(-220f, 320f), "0");
+            Text dayText = SceneParts.Label("Day", inGame, new Vector2(-560f, 320f));
+            Text targetText = SceneParts.Label("Target", inGame, new Vector2(-440f, 320f));
+            Text coinsLabel = SceneParts.Label("CoinsLabel", inGame, new Vector2(-300f, 320f), "Coins");
+            Text coinsText = SceneParts.Label("Coins", inGame, new Vector2(-220f, 320f), "0");
             var earned = coinsText.gameObject.AddComponent<AnimatedNumbers>();
-            var timer = Label("Timer", inGame, new Vector2(560f, 320f)).gameObject.AddComponent<BurgerTimer>();
+            var timer = SceneParts.Label("Timer", inGame, new Vector2(560f, 320f)).gameObject.AddComponent<BurgerTimer>();
             timer.text = timer.GetComponent<Text>();
 
-            RectTransform progressRect = Rect("Progress", inGame, new Vector2(0f, 320f), new Vector2(300f, 30f));
+            RectTransform progressRect = SceneParts.Rect("Progress", inGame, new Vector2(0f, 320f), new Vector2(300f, 30f));
             var progress = progressRect.gameObject.AddComponent<BurgerProgressBar>();
             progress.fill = Picture("Fill", progressRect, Vector2.zero, new Vector2(300f, 30f), null);
             progress.fill.fillAmount = 0f;
-            progress.fillStart = Rect("FillStart", progressRect, new Vector2(-150f, 0f), Vector2.zero);
-            progress.fillEnd = Rect("FillEnd", progressRect, new Vector2(150f, 0f), Vector2.zero);
+            progress.fillStart = SceneParts.Rect("FillStart", progressRect, new Vector2(-150f, 0f), Vector2.zero);
+            progress.fillEnd = SceneParts.Rect("FillEnd", progressRect, new Vector2(150f, 0f), Vector2.zero);
             progress.particles = Particles("Sparkles", progressRect);
 
-            RectTransform boardRect = Rect("Board", inGame, new Vector2(400f, 150f), new Vector2(360f, 200f));
+            RectTransform boardRect = SceneParts.Rect("Board", inGame, new Vector2(400f, 150f), new Vector2(360f, 200f));
             boardRect.gameObject.AddComponent<AudioSource>();
             var board = boardRect.gameObject.AddComponent<BurgerBoard>();
-            Label("Text", boardRect, Vector2.zero);
+            SceneParts.Label("Text", boardRect, Vector2.zero);
             board.inspirationLabel = Picture("Label", boardRect, new Vector2(0f, -140f), new Vector2(300f, 80f), null);
             board.inspirationSprites = new[] { Art("Labels/Good"), Art("Labels/Great"), Art("Labels/Excellent") };
             board.inspirationSounds = new[] { Clip("Praise"), Clip("Praise"), Clip("Praise") };
             board.particles = Particles("Sparkles", boardRect);
-            board.particleStartPos = Rect("LabelStart", boardRect, new Vector2(-150f, -140f), Vector2.zero);
-            board.particleEndPos = Rect("LabelEnd", boardRect, new Vector2(150f, -140f), Vector2.zero);
+            board.particleStartPos = SceneParts.Rect("LabelStart", boardRect, new Vector2(-150f, -140f), Vector2.zero);
+            board.particleEndPos = SceneParts.Rect("LabelEnd", boardRect, new Vector2(150f, -140f), Vector2.zero);
 
             var scripts = new GameObject("Scripts");
             scripts.SetActive(false);
@@ -77,13 +77,13 @@ namespace Example
             var globalManager = scripts.AddComponent<BurgerGlobalManager>();
             var audioManager = scripts.AddComponent<BurgerAudioManager>();
 
-            RectTransform plateRect = Rect("Plate", inGame, new Vector2(0f, -180f), new Vector2(240f, 120f));
+            RectTransform plateRect = SceneParts.Rect("Plate", inGame, new Vector2(0f, -180f), new Vector2(240f, 120f));
             plateRect.gameObject.AddComponent<Image>();
             var plate = plateRect.gameObject.AddComponent<BurgerPlate>();
-            plate.stack = Rect("Stack", plateRect, Vector2.zero, Vector2.zero);
+            plate.stack = SceneParts.Rect("Stack", plateRect, Vector2.zero, Vector2.zero);
             plate.separateBun = Picture("TopBun", plateRect, new Vector2(180f, 0f), new Vector2(80f, 40f), null);
 
-            RectTransform trashRect = Rect("Trash", inGame, new Vector2(560f, -150f), new Vector2(120f, 120f));
+            RectTransform trashRect = SceneParts.Rect("Trash", inGame, new Vector2(560f, -150f), new Vector2(120f, 120f));
             trashRect.gameObject.AddComponent<Image>();
             var trash = trashRect.gameObject.AddComponent<BurgerTrashBin>();
             trash.dust = Particles("Dust", trashRect);
@@ -100,7 +100,7 @@ namespace Example
             globalManager.allIcons = icons.ToArray();
 
             // The ingredient icons the player drags; buns drag their top half once a burger is started
-            RectTransform ingredients = Rect("Ingredients", inGame, new Vector2(0f, -320f), new Vector2(1120f, 80f));
+            RectTransform ingredients = SceneParts.Rect("Ingredients", inGame, new Vector2(0f, -320f), new Vector2(1120f, 80f));
             var ingredientObjects = new List<IngredientObject>();
             for (int i = 0; i < icons.Count; i++)
             {
@@ -124,62 +124,62 @@ namespace Example
                 ingredientObjects.Add(ingredient);
             }
 
-            RectTransform tutorialRect = Rect("Tutorial", inGame, new Vector2(0f, 60f), new Vector2(600f, 60f));
+            RectTransform tutorialRect = SceneParts.Rect("Tutorial", inGame, new Vector2(0f, 60f), new Vector2(600f, 60f));
             var tutorial = tutorialRect.gameObject.AddComponent<BurgerTutorial>();
             tutorial.phases = new[]
             {
-                Label("Build", tutorialRect, Vector2.zero, "Drag a bun onto the plate, then the fillings, then the top bun").gameObject,
-                Label("Serve", tutorialRect, Vector2.zero, "Drag the burger onto the customer").gameObject,
-                Label("Wait", tutorialRect, Vector2.zero, "The customer eats and pays").gameObject,
-                Label("Coins", tutorialRect, Vector2.zero, "Tap the coins").gameObject,
+                SceneParts.Label("Build", tutorialRect, Vector2.zero, "Drag a bun onto the plate, then the fillings, then the top bun").gameObject,
+                SceneParts.Label("Serve", tutorialRect, Vector2.zero, "Drag the burger onto the customer").gameObject,
+                SceneParts.Label("Wait", tutorialRect, Vector2.zero, "The customer eats and pays").gameObject,
+                SceneParts.Label("Coins", tutorialRect, Vector2.zero, "Tap the coins").gameObject,
             };
 
-            RectTransform customers = Rect("Customers", ui, Vector2.zero, new Vector2(1280f, 720f));
+            RectTransform customers = SceneParts.Rect("Customers", ui, Vector2.zero, new Vector2(1280f, 720f));
 
             // Buttons along the top
             Button menuButton = MakeButton("Menu", ui, new Vector2(600f, 250f), "Menu");
             AudioToggle music = MakeAudioToggle("Music", ui, new Vector2(-600f, 250f), "MusicVolume");
             AudioToggle sound = MakeAudioToggle("Sound", ui, new Vector2(-520f, 250f), "SfxVolume");
             music.GetComponent<Toggle>().onValueChanged.AddListener(audioManager.ChangeState);
-            RectTransform shareRect = Rect("Share", ui, new Vector2(-440f, 250f), new Vector2(60f, 60f));
+            RectTransform shareRect = SceneParts.Rect("Share", ui, new Vector2(-440f, 250f), new Vector2(60f, 60f));
             shareRect.gameObject.AddComponent<Image>();
             var share = shareRect.gameObject.AddComponent<ShareButton>();
             share.androidGraphic = Art("Icons/Share");
 
             // Day start menu, with the how-to-play panel
-            RectTransform startRect = Rect("StartMenu", ui, Vector2.zero, new Vector2(800f, 500f));
+            RectTransform startRect = SceneParts.Rect("StartMenu", ui, Vector2.zero, new Vector2(800f, 500f));
             var startMenu = startRect.gameObject.AddComponent<BurgerLevelStartMenu>();
-            startMenu.dayText = Label("Day", startRect, new Vector2(0f, 200f));
-            startMenu.startWithItemsText = Label("StartWith", startRect, new Vector2(0f, 120f));
-            startMenu.iconContainer = Rect("Icons", startRect, new Vector2(0f, 40f), new Vector2(600f, 80f));
-            startMenu.targetTitleText = Label("TargetTitle", startRect, new Vector2(0f, -60f));
-            startMenu.targetText = Label("Target", startRect, new Vector2(0f, -120f));
-            RectTransform pricePrefab = Rect("Price", null, Vector2.zero, new Vector2(40f, 30f));
-            Label("Text", pricePrefab, Vector2.zero);
+            startMenu.dayText = SceneParts.Label("Day", startRect, new Vector2(0f, 200f));
+            startMenu.startWithItemsText = SceneParts.Label("StartWith", startRect, new Vector2(0f, 120f));
+            startMenu.iconContainer = SceneParts.Rect("Icons", startRect, new Vector2(0f, 40f), new Vector2(600f, 80f));
+            startMenu.targetTitleText = SceneParts.Label("TargetTitle", startRect, new Vector2(0f, -60f));
+            startMenu.targetText = SceneParts.Label("Target", startRect, new Vector2(0f, -120f));
+            RectTransform pricePrefab = SceneParts.Rect("Price", null, Vector2.zero, new Vector2(40f, 30f));
+            SceneParts.Label("Text", pricePrefab, Vector2.zero);
             startMenu.coinsPairPrefab = Prefab(pricePrefab);
             Button begin = MakeButton("Begin", startRect, new Vector2(0f, -200f), "Begin");
             begin.onClick.AddListener(gameController.Begin);
             begin.onClick.AddListener(() => startRect.gameObject.SetActive(false));
-            RectTransform howToPlay = Rect("HowToPlay", startRect, new Vector2(320f, 0f), new Vector2(200f, 300f));
+            RectTransform howToPlay = SceneParts.Rect("HowToPlay", startRect, new Vector2(320f, 0f), new Vector2(200f, 300f));
             var howTo = howToPlay.gameObject.AddComponent<BurgerHowToPlay>();
-            howTo.howToPlay16to9 = Label("Wide", howToPlay, Vector2.zero, "How to play (16:9)").gameObject;
-            howTo.howToPlay4to3 = Label("Narrow", howToPlay, Vector2.zero, "How to play (4:3)").gameObject;
+            howTo.howToPlay16to9 = SceneParts.Label("Wide", howToPlay, Vector2.zero, "How to play (16:9)").gameObject;
+            howTo.howToPlay4to3 = SceneParts.Label("Narrow", howToPlay, Vector2.zero, "How to play (4:3)").gameObject;
 
             // Result and pause menus; they are shown by their EnableDisableMenus, which hides them at Start
             RectTransform completeRect = Menu("CompleteMenu", ui);
             var complete = completeRect.gameObject.AddComponent<BurgerLevelCompleteMenu>();
-            complete.dayText = Label("Day", completeRect, new Vector2(0f, 150f));
-            complete.earnedCoinsText = Label("Earned", completeRect, new Vector2(0f, 50f));
-            complete.totalCoinsText = Label("Total", completeRect, new Vector2(0f, -50f));
+            complete.dayText = SceneParts.Label("Day", completeRect, new Vector2(0f, 150f));
+            complete.earnedCoinsText = SceneParts.Label("Earned", completeRect, new Vector2(0f, 50f));
+            complete.totalCoinsText = SceneParts.Label("Total", completeRect, new Vector2(0f, -50f));
             Button next = MakeButton("Next", completeRect, new Vector2(0f, -180f), "Next day");
             next.onClick.AddListener(completeRect.GetComponent<EnableDisableMenus>().Disable);
             next.onClick.AddListener(() => startRect.gameObject.SetActive(true));
 
             RectTransform failedRect = Menu("FailedMenu", ui);
             var failed = failedRect.gameObject.AddComponent<BurgerLevelFailedMenu>();
-            failed.targetCoinsText = Label("Target", failedRect, new Vector2(0f, 150f));
-            failed.earnedCoinsText = Label("Earned", failedRect, new Vector2(0f, 80f));
-            failed.chancesText = Label("Chances", failedRect, new Vector2(0f, 10f));
+            failed.targetCoinsText = SceneParts.Label("Target", failedRect, new Vector2(0f, 150f));
+            failed.earnedCoinsText = SceneParts.Label("Earned", failedRect, new Vector2(0f, 80f));
+            failed.chancesText = SceneParts.Label("Chances", failedRect, new Vector2(0f, 10f));
             failed.tryAgainButton = MakeButton("TryAgain", failedRect, new Vector2(-120f, -180f), "Try again");
             failed.tryAgainButtonText = failed.tryAgainButton.transform.Find("Text").GetComponent<Text>();
             Button home = MakeButton("Home", failedRect, new Vector2(120f, -180f), "Menu");
@@ -247,21 +247,21 @@ namespace Example
             door2.rotation = Quaternion.LookRotation(Vector3.left);
 
             // Prefabs of what the game makes while it runs
-            RectTransform bubbleRect = Rect("OrderBubble", null, Vector2.zero, new Vector2(220f, 90f));
+            RectTransform bubbleRect = SceneParts.Rect("OrderBubble", null, Vector2.zero, new Vector2(220f, 90f));
             bubbleRect.gameObject.AddComponent<Image>();
             var bubble = bubbleRect.gameObject.AddComponent<OrderBubble>();
-            bubble.iconContainer = Rect("Icons", bubbleRect, Vector2.zero, new Vector2(200f, 60f));
+            bubble.iconContainer = SceneParts.Rect("Icons", bubbleRect, Vector2.zero, new Vector2(200f, 60f));
             bubble.countdown = Picture("Countdown", bubbleRect, new Vector2(0f, -40f), new Vector2(200f, 10f), null);
             Engine.MakePrefab(bubbleRect.gameObject);
 
             ParticleSystem question = Particles("Question", null);
             Engine.MakePrefab(question.gameObject);
 
-            RectTransform coinText = Label("CoinText", null, Vector2.zero).rectTransform;
+            RectTransform coinText = SceneParts.Label("CoinText", null, Vector2.zero).rectTransform;
             coinText.gameObject.AddComponent<FloatingTextAnimationUI>().text = coinText.GetComponent<Text>();
             ParticleSystem coinParticles = Particles("CoinParticles", null);
             coinParticles.gameObject.AddComponent<ParticleSystemSucker>();
-            RectTransform coinPile = Rect("CoinPile", null, Vector2.zero, new Vector2(80f, 60f));
+            RectTransform coinPile = SceneParts.Rect("CoinPile", null, Vector2.zero, new Vector2(80f, 60f));
             coinPile.gameObject.AddComponent<Image>();
             var coins = coinPile.gameObject.AddComponent<BurgerCoins>();
             coins.floatingCoinTextPrefab = Prefab(coinText);
@@ -371,32 +371,15 @@ namespace Example
             return go;
         }
 
-        static RectTransform Rect(string name, Transform parent, Vector2 position, Vector2 size)
-        {
-            var rect = new GameObject(name, typeof(RectTransform)).GetComponent<RectTransform>();
-            if (parent != null)
-                rect.SetParent(parent, false);
-            rect.anchoredPosition = position;
-            rect.sizeDelta = size;
-            return rect;
-        }
-
         static T Prefab<T>(T part) where T : Component
         {
             Engine.MakePrefab(part.gameObject);
             return part;
         }
 
-        static Text Label(string name, Transform parent, Vector2 position, string text = "")
-        {
-            var label = Rect(name, parent, position, new Vector2(300f, 40f)).gameObject.AddComponent<Text>();
-            label.text = text;
-            return label;
-        }
-
         static Image Picture(string name, Transform parent, Vector2 position, Vector2 size, Sprite sprite)
         {
-            var image = Rect(name, parent, position, size).gameObject.AddComponent<Image>();
+            var image = SceneParts.Rect(name, parent, position, size).gameObject.AddComponent<Image>();
             image.sprite = sprite;
             return image;
         }
@@ -408,15 +391,15 @@ namespace Example
 
         static Button MakeButton(string name, Transform parent, Vector2 position, string caption)
         {
-            RectTransform rect = Rect(name, parent, position, new Vector2(160f, 50f));
+            RectTransform rect = SceneParts.Rect(name, parent, position, new Vector2(160f, 50f));
             rect.gameObject.AddComponent<Image>();
-            Label("Text", rect, Vector2.zero, caption);
+            SceneParts.Label("Text", rect, Vector2.zero, caption);
             return rect.gameObject.AddComponent<Button>();
         }
 
         static AudioToggle MakeAudioToggle(string name, Transform parent, Vector2 position, string parameter)
         {
-            RectTransform rect = Rect(name, parent, position, new Vector2(60f, 60f));
+            RectTransform rect = SceneParts.Rect(name, parent, position, new Vector2(60f, 60f));
             rect.gameObject.AddComponent<Image>();
             rect.gameObject.AddComponent<Toggle>().isOn = true;
             var toggle = rect.gameObject.AddComponent<AudioToggle>();
@@ -428,7 +411,7 @@ namespace Example
 
         static RectTransform Menu(string name, Transform parent)
         {
-            RectTransform rect = Rect(name, parent, Vector2.zero, new Vector2(600f, 500f));
+            RectTransform rect = SceneParts.Rect(name, parent, Vector2.zero, new Vector2(600f, 500f));
             rect.gameObject.AddComponent<Image>();
             rect.gameObject.AddComponent<CanvasGroup>();
             rect.gameObject.AddComponent<EnableDisableMenus>();

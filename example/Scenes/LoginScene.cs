@@ -83,17 +83,17 @@ namespace Example
             // One panel a state, in the order of LoginState
             var panels = new GameObject[System.Enum.GetValues(typeof(LoginState)).Length];
 
-            RectTransform tap = Rect("TapToLogin", ui, Vector2.zero, new Vector2(1280f, 720f));
-            Label("Caption", tap, Vector2.zero, "Tap to log in");
+            RectTransform tap = SceneParts.Rect("TapToLogin", ui, Vector2.zero, new Vector2(1280f, 720f));
+            SceneParts.Label("Caption", tap, Vector2.zero, "Tap to log in");
             MakeButton("Tap", tap, new Vector2(0f, -100f), "Tap").onClick.AddListener(() => stateMachine.ChangeState(LoginState.LoginDialog));
             panels[(int)LoginState.TapToLogin] = tap.gameObject;
 
-            RectTransform dialog = Rect("LoginDialog", ui, Vector2.zero, new Vector2(400f, 300f));
+            RectTransform dialog = SceneParts.Rect("LoginDialog", ui, Vector2.zero, new Vector2(400f, 300f));
             MakeButton("Login", dialog, new Vector2(0f, 50f), "Log in").onClick.AddListener(() => stateMachine.ChangeState(LoginState.Login));
             MakeButton("Register", dialog, new Vector2(0f, -50f), "Register").onClick.AddListener(() => stateMachine.ChangeState(LoginState.Register));
             panels[(int)LoginState.LoginDialog] = dialog.gameObject;
 
-            RectTransform login = Rect("Login", ui, Vector2.zero, new Vector2(400f, 400f));
+            RectTransform login = SceneParts.Rect("Login", ui, Vector2.zero, new Vector2(400f, 400f));
             var loginManager = login.gameObject.AddComponent<LoginManager>();
             loginManager.username = Field("Username", login, new Vector2(0f, 120f), 3, false);
             loginManager.password = Field("Password", login, new Vector2(0f, 40f), 6, true);
@@ -102,7 +102,7 @@ namespace Example
             MakeButton("Back", login, new Vector2(0f, -180f), "Back").onClick.AddListener(() => stateMachine.ChangeState(LoginState.LoginDialog));
             panels[(int)LoginState.Login] = login.gameObject;
 
-            RectTransform register = Rect("Register", ui, Vector2.zero, new Vector2(400f, 500f));
+            RectTransform register = SceneParts.Rect("Register", ui, Vector2.zero, new Vector2(400f, 500f));
             var registerManager = register.gameObject.AddComponent<RegisterManager>();
             registerManager.username = Field("Username", register, new Vector2(0f, 180f), 3, false);
             InputField age = Input("Age", register, new Vector2(0f, 100f), false);
@@ -115,7 +115,7 @@ namespace Example
             MakeButton("Back", register, new Vector2(0f, -200f), "Back").onClick.AddListener(() => stateMachine.ChangeState(LoginState.LoginDialog));
             panels[(int)LoginState.Register] = register.gameObject;
 
-            RectTransform customize = Rect("CustomizeCharacter", ui, Vector2.zero, new Vector2(400f, 300f));
+            RectTransform customize = SceneParts.Rect("CustomizeCharacter", ui, Vector2.zero, new Vector2(400f, 300f));
             var genders = customize.gameObject.AddComponent<ToggleGroup>();
             Toggle male = MakeToggle("Male", customize, new Vector2(-100f, 50f), "Male");
             male.group = genders;
@@ -130,12 +130,12 @@ namespace Example
             stateMachine.statePanels = panels;
 
             // A help popup opened over the scene, which can create a copy of its details popup on top
-            RectTransform help = Rect("HelpPopup", ui, Vector2.zero, new Vector2(500f, 300f));
+            RectTransform help = SceneParts.Rect("HelpPopup", ui, Vector2.zero, new Vector2(500f, 300f));
             help.gameObject.SetActive(false);
-            Label("Text", help, new Vector2(0f, 80f), "Log in or register to play.");
-            RectTransform details = Rect("DetailsPopup", ui, Vector2.zero, new Vector2(400f, 200f));
+            SceneParts.Label("Text", help, new Vector2(0f, 80f), "Log in or register to play.");
+            RectTransform details = SceneParts.Rect("DetailsPopup", ui, Vector2.zero, new Vector2(400f, 200f));
             details.gameObject.SetActive(false);
-            Label("Text", details, Vector2.zero, "Accounts live on the game server.");
+            SceneParts.Label("Text", details, Vector2.zero, "Accounts live on the game server.");
             MakeButton("Close", details, new Vector2(0f, -60f), "Close").onClick.AddListener(() => popups.CloseCurrent(true));
             MakeButton("Details", help, new Vector2(-120f, -80f), "Details").onClick.AddListener(() => popups.Create(details.gameObject));
             MakeButton("Close", help, new Vector2(120f, -80f), "Close").onClick.AddListener(() => popups.CloseCurrent(false));
@@ -143,7 +143,7 @@ namespace Example
             MakeButton("ClearPopups", ui, new Vector2(600f, 260f), "Clear").onClick.AddListener(popups.ClearPopups);
 
             // General UI pieces
-            RectTransform pages = Rect("Pages", ui, new Vector2(-500f, -300f), new Vector2(240f, 60f));
+            RectTransform pages = SceneParts.Rect("Pages", ui, new Vector2(-500f, -300f), new Vector2(240f, 60f));
             var swapper = pages.gameObject.AddComponent<PageSwapper>();
             var pageGroup = pages.gameObject.AddComponent<ToggleGroup>();
             swapper.toggles = Enumerable.Range(1, 3).Select(i => MakeToggle("Page" + i, pages, new Vector2(-60f + 60f * (i - 1), 0f), i.ToString())).ToArray();
@@ -152,7 +152,7 @@ namespace Example
             MakeButton("Previous", pages, new Vector2(-140f, 0f), "<").onClick.AddListener(swapper.Previous);
             MakeButton("Next", pages, new Vector2(140f, 0f), ">").onClick.AddListener(swapper.Next);
 
-            RectTransform quality = Rect("Quality", ui, new Vector2(-500f, -200f), new Vector2(240f, 60f));
+            RectTransform quality = SceneParts.Rect("Quality", ui, new Vector2(-500f, -200f), new Vector2(240f, 60f));
             var changeQuality = quality.gameObject.AddComponent<ChangeQuality>();
             MakeButton("Up", quality, new Vector2(60f, 0f), "+").onClick.AddListener(changeQuality.QualityUP);
             MakeButton("Down", quality, new Vector2(-60f, 0f), "-").onClick.AddListener(changeQuality.QualityDown);
@@ -164,15 +164,15 @@ namespace Example
             audioToggle.audioMixer = mixer;
             audioToggle.audioParamName = "MusicVolume";
 
-            Text title = Label("Title", ui, new Vector2(0f, 300f), "LOGIN");
+            Text title = SceneParts.Label("Title", ui, new Vector2(0f, 300f), "LOGIN");
             title.fontSize = 40;
             title.alignment = TextAnchor.MiddleCenter;
             title.gameObject.AddComponent<LetterSpacing>().spacing = 25f;
 
-            RectTransform menu = Rect("Menu", ui, new Vector2(0f, -300f), new Vector2(400f, 80f));
+            RectTransform menu = SceneParts.Rect("Menu", ui, new Vector2(0f, -300f), new Vector2(400f, 80f));
             menu.gameObject.AddComponent<CanvasGroup>();
             var menuFader = menu.gameObject.AddComponent<EnableDisableMenus>();
-            Label("Text", menu, Vector2.zero, "Settings");
+            SceneParts.Label("Text", menu, Vector2.zero, "Settings");
             MakeButton("OpenMenu", ui, new Vector2(-200f, -240f), "Settings").onClick.AddListener(menuFader.Enable);
             MakeButton("CloseMenu", ui, new Vector2(200f, -240f), "Close settings").onClick.AddListener(menuFader.Disable);
 
@@ -201,9 +201,9 @@ namespace Example
 
         static GameObject MessagePopupPrefab()
         {
-            RectTransform popup = Rect("MessagePopup", null, Vector2.zero, new Vector2(500f, 240f));
+            RectTransform popup = SceneParts.Rect("MessagePopup", null, Vector2.zero, new Vector2(500f, 240f));
             var message = popup.gameObject.AddComponent<MessagePopup>();
-            message.text = Label("Text", popup, new Vector2(0f, 40f));
+            message.text = SceneParts.Label("Text", popup, new Vector2(0f, 40f));
             message.button = MakeButton("OK", popup, new Vector2(0f, -60f), "OK");
             Engine.MakePrefab(popup.gameObject);
             return popup.gameObject;
@@ -214,55 +214,38 @@ namespace Example
             InputField input = Input(name, parent, position, password);
             var field = input.gameObject.AddComponent<ValidationField>();
             field.minLength = minLength;
-            field.errorText = Label("Error", input.transform, new Vector2(260f, 0f));
+            field.errorText = SceneParts.Label("Error", input.transform, new Vector2(260f, 0f));
             field.errorText.gameObject.SetActive(false);
             return field;
         }
 
         static InputField Input(string name, Transform parent, Vector2 position, bool password)
         {
-            RectTransform rect = Rect(name, parent, position, new Vector2(300f, 40f));
+            RectTransform rect = SceneParts.Rect(name, parent, position, new Vector2(300f, 40f));
             rect.gameObject.AddComponent<Image>();
             var input = rect.gameObject.AddComponent<InputField>();
-            input.textComponent = Label("Text", rect, Vector2.zero);
-            input.placeholder = Label("Placeholder", rect, Vector2.zero, name);
+            input.textComponent = SceneParts.Label("Text", rect, Vector2.zero);
+            input.placeholder = SceneParts.Label("Placeholder", rect, Vector2.zero, name);
             if (password)
                 input.contentType = InputField.ContentType.Password;
             return input;
         }
 
-        internal static RectTransform Rect(string name, Transform parent, Vector2 position, Vector2 size)
-        {
-            var rect = new GameObject(name, typeof(RectTransform)).GetComponent<RectTransform>();
-            if (parent != null)
-                rect.SetParent(parent, false);
-            rect.anchoredPosition = position;
-            rect.sizeDelta = size;
-            return rect;
-        }
-
-        internal static Text Label(string name, Transform parent, Vector2 position, string text = "")
-        {
-            var label = Rect(name, parent, position, new Vector2(300f, 40f)).gameObject.AddComponent<Text>();
-            label.text = text;
-            return label;
-        }
-
         static Button MakeButton(string name, Transform parent, Vector2 position, string caption)
         {
-            RectTransform rect = Rect(name, parent, position, new Vector2(160f, 40f));
+            RectTransform rect = SceneParts.Rect(name, parent, position, new Vector2(160f, 40f));
             var button = rect.gameObject.AddComponent<Button>();
             button.targetGraphic = rect.gameObject.AddComponent<Image>();
-            Label("Text", rect, Vector2.zero, caption);
+            SceneParts.Label("Text", rect, Vector2.zero, caption);
             return button;
         }
 
         static Toggle MakeToggle(string name, Transform parent, Vector2 position, string caption)
         {
-            RectTransform rect = Rect(name, parent, position, new Vector2(100f, 40f));
+            RectTransform rect = SceneParts.Rect(name, parent, position, new Vector2(100f, 40f));
             var toggle = rect.gameObject.AddComponent<Toggle>();
             toggle.targetGraphic = rect.gameObject.AddComponent<Image>();
-            Label("Label", rect, new Vector2(40f, 0f), caption);
+            SceneParts.Label("Label", rect, new Vector2(40f, 0f), caption);
             return toggle;
         }
     }

@@ -16,7 +16,7 @@ namespace Example
             canvasGo.SetActive(false);
             canvasGo.AddComponent<Canvas>();
 
-            RectTransform logoRect = LoginScene.Rect("Logo", canvasGo.transform, Vector2.zero, new Vector2(400f, 400f));
+            RectTransform logoRect = SceneParts.Rect("Logo", canvasGo.transform, Vector2.zero, new Vector2(400f, 400f));
             logoRect.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Splash/Logo");
             var animator = logoRect.gameObject.AddComponent<Animator>();
             animator.DefineState("idle");
@@ -33,7 +33,7 @@ namespace Example
             var logo = logoRect.gameObject.AddComponent<GameLogo>();
             logo.logoSound = sound;
 
-            RectTransform fadeRect = LoginScene.Rect("Fade", canvasGo.transform, Vector2.zero, new Vector2(1280f, 720f));
+            RectTransform fadeRect = SceneParts.Rect("Fade", canvasGo.transform, Vector2.zero, new Vector2(1280f, 720f));
             var fader = canvasGo.AddComponent<ScreenFader>();
             fader.fadeScreen = fadeRect.gameObject.AddComponent<Image>();
             fader.gameLogo = logo;
