@@ -27,43 +27,16 @@ namespace Example
         [Scene("exploration", "ExplorationModeWorld1")]
         public static void Build()
         {
-            var canvas = new GameObject("Canvas");
-            canvas.SetActive(false);
-            canvas.AddComponent<Canvas>();
+            var gm = QuizManager<GameManager>(out GameObject canvas);
             Transform root = canvas.transform;
+            var audioSource = gm.audioSource;
 
-            var managerObject = Node("GameManager", root);
-            var audioSource = managerObject.AddComponent<AudioSource>();
-            var gm = managerObject.AddComponent<GameManager>();
-            gm.audioSource = audioSource;
-
-            gm.background = Img("Background", root).rectTransform;
-            gm.backgroundDefaultPos = Node("BackgroundDefaultPos", root).GetComponent<RectTransform>();
-
-            var clouds = Node("Clouds", root).AddComponent<CloudsAnimate>();
-            clouds.cloud0 = Img("Cloud0", clouds.transform, null, -6f, 3f).rectTransform;
-            clouds.cloud1 = Img("Cloud1", clouds.transform, null, 2f, 3f).rectTransform;
-            clouds.endPosition = Node("End", clouds.transform, 10f, 3f).GetComponent<RectTransform>();
-            clouds.startPosition = Node("Start", clouds.transform, -10f, 3f).GetComponent<RectTransform>();
-            clouds.startPosition2 = Node("Start2", clouds.transform, -10f, 3f).GetComponent<RectTransform>();
-
-            // main menu
-            gm.mainMenu = Node("MainMenu", root);
-            var play = Btn("Play", gm.mainMenu.transform);
-
-            // level select, with the language panel and the ten tiles
-            gm.levelSelectMenu = Node("LevelSelect", root);
-            gm.levelSelectMenu.SetActive(false);
+            var languageObject = QuizMenus(gm, root, "ChangeLanguage", Flag("English"), out CloudsAnimate clouds, out _);
             Transform levelSelect = gm.levelSelectMenu.transform;
-
-            var languageObject = Node("ChangeLanguage", root);
             var changeLanguage = languageObject.AddComponent<ChangeLanguage>();
             var levelSelectScript = languageObject.AddComponent<LevelSelectScript>();
             var lockLevel = languageObject.AddComponent<LockLevel>();
             changeLanguage.levelSelectMenu = levelSelectScript.levelSelectMenu = lockLevel.levelSelectMenu = gm.levelSelectMenu;
-
-            gm.levelMenuBackButton = Btn("Back", levelSelect);
-            gm.languageButtonOnOff = Btn("Language", levelSelect, Flag("English"));
             changeLanguage.choosedFlag = gm.languageButtonOnOff.image;
             changeLanguage.usFlag = Flag("English");
             changeLanguage.zhFlag = Flag("Chinese");
@@ -71,10 +44,6 @@ namespace Example
             changeLanguage.esFlag = Flag("Spanish");
             changeLanguage.frFlag = Flag("French");
             changeLanguage.rusFlag = Flag("Russian");
-
-            gm.languagePanel = Node("LanguagePanel", levelSelect);
-            gm._animatorLanguage = gm.languagePanel.AddComponent<Animator>();
-            gm.languageHolder = Node("Holder", gm.languagePanel.transform).GetComponent<RectTransform>();
             foreach (string language in Languages)
             {
                 Sprite flag = Flag(language);
@@ -113,77 +82,12 @@ namespace Example
             }
 
             // the game
-            gm.theGame = Node("TheGame", root);
-            gm.theGame.SetActive(false);
-            changeLanguage.theGame = gm.theGame;
-            Transform theGame = gm.theGame.transform;
-            gm.wordTextField = Txt("Word", theGame);
-            gm.roundsText = Txt("Rounds", theGame);
-            gm.levelSelectButton = Btn("LevelSelectButton", theGame);
-            var hear = Btn("Hear", theGame);
-            gm.gamePads = Node("Pads", theGame);
-            gm._animatorPads = gm.gamePads.AddComponent<Animator>();
-            gm.img = new Image[4];
-            var pictures = new Button[4];
-            var marks = new Image[4];
-            for (int i = 0; i < 4; i++)
-            {
-                pictures[i] = Btn("Picture" + i, gm.gamePads.transform, null, i * 2f - 3f, 0f);
-                gm.img[i] = pictures[i].image;
-                marks[i] = Img("Mark", pictures[i].transform);
-                marks[i].enabled = false;
-            }
-            gm.highlightedButton0 = pictures[0];
-            gm.highlightedButton1 = pictures[1];
-            gm.highlightedButton2 = pictures[2];
-            gm.highlightedButton3 = pictures[3];
-            gm.correctionImage0 = marks[0];
-            gm.correctionImage1 = marks[1];
-            gm.correctionImage2 = marks[2];
-            gm.correctionImage3 = marks[3];
-            gm.gameImage0 = pictures[0].image.rectTransform;
-            gm.gameImage1 = pictures[1].image.rectTransform;
-            gm.gameImage2 = pictures[2].image.rectTransform;
-            gm.gameImage3 = pictures[3].image.rectTransform;
-
-            var mute = Btn("MuteButton", root, Load<Sprite>("UI/SoundOn"));
-            gm.muteButton = mute.gameObject;
-            gm.muteButtonImage = mute.image;
-            gm.muteButtonON = Load<Sprite>("UI/SoundOn");
-            gm.muteButtonOFF = Load<Sprite>("UI/SoundOff");
-
-            // the summary: active at load, EnableDisableMenus hides it in its Start
-            gm.summeryScreen = Node("Summary", root);
-            gm.summeryScreen.AddComponent<CanvasGroup>();
-            var summary = gm.summeryScreen.AddComponent<EnableDisableMenus>();
+            var summary = QuizGame(gm, root, "ExplorationGame/", false, out _, out _);
             summary.activeByDefault = false;
-            gm.summeryScreenRect = Node("Panel", gm.summeryScreen.transform).GetComponent<RectTransform>();
-            gm.summeryScreenRectDefaultPos = Node("PanelDefaultPos", gm.summeryScreen.transform).GetComponent<RectTransform>();
-            Transform panel = gm.summeryScreenRect;
-            gm.summeryStar0 = Img("Star0", panel).rectTransform;
-            gm.summeryStar1 = Img("Star1", panel, null, -1f, 1f).rectTransform;
-            gm.summeryStar2 = Img("Star2", panel, null, 0f, 1f).rectTransform;
-            gm.summeryStar3 = Img("Star3", panel, null, 1f, 1f).rectTransform;
-            gm.star1Effect = Node("Star1Effect", panel);
-            gm.star2Effect = Node("Star2Effect", panel);
-            gm.star3Effect = Node("Star3Effect", panel);
-            gm.correctWordsText = Txt("CorrectWords", panel);
-            gm.currentLevelText = Txt("Level", panel);
-            gm.summeryScreenButtonReplay = Btn("Replay", panel);
-            gm.summeryScreenButtonBack = Btn("Back", panel);
-            gm.continueSummmeryButton = Btn("Continue", panel);
-            gm.summeryStarPartSystem = Node("StarParticles", panel).AddComponent<ParticleSystem>();
             gm.summeryStarPartSystem.startLifetime = 1f;
+            changeLanguage.theGame = gm.theGame;
 
-            gm.fadeScreen = Img("FadeScreen", root);
-            gm.fadeScreen.enabled = false;
-
-            gm.correctParticleSystem = Prefab("CorrectParticles");
-            gm.summeryScreenStarsParticleSystem = Prefab("SummaryStarParticles");
-            gm.particleAfterTime = 0.3f;
-            gm.hasPlayedSoundEffect = true;
-
-            // data the scene holds: word files, pictures, sprites and clips
+            // data the scene holds: word files and pictures
             gm.englishXMLFile = Load<TextAsset>("English");
             gm.chineseXMLFile = Load<TextAsset>("Chinese");
             gm.germanXMLFile = Load<TextAsset>("German");
@@ -195,18 +99,8 @@ namespace Example
             {
                 gm.usedImages[i] = new GameManager.WordToSprite { itemName = Keys[i], sprite = Load<Sprite>("Pictures/" + Keys[i]) };
             }
-            gm.correctSprite = Load<Sprite>("UI/Correct");
-            gm.wrongSprite = Load<Sprite>("UI/Wrong");
-            gm.correctSound = Load<AudioClip>("Sounds/Correct");
-            gm.wrongSound = Load<AudioClip>("Sounds/Wrong");
-            gm.starEffectSound = Load<AudioClip>("Sounds/StarEffect");
 
             // the buttons' persistent listeners
-            play.onClick.AddListener(() => { gm.mainMenu.SetActive(false); gm.levelSelectMenu.SetActive(true); });
-            gm.levelMenuBackButton.onClick.AddListener(gm.CallDelayedResetSettings);
-            gm.levelMenuBackButton.onClick.AddListener(() => { gm.levelSelectMenu.SetActive(false); gm.mainMenu.SetActive(true); });
-            gm.languageButtonOnOff.onClick.AddListener(gm.LanguagePanelAnimation);
-            gm.languageButtonOnOff.onClick.AddListener(gm.LanguageAnimationOff);
             for (int x = 1; x <= 10; x++)
             {
                 int level = x;
@@ -214,34 +108,6 @@ namespace Example
                 tiles[x - 1].onClick.AddListener(gm.CallGameFunctions);
                 tiles[x - 1].onClick.AddListener(() => { gm.levelSelectMenu.SetActive(false); gm.theGame.SetActive(true); });
             }
-            gm.levelSelectButton.onClick.AddListener(gm.KillShineParticle);
-            gm.levelSelectButton.onClick.AddListener(gm.ResetSettings);
-            gm.levelSelectButton.onClick.AddListener(() => { gm.theGame.SetActive(false); gm.levelSelectMenu.SetActive(true); });
-            hear.onClick.AddListener(gm.SoundCheckAndPlay);
-            mute.onClick.AddListener(gm.ToggleSound);
-            pictures[0].onClick.AddListener(gm.GameButtonTrueOrFalse0);
-            pictures[0].onClick.AddListener(gm.CheckForCorrection0);
-            pictures[1].onClick.AddListener(gm.GameButtonTrueOrFalse1);
-            pictures[1].onClick.AddListener(gm.CheckForCorrection1);
-            pictures[2].onClick.AddListener(gm.GameButtonTrueOrFalse2);
-            pictures[2].onClick.AddListener(gm.CheckForCorrection2);
-            pictures[3].onClick.AddListener(gm.GameButtonTrueOrFalse3);
-            pictures[3].onClick.AddListener(gm.CheckForCorrection3);
-            foreach (var picture in pictures)
-            {
-                var button = picture;
-                button.onClick.AddListener(() => gm.ButtonScaleUp(button));
-            }
-            gm.summeryScreenButtonReplay.onClick.AddListener(gm.Replaylevel);
-            gm.summeryScreenButtonReplay.onClick.AddListener(gm.CallGameFunctions);
-            gm.summeryScreenButtonReplay.onClick.AddListener(summary.Disable);
-            gm.summeryScreenButtonReplay.onClick.AddListener(() => { gm.theGame.SetActive(true); gm.muteButton.SetActive(true); });
-            gm.summeryScreenButtonBack.onClick.AddListener(summary.Disable);
-            gm.summeryScreenButtonBack.onClick.AddListener(gm.CallDelayedResetSettings);
-            gm.summeryScreenButtonBack.onClick.AddListener(() => gm.mainMenu.SetActive(true));
-            gm.continueSummmeryButton.onClick.AddListener(summary.Disable);
-            gm.continueSummmeryButton.onClick.AddListener(gm.CallDelayedResetSettings);
-            gm.continueSummmeryButton.onClick.AddListener(() => gm.levelSelectMenu.SetActive(true));
 
             Host.ShowExtra = () => "language: " + ChangeLanguage.language + ", level " + gm.currentLevel + ", round " + gm.round
                 + ", correct " + gm.correctWords + "; audio: " + (audioSource.clip != null ? audioSource.clip.name : "none")
@@ -261,6 +127,174 @@ namespace Example
         static Sprite Flag(string language)
         {
             return Load<Sprite>("Flags/" + language);
+        }
+
+        /// <summary>The quiz's inactive canvas and, under it, the game manager of type T with its audio source.</summary>
+        internal static T QuizManager<T>(out GameObject canvas) where T : Component
+        {
+            canvas = new GameObject("Canvas");
+            canvas.SetActive(false);
+            canvas.AddComponent<Canvas>();
+            var managerObject = Node("GameManager", canvas.transform);
+            var audioSource = managerObject.AddComponent<AudioSource>();
+            var gm = managerObject.AddComponent<T>();
+            ((dynamic)gm).audioSource = audioSource;
+            return gm;
+        }
+
+        /// <summary>
+        /// The quiz's background, clouds, main menu and level select with its language panel, on either quiz's game
+        /// manager (GameManager or PW2_GameManager: the same field names, no common type); the node named
+        /// <paramref name="scripts"/>, returned, holds the level select's scripts.
+        /// </summary>
+        internal static GameObject QuizMenus<TClouds>(dynamic gm, Transform root, string scripts, Sprite flag, out TClouds clouds, out Button play)
+            where TClouds : Component
+        {
+            gm.background = Img("Background", root).rectTransform;
+            gm.backgroundDefaultPos = Node("BackgroundDefaultPos", root).GetComponent<RectTransform>();
+
+            clouds = Node("Clouds", root).AddComponent<TClouds>();
+            dynamic cloudsAnimate = clouds;
+            cloudsAnimate.cloud0 = Img("Cloud0", clouds.transform, null, -6f, 3f).rectTransform;
+            cloudsAnimate.cloud1 = Img("Cloud1", clouds.transform, null, 2f, 3f).rectTransform;
+            cloudsAnimate.endPosition = Node("End", clouds.transform, 10f, 3f).GetComponent<RectTransform>();
+            cloudsAnimate.startPosition = Node("Start", clouds.transform, -10f, 3f).GetComponent<RectTransform>();
+            cloudsAnimate.startPosition2 = Node("Start2", clouds.transform, -10f, 3f).GetComponent<RectTransform>();
+
+            GameObject mainMenu = gm.mainMenu = Node("MainMenu", root);
+            play = Btn("Play", mainMenu.transform);
+
+            GameObject levelSelectMenu = gm.levelSelectMenu = Node("LevelSelect", root);
+            levelSelectMenu.SetActive(false);
+            Transform levelSelect = levelSelectMenu.transform;
+            var scriptsObject = Node(scripts, root);
+
+            Button back = gm.levelMenuBackButton = Btn("Back", levelSelect);
+            Button language = gm.languageButtonOnOff = Btn("Language", levelSelect, flag);
+            GameObject languagePanel = gm.languagePanel = Node("LanguagePanel", levelSelect);
+            gm._animatorLanguage = languagePanel.AddComponent<Animator>();
+            gm.languageHolder = Node("Holder", languagePanel.transform).GetComponent<RectTransform>();
+
+            play.onClick.AddListener(() => { gm.mainMenu.SetActive(false); gm.levelSelectMenu.SetActive(true); });
+            back.onClick.AddListener(() => gm.CallDelayedResetSettings());
+            back.onClick.AddListener(() => { gm.levelSelectMenu.SetActive(false); gm.mainMenu.SetActive(true); });
+            language.onClick.AddListener(() => gm.LanguagePanelAnimation());
+            language.onClick.AddListener(() => gm.LanguageAnimationOff());
+            return scriptsObject;
+        }
+
+        /// <summary>
+        /// The quiz's game panel (word, rounds, four pictures with their marks), mute button, summary, fade screen,
+        /// particles, sprites and clips (read under <paramref name="folder"/>), wired, on either quiz's game manager;
+        /// returns the summary's EnableDisableMenus.
+        /// </summary>
+        internal static EnableDisableMenus QuizGame(dynamic gm, Transform root, string folder, bool congratulation, out Button hear, out Button mute)
+        {
+            GameObject game = gm.theGame = Node("TheGame", root);
+            game.SetActive(false);
+            Transform theGame = game.transform;
+            gm.wordTextField = Txt("Word", theGame);
+            gm.roundsText = Txt("Rounds", theGame);
+            Button levelSelectButton = gm.levelSelectButton = Btn("LevelSelectButton", theGame);
+            hear = Btn("Hear", theGame);
+            GameObject pads = gm.gamePads = Node("Pads", theGame);
+            gm._animatorPads = pads.AddComponent<Animator>();
+            var img = new Image[4];
+            gm.img = img;
+            var pictures = new Button[4];
+            var marks = new Image[4];
+            for (int i = 0; i < 4; i++)
+            {
+                pictures[i] = Btn("Picture" + i, pads.transform, null, i * 2f - 3f, 0f);
+                img[i] = pictures[i].image;
+                marks[i] = Img("Mark", pictures[i].transform);
+                marks[i].enabled = false;
+            }
+            gm.highlightedButton0 = pictures[0];
+            gm.highlightedButton1 = pictures[1];
+            gm.highlightedButton2 = pictures[2];
+            gm.highlightedButton3 = pictures[3];
+            gm.correctionImage0 = marks[0];
+            gm.correctionImage1 = marks[1];
+            gm.correctionImage2 = marks[2];
+            gm.correctionImage3 = marks[3];
+            gm.gameImage0 = pictures[0].image.rectTransform;
+            gm.gameImage1 = pictures[1].image.rectTransform;
+            gm.gameImage2 = pictures[2].image.rectTransform;
+            gm.gameImage3 = pictures[3].image.rectTransform;
+
+            mute = Btn("MuteButton", root, Resources.Load<Sprite>(folder + "UI/SoundOn"));
+            gm.muteButton = mute.gameObject;
+            gm.muteButtonImage = mute.image;
+            gm.muteButtonON = Resources.Load<Sprite>(folder + "UI/SoundOn");
+            gm.muteButtonOFF = Resources.Load<Sprite>(folder + "UI/SoundOff");
+
+            // the summary: active at load, EnableDisableMenus hides it in its Start
+            GameObject summaryObject = gm.summeryScreen = Node("Summary", root);
+            summaryObject.AddComponent<CanvasGroup>();
+            var summary = summaryObject.AddComponent<EnableDisableMenus>();
+            RectTransform panel = gm.summeryScreenRect = Node("Panel", summaryObject.transform).GetComponent<RectTransform>();
+            gm.summeryScreenRectDefaultPos = Node("PanelDefaultPos", summaryObject.transform).GetComponent<RectTransform>();
+            gm.summeryStar0 = Img("Star0", panel).rectTransform;
+            gm.summeryStar1 = Img("Star1", panel, null, -1f, 1f).rectTransform;
+            gm.summeryStar2 = Img("Star2", panel, null, 0f, 1f).rectTransform;
+            gm.summeryStar3 = Img("Star3", panel, null, 1f, 1f).rectTransform;
+            gm.star1Effect = Node("Star1Effect", panel);
+            gm.star2Effect = Node("Star2Effect", panel);
+            gm.star3Effect = Node("Star3Effect", panel);
+            gm.correctWordsText = Txt("CorrectWords", panel);
+            gm.currentLevelText = Txt("Level", panel);
+            if (congratulation)
+            {
+                gm.congratulatoryWord = Txt("Congratulation", panel);
+            }
+            Button replay = gm.summeryScreenButtonReplay = Btn("Replay", panel);
+            Button summaryBack = gm.summeryScreenButtonBack = Btn("Back", panel);
+            Button summaryContinue = gm.continueSummmeryButton = Btn("Continue", panel);
+            gm.summeryStarPartSystem = Node("StarParticles", panel).AddComponent<ParticleSystem>();
+
+            Image fadeScreen = gm.fadeScreen = Img("FadeScreen", root);
+            fadeScreen.enabled = false;
+
+            gm.correctParticleSystem = Prefab("CorrectParticles");
+            gm.summeryScreenStarsParticleSystem = Prefab("SummaryStarParticles");
+            gm.particleAfterTime = 0.3f;
+            gm.hasPlayedSoundEffect = true;
+            gm.correctSprite = Resources.Load<Sprite>(folder + "UI/Correct");
+            gm.wrongSprite = Resources.Load<Sprite>(folder + "UI/Wrong");
+            gm.correctSound = Resources.Load<AudioClip>(folder + "Sounds/Correct");
+            gm.wrongSound = Resources.Load<AudioClip>(folder + "Sounds/Wrong");
+            gm.starEffectSound = Resources.Load<AudioClip>(folder + "Sounds/StarEffect");
+
+            levelSelectButton.onClick.AddListener(() => gm.KillShineParticle());
+            levelSelectButton.onClick.AddListener(() => gm.ResetSettings());
+            levelSelectButton.onClick.AddListener(() => { gm.theGame.SetActive(false); gm.levelSelectMenu.SetActive(true); });
+            hear.onClick.AddListener(() => gm.SoundCheckAndPlay());
+            mute.onClick.AddListener(() => gm.ToggleSound());
+            pictures[0].onClick.AddListener(() => gm.GameButtonTrueOrFalse0());
+            pictures[0].onClick.AddListener(() => gm.CheckForCorrection0());
+            pictures[1].onClick.AddListener(() => gm.GameButtonTrueOrFalse1());
+            pictures[1].onClick.AddListener(() => gm.CheckForCorrection1());
+            pictures[2].onClick.AddListener(() => gm.GameButtonTrueOrFalse2());
+            pictures[2].onClick.AddListener(() => gm.CheckForCorrection2());
+            pictures[3].onClick.AddListener(() => gm.GameButtonTrueOrFalse3());
+            pictures[3].onClick.AddListener(() => gm.CheckForCorrection3());
+            foreach (var picture in pictures)
+            {
+                var button = picture;
+                button.onClick.AddListener(() => gm.ButtonScaleUp(button));
+            }
+            replay.onClick.AddListener(() => gm.Replaylevel());
+            replay.onClick.AddListener(() => gm.CallGameFunctions());
+            replay.onClick.AddListener(summary.Disable);
+            replay.onClick.AddListener(() => { gm.theGame.SetActive(true); gm.muteButton.SetActive(true); });
+            summaryBack.onClick.AddListener(summary.Disable);
+            summaryBack.onClick.AddListener(() => gm.CallDelayedResetSettings());
+            summaryBack.onClick.AddListener(() => gm.mainMenu.SetActive(true));
+            summaryContinue.onClick.AddListener(summary.Disable);
+            summaryContinue.onClick.AddListener(() => gm.CallDelayedResetSettings());
+            summaryContinue.onClick.AddListener(() => gm.levelSelectMenu.SetActive(true));
+            return summary;
         }
 
         internal static GameObject Node(string name, Transform parent, float x = 0f, float y = 0f)

@@ -28,46 +28,17 @@ namespace Example
             audioUI.audioSource = cameraObject.AddComponent<AudioSource>();
             AudioClip click = Load<AudioClip>("Sounds/Click");
 
-            var canvas = new GameObject("Canvas");
-            canvas.SetActive(false);
-            canvas.AddComponent<Canvas>();
+            var gm = QuizManager<PW2_GameManager>(out GameObject canvas);
             Transform root = canvas.transform;
-
-            var managerObject = Node("GameManager", root);
-            var audioSource = managerObject.AddComponent<AudioSource>();
-            var gm = managerObject.AddComponent<PW2_GameManager>();
-            gm.audioSource = audioSource;
+            var audioSource = gm.audioSource;
             gm.mainCamera = cameraObject;
 
-            gm.background = Img("Background", root).rectTransform;
-            gm.backgroundDefaultPos = Node("BackgroundDefaultPos", root).GetComponent<RectTransform>();
-
-            var clouds = Node("Clouds", root).AddComponent<PW2_CloudsAnimate>();
-            clouds.cloud0 = Img("Cloud0", clouds.transform, null, -6f, 3f).rectTransform;
-            clouds.cloud1 = Img("Cloud1", clouds.transform, null, 2f, 3f).rectTransform;
-            clouds.endPosition = Node("End", clouds.transform, 10f, 3f).GetComponent<RectTransform>();
-            clouds.startPosition = Node("Start", clouds.transform, -10f, 3f).GetComponent<RectTransform>();
-            clouds.startPosition2 = Node("Start2", clouds.transform, -10f, 3f).GetComponent<RectTransform>();
-
-            gm.mainMenu = Node("MainMenu", root);
-            var play = Btn("Play", gm.mainMenu.transform);
-
-            // level select
-            gm.levelSelectMenu = Node("LevelSelect", root);
-            gm.levelSelectMenu.SetActive(false);
+            var levelScripts = QuizMenus(gm, root, "LevelScripts", changeLanguage.usFlag, out PW2_CloudsAnimate clouds, out Button play);
             Transform levelSelect = gm.levelSelectMenu.transform;
-
-            var levelScripts = Node("LevelScripts", root);
             var levelSelectScript = levelScripts.AddComponent<PW2_LevelSelectScript>();
             var lockLevel = levelScripts.AddComponent<PW2_LockLevel>();
             levelSelectScript.levelSelectMenu = lockLevel.levelSelectMenu = gm.levelSelectMenu;
-
-            gm.levelMenuBackButton = Btn("Back", levelSelect);
-            gm.languageButtonOnOff = Btn("Language", levelSelect, changeLanguage.usFlag);
             changeLanguage.choosedFlag = gm.languageButtonOnOff.image;
-            gm.languagePanel = Node("LanguagePanel", levelSelect);
-            gm._animatorLanguage = gm.languagePanel.AddComponent<Animator>();
-            gm.languageHolder = Node("Holder", gm.languagePanel.transform).GetComponent<RectTransform>();
             var languageMode = Btn("LanguageMode", levelSelect, null, 6f, 4f);
             var debugReset = Btn("DebugReset", levelSelect);
 
@@ -101,90 +72,14 @@ namespace Example
             tutorial.target2 = languageMode.transform;
 
             // the game
-            gm.theGame = Node("TheGame", root);
-            gm.theGame.SetActive(false);
-            Transform theGame = gm.theGame.transform;
-            gm.wordTextField = Txt("Word", theGame);
-            gm.roundsText = Txt("Rounds", theGame);
-            gm.levelSelectButton = Btn("LevelSelectButton", theGame);
-            var hear = Btn("Hear", theGame);
-            gm.gamePads = Node("Pads", theGame);
-            gm._animatorPads = gm.gamePads.AddComponent<Animator>();
-            gm.img = new Image[4];
-            var pictures = new Button[4];
-            var marks = new Image[4];
-            for (int i = 0; i < 4; i++)
-            {
-                pictures[i] = Btn("Picture" + i, gm.gamePads.transform, null, i * 2f - 3f, 0f);
-                gm.img[i] = pictures[i].image;
-                marks[i] = Img("Mark", pictures[i].transform);
-                marks[i].enabled = false;
-            }
-            gm.highlightedButton0 = pictures[0];
-            gm.highlightedButton1 = pictures[1];
-            gm.highlightedButton2 = pictures[2];
-            gm.highlightedButton3 = pictures[3];
-            gm.correctionImage0 = marks[0];
-            gm.correctionImage1 = marks[1];
-            gm.correctionImage2 = marks[2];
-            gm.correctionImage3 = marks[3];
-            gm.gameImage0 = pictures[0].image.rectTransform;
-            gm.gameImage1 = pictures[1].image.rectTransform;
-            gm.gameImage2 = pictures[2].image.rectTransform;
-            gm.gameImage3 = pictures[3].image.rectTransform;
-
-            var mute = Btn("MuteButton", root, Load<Sprite>("UI/SoundOn"));
-            gm.muteButton = mute.gameObject;
-            gm.muteButtonImage = mute.image;
-            gm.muteButtonON = Load<Sprite>("UI/SoundOn");
-            gm.muteButtonOFF = Load<Sprite>("UI/SoundOff");
-
-            // the summary: active at load, EnableDisableMenus hides it in its Start
-            gm.summeryScreen = Node("Summary", root);
-            gm.summeryScreen.AddComponent<CanvasGroup>();
-            var summary = gm.summeryScreen.AddComponent<EnableDisableMenus>();
-            gm.summeryScreenRect = Node("Panel", gm.summeryScreen.transform).GetComponent<RectTransform>();
-            gm.summeryScreenRectDefaultPos = Node("PanelDefaultPos", gm.summeryScreen.transform).GetComponent<RectTransform>();
-            Transform panel = gm.summeryScreenRect;
-            gm.summeryStar0 = Img("Star0", panel).rectTransform;
-            gm.summeryStar1 = Img("Star1", panel, null, -1f, 1f).rectTransform;
-            gm.summeryStar2 = Img("Star2", panel, null, 0f, 1f).rectTransform;
-            gm.summeryStar3 = Img("Star3", panel, null, 1f, 1f).rectTransform;
-            gm.star1Effect = Node("Star1Effect", panel);
-            gm.star2Effect = Node("Star2Effect", panel);
-            gm.star3Effect = Node("Star3Effect", panel);
-            gm.correctWordsText = Txt("CorrectWords", panel);
-            gm.currentLevelText = Txt("Level", panel);
-            gm.congratulatoryWord = Txt("Congratulation", panel);
-            gm.summeryScreenButtonReplay = Btn("Replay", panel);
-            gm.summeryScreenButtonBack = Btn("Back", panel);
-            gm.continueSummmeryButton = Btn("Continue", panel);
-            gm.summeryStarPartSystem = Node("StarParticles", panel).AddComponent<ParticleSystem>();
-
-            gm.fadeScreen = Img("FadeScreen", root);
-            gm.fadeScreen.enabled = false;
-
-            gm.correctParticleSystem = Prefab("CorrectParticles");
-            gm.summeryScreenStarsParticleSystem = Prefab("SummaryStarParticles");
+            QuizGame(gm, root, "PW2/", true, out Button hear, out Button mute);
             var hint = Img("UnlockHint", null, Load<Sprite>("UI/Hint"));
             Txt("Text", hint.transform);
             Engine.MakePrefab(hint.gameObject);
             gm.unlockTabelaHintPrefab = hint.gameObject;
-            gm.particleAfterTime = 0.3f;
-            gm.hasPlayedSoundEffect = true;
-            gm.correctSprite = Load<Sprite>("UI/Correct");
-            gm.wrongSprite = Load<Sprite>("UI/Wrong");
-            gm.correctSound = Load<AudioClip>("Sounds/Correct");
-            gm.wrongSound = Load<AudioClip>("Sounds/Wrong");
-            gm.starEffectSound = Load<AudioClip>("Sounds/StarEffect");
 
             // the buttons' persistent listeners
-            play.onClick.AddListener(() => { gm.mainMenu.SetActive(false); gm.levelSelectMenu.SetActive(true); });
             play.onClick.AddListener(tutorial.Tutorial2Launch);
-            gm.levelMenuBackButton.onClick.AddListener(gm.CallDelayedResetSettings);
-            gm.levelMenuBackButton.onClick.AddListener(() => { gm.levelSelectMenu.SetActive(false); gm.mainMenu.SetActive(true); });
-            gm.languageButtonOnOff.onClick.AddListener(gm.LanguagePanelAnimation);
-            gm.languageButtonOnOff.onClick.AddListener(gm.LanguageAnimationOff);
             languageMode.onClick.AddListener(gm.LoadVRLanguageModeStart);
             debugReset.onClick.AddListener(levelSelectScript.DebugMode);
             for (int i = 1; i <= 10; i++)
@@ -197,34 +92,6 @@ namespace Example
                 upperPart.onClick.AddListener(() => { gm.levelSelectMenu.SetActive(false); gm.theGame.SetActive(true); });
                 lockImage.onClick.AddListener(() => gm.AddUnlockTabelaHint(lockImage.transform));
             }
-            gm.levelSelectButton.onClick.AddListener(gm.KillShineParticle);
-            gm.levelSelectButton.onClick.AddListener(gm.ResetSettings);
-            gm.levelSelectButton.onClick.AddListener(() => { gm.theGame.SetActive(false); gm.levelSelectMenu.SetActive(true); });
-            hear.onClick.AddListener(gm.SoundCheckAndPlay);
-            mute.onClick.AddListener(gm.ToggleSound);
-            pictures[0].onClick.AddListener(gm.GameButtonTrueOrFalse0);
-            pictures[0].onClick.AddListener(gm.CheckForCorrection0);
-            pictures[1].onClick.AddListener(gm.GameButtonTrueOrFalse1);
-            pictures[1].onClick.AddListener(gm.CheckForCorrection1);
-            pictures[2].onClick.AddListener(gm.GameButtonTrueOrFalse2);
-            pictures[2].onClick.AddListener(gm.CheckForCorrection2);
-            pictures[3].onClick.AddListener(gm.GameButtonTrueOrFalse3);
-            pictures[3].onClick.AddListener(gm.CheckForCorrection3);
-            foreach (var picture in pictures)
-            {
-                var button = picture;
-                button.onClick.AddListener(() => gm.ButtonScaleUp(button));
-            }
-            gm.summeryScreenButtonReplay.onClick.AddListener(gm.Replaylevel);
-            gm.summeryScreenButtonReplay.onClick.AddListener(gm.CallGameFunctions);
-            gm.summeryScreenButtonReplay.onClick.AddListener(summary.Disable);
-            gm.summeryScreenButtonReplay.onClick.AddListener(() => { gm.theGame.SetActive(true); gm.muteButton.SetActive(true); });
-            gm.summeryScreenButtonBack.onClick.AddListener(summary.Disable);
-            gm.summeryScreenButtonBack.onClick.AddListener(gm.CallDelayedResetSettings);
-            gm.summeryScreenButtonBack.onClick.AddListener(() => gm.mainMenu.SetActive(true));
-            gm.continueSummmeryButton.onClick.AddListener(summary.Disable);
-            gm.continueSummmeryButton.onClick.AddListener(gm.CallDelayedResetSettings);
-            gm.continueSummmeryButton.onClick.AddListener(() => gm.levelSelectMenu.SetActive(true));
             foreach (var button in new[] { play, gm.levelMenuBackButton, gm.languageButtonOnOff, languageMode, gm.levelSelectButton, hear, mute,
                 gm.summeryScreenButtonReplay, gm.summeryScreenButtonBack, gm.continueSummmeryButton })
             {
