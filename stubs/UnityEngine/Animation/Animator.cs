@@ -1,11 +1,11 @@
-// Stand-in for Unity 5's Animator, AnimatorStateInfo, StateMachineBehaviour and RuntimeAnimatorController. There is no
+// Stand-in for Unity 5's Animator, AnimatorStateInfo and StateMachineBehaviour. There is no
 // controller asset: parameters exist once set, and states are declared with the stub-only DefineState, their
 // transitions (on a trigger, or at the state's end) with DefineTransition (what the asset would hold). The first state
 // of a layer is its default and loops; another state plays for its length and then the layer goes back to the default,
 // unless a transition leads elsewhere. Play/CrossFade take effect at the animator's next update, as in the engine.
 // Root motion: the float parameter "Speed" (units/s) moves the object along its forward and "AngularSpeed" (degrees/s,
-// as BurgerCustomerController computes it) turns it; a script with OnAnimatorMove gets the motion in deltaPosition/
-// deltaRotation instead.
+// as BurgerCustomerController computes it) turns it; a script with OnAnimatorMove gets the motion in
+// deltaPosition instead.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,13 +14,7 @@ namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
-    public class RuntimeAnimatorController : Object
-    {
-    }
 
     public struct AnimatorStateInfo
     {
@@ -36,15 +30,12 @@ namespace UnityEngine
 
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
 
-        public int fullPathHash { get { return m_Path; } }
-        public int nameHash { get { return m_Path; } }
         public int shortNameHash { get { return m_Name; } }
         public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float length { get { return m_Length; } }
         public bool loop { get { return m_Loop; } }
         public float speed { get { return 1f; } }
-        public float speedMultiplier { get { return 1f; } }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -53,7 +44,6 @@ namespace UnityEngine
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
@@ -85,7 +75,6 @@ namespace UnityEngine
             public State request;
             public float requestTime, requestFade;
             public bool hasRequest, started;
-            public float weight;
         }
 
         [Serializable]
@@ -118,11 +107,9 @@ namespace UnityEngine
             public int state, layer, owner;
         }
 
-        public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
         public float speed = 1f;
         public AnimatorUpdateMode updateMode;
-        public AnimatorCullingMode cullingMode;
 
         List<Layer> m_Layers = new List<Layer>();
         Dictionary<int, Parameter> m_Parameters = new Dictionary<int, Parameter>();
@@ -207,7 +194,7 @@ namespace UnityEngine
         Layer GetLayer(int index)
         {
             while (m_Layers.Count <= index)
-                m_Layers.Add(new Layer { weight = m_Layers.Count == 0 ? 1f : 0f });
+                m_Layers.Add(new Layer());
             return m_Layers[index];
         }
 
@@ -227,12 +214,6 @@ namespace UnityEngine
         {
             Parameter p;
             return m_Parameters.TryGetValue(hash, out p) ? p.value : 0f;
-        }
-
-        bool HasFloat(int hash)
-        {
-            Parameter p;
-            return m_Parameters.TryGetValue(hash, out p) && p.type == AnimatorControllerParameterType.Float;
         }
 
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value, name); }
@@ -265,29 +246,10 @@ namespace UnityEngine
         public void SetTrigger(int id) { Param(id, null, AnimatorControllerParameterType.Trigger).value = 1f; }
         public void ResetTrigger(string name) { Param(StringToHash(name), name, AnimatorControllerParameterType.Trigger).value = 0f; }
         public void ResetTrigger(int id) { Param(id, null, AnimatorControllerParameterType.Trigger).value = 0f; }
-
-        public int parameterCount { get { return m_Parameters.Count; } }
         #endregion
 
         #region Layers and states
-        public int layerCount { get { return Math.Max(1, m_Layers.Count); } }
         public string GetLayerName(int layerIndex) { return layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex; }
-
-        public int GetLayerIndex(string layerName)
-        {
-            for (int i = 0; i < layerCount; i++)
-                if (GetLayerName(i) == layerName)
-                    return i;
-            return -1;
-        }
-
-        public float GetLayerWeight(int layerIndex) { return layerIndex < m_Layers.Count ? m_Layers[layerIndex].weight : (layerIndex == 0 ? 1f : 0f); }
-        public void SetLayerWeight(int layerIndex, float weight) { GetLayer(layerIndex).weight = weight; }
-
-        public bool HasState(int layerIndex, int stateID)
-        {
-            return layerIndex < m_Layers.Count && m_Layers[layerIndex].states.Exists(s => s.hash == stateID || s.path == stateID);
-        }
 
         static AnimatorStateInfo Info(Playing p)
         {
@@ -307,11 +269,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return layerIndex < m_Layers.Count ? Info(m_Layers[layerIndex].current) : new AnimatorStateInfo();
-        }
-
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
-        {
-            return layerIndex < m_Layers.Count ? Info(m_Layers[layerIndex].next) : new AnimatorStateInfo();
         }
 
         public bool IsInTransition(int layerIndex) { return layerIndex < m_Layers.Count && m_Layers[layerIndex].next != null; }
@@ -407,12 +364,8 @@ namespace UnityEngine
 
         #region Root motion
         public Vector3 deltaPosition { get { return m_DeltaPosition; } }
-        public Quaternion deltaRotation { get { return m_DeltaRotation; } }
-        public Vector3 rootPosition { get { return m_RootPosition; } set { m_RootPosition = value; } }
         public Quaternion rootRotation { get { return m_RootRotation; } set { m_RootRotation = value; } }
         public Vector3 velocity { get { return m_LastDelta > 0f ? m_DeltaPosition / m_LastDelta : Vector3.zero; } }
-        public bool hasRootMotion { get { return HasFloat(StringToHash("Speed")) || HasFloat(StringToHash("AngularSpeed")); } }
-        public bool isInitialized { get { return isActiveAndEnabled; } }
 
         bool ScriptHandlesMove()
         {

@@ -1,5 +1,5 @@
 // Stands in for Unity 5's Application, SceneManagement, PlayerPrefs (kept in memory and in PlayerPrefs.FilePath),
-// Resources (files under Engine.ResourcesRoot), TextAsset, Screen, SystemInfo and QualitySettings.
+// Resources (files under Engine.ResourcesRoot), TextAsset, Screen and QualitySettings.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,45 +8,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Russian = 30, Spanish = 34, Unknown = 42 }
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
     public sealed class Application
     {
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string version = "1.0";
-        public static string unityVersion { get { return "5.6.0f3"; } }
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string dataPath { get { return Path.GetFullPath(Path.Combine(Engine.ResourcesRoot, "..")); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
-        static string persistent;
-        public static string persistentDataPath
-        {
-            get
-            {
-                if (persistent == null)
-                {
-                    persistent = Path.Combine(Path.GetTempPath(), "unity-stub-persistent");
-                    Directory.CreateDirectory(persistent);
-                }
-                return persistent;
-            }
-        }
-
-        public static string temporaryCachePath { get { return persistentDataPath; } }
-
-        public static int loadedLevel { get { return Engine.sceneOrder.IndexOf(Engine.activeScene); } }
         public static string loadedLevelName { get { return Engine.activeScene; } }
-        public static int levelCount { get { return Engine.sceneOrder.Count; } }
 
         public static void LoadLevel(string name) { Engine.LoadScene(name); }
         public static void LoadLevel(int index) { Engine.LoadScene(SceneName(index)); }
@@ -96,7 +62,6 @@ namespace UnityEngine
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
 
         public static IEnumerable<KeyValuePair<string, object>> All() { return values.OrderBy(p => p.Key, StringComparer.Ordinal); }
@@ -108,11 +73,6 @@ namespace UnityEngine
                 + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
             File.WriteAllLines(FilePath, lines);
         }
-    }
-
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
     }
 
     public class TextAsset : Object
@@ -196,10 +156,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true, progressValue = 1f }; }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public struct Resolution
@@ -208,34 +164,11 @@ namespace UnityEngine
         public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
     }
 
-    public sealed class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
     public sealed class Screen
     {
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
-        public static float dpi = 96f;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout = -2;
-        public static bool fullScreen;
-        public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
-    }
-
-    public sealed class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get { return "stub-device-0001"; } }
-        public static string deviceModel { get { return "Stand-in PC"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 4096; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 
     public sealed class QualitySettings
@@ -249,7 +182,6 @@ namespace UnityEngine
         public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level + 1); }
         public static void DecreaseLevel() { DecreaseLevel(false); }
         public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level - 1); }
-        public static int vSyncCount = 1;
         public static int antiAliasing;
     }
 }
@@ -262,8 +194,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string sceneName;
         public string name { get { return sceneName; } }
-        public int buildIndex { get { return Engine.sceneOrder.IndexOf(sceneName); } }
-        public bool isLoaded { get { return sceneName == Engine.activeScene; } }
         public bool IsValid() { return sceneName != null; }
         public GameObject[] GetRootGameObjects() { return Engine.Objects().Where(g => g.transform.parentT == null).ToArray(); }
     }
@@ -275,7 +205,6 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseLoaded() { if (sceneLoaded != null) sceneLoaded(GetActiveScene(), LoadSceneMode.Single); }
 
         public static Scene GetActiveScene() { return new Scene { sceneName = Engine.activeScene }; }
-        public static int sceneCountInBuildSettings { get { return Engine.sceneOrder.Count; } }
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Application.SceneName(sceneBuildIndex)); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName); }

@@ -1,4 +1,4 @@
-// Stands in for Unity 5's Component, Behaviour, MonoBehaviour (coroutines, Invoke, print), ScriptableObject and
+// Stands in for Unity 5's Component, Behaviour, MonoBehaviour (coroutines, Invoke), ScriptableObject and
 // the yield instructions that coroutines wait on. The frame loop that drives them is Engine.
 using System;
 using System.Collections;
@@ -64,10 +64,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -123,35 +119,6 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {

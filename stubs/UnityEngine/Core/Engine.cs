@@ -69,8 +69,6 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Objects() { return all.Where(g => g.inScene && !g.destroyed); }
 
-        internal static int RootIndex(GameObject go) { return Objects().Where(g => g.transform.parentT == null).ToList().IndexOf(go); }
-
         internal static void AddToScene(GameObject go)
         {
             SetInScene(go, true);
@@ -384,7 +382,7 @@ namespace UnityEngine
             co.fixedStep = fixedSteps;
             co.wait = y;
             if (y is WaitForSeconds) co.until = Time.now + ((WaitForSeconds)y).seconds;
-            else if (y is IEnumerator && !(y is CustomYieldInstruction)) co.wait = StartCoroutine(co.owner, (IEnumerator)y, null);
+            else if (y is IEnumerator) co.wait = StartCoroutine(co.owner, (IEnumerator)y, null);
         }
 
         static int Kind(object w) { return w is WaitForEndOfFrame ? 1 : w is WaitForFixedUpdate ? 2 : 0; }
@@ -398,7 +396,6 @@ namespace UnityEngine
             if (w == null) return true;
             if (w is WaitForSeconds) return Time.now + 1e-6 >= co.until;
             if (w is Coroutine) return ((Coroutine)w).done;
-            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             PropertyInfo p = w.GetType().GetProperty("keepWaiting");
             if (p != null) return !(bool)p.GetValue(w);
@@ -446,7 +443,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in Objects().Where(g => g.transform.parentT == null && !g.dontDestroy).ToArray()) DestroyNow(go);
             activeScene = name;
-            Time.levelLoad = Time.now;
             scenes[name]();
             Broadcast("OnLevelWasLoaded", false, sceneOrder.IndexOf(name));
             SceneManagement.SceneManager.RaiseLoaded();
@@ -474,35 +470,30 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) { Input.Set(key, down); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static void SetMouse(Vector3 position) { Input.mouse = position; }
-        public static void SetMouseButton(int button, bool down) { Input.Set(KeyCode.Mouse0 + button, down); }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         #endregion
     }
 
     public sealed class Time
     {
-        internal static double now, fixedNow, unscaled, levelLoad;
+        internal static double now, fixedNow, unscaled;
         internal static int frames;
         internal static float unscaledDelta;
 
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static float maximumDeltaTime = 0.3333333f;
-        public static int captureFramerate;
 
         public static float time { get { return (float)now; } }
         public static float fixedTime { get { return (float)fixedNow; } }
         public static float unscaledTime { get { return (float)unscaled; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float realtimeSinceStartup { get { return (float)unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)(now - levelLoad); } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get { return frames; } }
 
         internal static void Reset()
         {
-            now = fixedNow = unscaled = levelLoad = 0;
+            now = fixedNow = unscaled = 0;
             frames = 0;
             deltaTime = unscaledDelta = 0f;
             fixedDeltaTime = 0.02f;

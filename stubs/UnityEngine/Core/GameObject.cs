@@ -236,14 +236,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.Objects().Where(g => g.activeInHierarchy && g.tagName == tag).ToArray();
-        }
         #endregion
     }
 

@@ -78,8 +78,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-        public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
@@ -105,13 +103,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotation = localRot * q;
             else rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
@@ -184,15 +175,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name) { return Find(name); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
-        }
-
-        public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : Engine.RootIndex(gameObject); }
-
         public void SetSiblingIndex(int index)
         {
             if (parentT == null) return;
@@ -201,7 +183,6 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
@@ -210,9 +191,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-
         Vector2 min = new Vector2(0.5f, 0.5f), max = new Vector2(0.5f, 0.5f), piv = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
 
@@ -238,12 +216,6 @@ namespace UnityEngine
         {
             get { Vector3 l = localPosition; Vector2 a = AnchorPoint(); return new Vector2(l.x - a.x, l.y - a.y); }
             set { Vector2 a = AnchorPoint(); localPosition = new Vector3(value.x + a.x, value.y + a.y, localPosition.z); }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = new Vector2(value.x, value.y); localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
         }
 
         Vector2 Size()
@@ -277,43 +249,6 @@ namespace UnityEngine
                 sizeDelta += d;
                 anchoredPosition += new Vector2(d.x * piv.x, d.y * piv.y);
             }
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect r = ParentRect();
-            int i = (int)axis;
-            Vector2 s = sizeDelta;
-            s[i] = size - (i == 0 ? r.width : r.height) * (max[i] - min[i]);
-            sizeDelta = s;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int i = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            Vector2 a = min, b = max, s = sizeDelta, p = anchoredPosition;
-            a[i] = b[i] = end ? 1f : 0f;
-            min = a; max = b;
-            s[i] = size;
-            sizeDelta = s;
-            p[i] = end ? -inset - size * (1f - piv[i]) : inset + size * piv[i];
-            anchoredPosition = p;
         }
     }
 }

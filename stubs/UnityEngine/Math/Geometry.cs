@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Ray, Rect, Plane and LayerMask (Unity 5).
+// Stand-in for UnityEngine.Ray, Rect and LayerMask (Unity 5).
 using System;
 using System.Collections.Generic;
 
@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
-
         public float x { get { return m_XMin; } set { m_XMin = value; } }
         public float y { get { return m_YMin; } set { m_YMin = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
@@ -71,16 +69,6 @@ namespace UnityEngine
             return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
-        public static Vector2 NormalizedToPoint(Rect rect, Vector2 normalized)
-        {
-            return new Vector2(Mathf.Lerp(rect.x, rect.xMax, normalized.x), Mathf.Lerp(rect.y, rect.yMax, normalized.y));
-        }
-
-        public static Vector2 PointToNormalized(Rect rect, Vector2 point)
-        {
-            return new Vector2(Mathf.InverseLerp(rect.x, rect.xMax, point.x), Mathf.InverseLerp(rect.y, rect.yMax, point.y));
-        }
-
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
 
@@ -91,54 +79,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
-    }
-
-    public struct Plane
-    {
-        Vector3 m_Normal;
-        float m_Distance;
-
-        public Plane(Vector3 inNormal, Vector3 inPoint)
-        {
-            m_Normal = inNormal.normalized;
-            m_Distance = -Vector3.Dot(m_Normal, inPoint);
-        }
-
-        public Plane(Vector3 inNormal, float d)
-        {
-            m_Normal = inNormal.normalized;
-            m_Distance = d;
-        }
-
-        public Plane(Vector3 a, Vector3 b, Vector3 c)
-        {
-            m_Normal = Vector3.Cross(b - a, c - a).normalized;
-            m_Distance = -Vector3.Dot(m_Normal, a);
-        }
-
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { this = new Plane(inNormal, inPoint); }
-        public void Set3Points(Vector3 a, Vector3 b, Vector3 c) { this = new Plane(a, b, c); }
-
-        public float GetDistanceToPoint(Vector3 inPt) { return Vector3.Dot(m_Normal, inPt) + m_Distance; }
-        public bool GetSide(Vector3 inPt) { return GetDistanceToPoint(inPt) > 0f; }
-        public bool SameSide(Vector3 a, Vector3 b) { return GetSide(a) == GetSide(b); }
-        public Vector3 ClosestPointOnPlane(Vector3 point) { return point - m_Normal * GetDistanceToPoint(point); }
-
-        public bool Raycast(Ray ray, out float enter)
-        {
-            float vdot = Vector3.Dot(ray.direction, m_Normal);
-            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-            if (Math.Abs(vdot) < Mathf.Epsilon)
-            {
-                enter = 0f;
-                return false;
-            }
-            enter = ndot / vdot;
-            return enter > 0f;
         }
     }
 
@@ -157,30 +97,12 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m = new LayerMask(); m.m_Mask = intVal; return m; }
 
-        public static string LayerToName(int layer)
-        {
-            string name;
-            return layerNames.TryGetValue(layer, out name) ? name : "";
-        }
-
         public static int NameToLayer(string layerName)
         {
             foreach (var pair in layerNames)
                 if (pair.Value == layerName)
                     return pair.Key;
             return -1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1)
-                    mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

@@ -1,13 +1,7 @@
-// Stands in for Unity 5's UnityEngine.VR namespace: no headset is present here.
+// Stands in for Unity 5's UnityEngine.VR namespace: a script names it in a using directive and calls nothing in it.
 namespace UnityEngine.VR
 {
     public static class VRSettings
     {
-        public static bool enabled;
-    }
-
-    public static class VRDevice
-    {
-        public static bool isPresent { get { return false; } }
     }
 }
