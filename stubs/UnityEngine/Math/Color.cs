@@ -23,12 +23,7 @@ namespace UnityEngine
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-        public float maxColorComponent { get { return Math.Max(r, Math.Max(g, b)); } }
 
         public float this[int index]
         {
@@ -61,48 +56,6 @@ namespace UnityEngine
         public static Color LerpUnclamped(Color a, Color b, float t)
         {
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
-        public static void RGBToHSV(Color rgb, out float H, out float S, out float V)
-        {
-            float max = rgb.maxColorComponent;
-            float min = Math.Min(rgb.r, Math.Min(rgb.g, rgb.b));
-            float delta = max - min;
-            V = max;
-            S = max > 0f ? delta / max : 0f;
-            if (delta <= 0f)
-            {
-                H = 0f;
-                return;
-            }
-            float h;
-            if (max == rgb.r)
-                h = (rgb.g - rgb.b) / delta;
-            else if (max == rgb.g)
-                h = 2f + (rgb.b - rgb.r) / delta;
-            else
-                h = 4f + (rgb.r - rgb.g) / delta;
-            h /= 6f;
-            if (h < 0f)
-                h += 1f;
-            H = h;
-        }
-
-        public static Color HSVToRGB(float H, float S, float V)
-        {
-            float h = Mathf.Repeat(H, 1f) * 6f;
-            int sector = (int)Math.Floor(h) % 6;
-            float f = h - (float)Math.Floor(h);
-            float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-            switch (sector)
-            {
-                case 0: return new Color(V, t, p);
-                case 1: return new Color(q, V, p);
-                case 2: return new Color(p, V, t);
-                case 3: return new Color(p, q, V);
-                case 4: return new Color(t, p, V);
-                default: return new Color(V, p, q);
-            }
         }
 
         public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }

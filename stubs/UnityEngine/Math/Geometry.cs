@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Ray, Rect and LayerMask (Unity 5).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -85,24 +84,11 @@ namespace UnityEngine
     [Serializable]
     public struct LayerMask
     {
-        static readonly Dictionary<int, string> layerNames = new Dictionary<int, string>
-        {
-            { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" }
-        };
-
         int m_Mask;
 
         public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m = new LayerMask(); m.m_Mask = intVal; return m; }
-
-        public static int NameToLayer(string layerName)
-        {
-            foreach (var pair in layerNames)
-                if (pair.Value == layerName)
-                    return pair.Key;
-            return -1;
-        }
     }
 }

@@ -27,11 +27,9 @@ namespace UnityEngine
         public static float Log(float f) { return (float)Math.Log(f); }
         public static float Log(float f, float p) { return (float)Math.Log(f, p); }
         public static float Log10(float f) { return (float)Math.Log10(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
@@ -87,29 +85,11 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
 
-        public static float LerpAngle(float a, float b, float t)
-        {
-            return a + DeltaAngle(a, b) * Clamp01(t);
-        }
-
-        public static float InverseLerp(float a, float b, float value)
-        {
-            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
-        }
-
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             if (Math.Abs(target - current) <= maxDelta)
                 return target;
             return current + Sign(target - current) * maxDelta;
-        }
-
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta)
-                return target;
-            return MoveTowards(current, current + delta, maxDelta);
         }
 
         public static float SmoothStep(float from, float to, float t)
@@ -176,61 +156,12 @@ namespace UnityEngine
             return delta;
         }
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
-
         internal static string Format(float value, string format)
         {
             string text = value.ToString(format, System.Globalization.CultureInfo.InvariantCulture);
             if (text.StartsWith("-") && text.TrimStart('-').Trim('0', '.') == "")
                 text = text.Substring(1);
             return text;
-        }
-
-        static readonly int[] perm = BuildPermutation();
-
-        static int[] BuildPermutation()
-        {
-            var rng = new System.Random(1337);
-            int[] p = new int[512];
-            int[] basePerm = new int[256];
-            for (int i = 0; i < 256; i++)
-                basePerm[i] = i;
-            for (int i = 255; i > 0; i--)
-            {
-                int j = rng.Next(i + 1);
-                int tmp = basePerm[i]; basePerm[i] = basePerm[j]; basePerm[j] = tmp;
-            }
-            for (int i = 0; i < 512; i++)
-                p[i] = basePerm[i & 255];
-            return p;
-        }
-
-        static float Fade(float t) { return t * t * t * (t * (t * 6f - 15f) + 10f); }
-
-        static float Grad(int hash, float x, float y)
-        {
-            switch (hash & 3)
-            {
-                case 0: return x + y;
-                case 1: return -x + y;
-                case 2: return x - y;
-                default: return -x - y;
-            }
-        }
-
-        public static float PerlinNoise(float x, float y)
-        {
-            int xi = FloorToInt(x) & 255, yi = FloorToInt(y) & 255;
-            float xf = x - Floor(x), yf = y - Floor(y);
-            float u = Fade(xf), v = Fade(yf);
-            int aa = perm[perm[xi] + yi], ab = perm[perm[xi] + yi + 1];
-            int ba = perm[perm[xi + 1] + yi], bb = perm[perm[xi + 1] + yi + 1];
-            float x1 = LerpUnclamped(Grad(aa, xf, yf), Grad(ba, xf - 1f, yf), u);
-            float x2 = LerpUnclamped(Grad(ab, xf, yf - 1f), Grad(bb, xf - 1f, yf - 1f), u);
-            return Clamp01((LerpUnclamped(x1, x2, v) + 1f) * 0.5f);
         }
     }
 }

@@ -33,22 +33,6 @@ namespace UnityEngine
             return max + 1 + rng.Next(min - max);
         }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = (float)(rng.NextDouble() * 2.0 * Math.PI);
-                float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(rng.NextDouble(), 1.0 / 3.0); }
-        }
-
         public static Vector2 insideUnitCircle
         {
             get

@@ -62,7 +62,6 @@ namespace UnityEngine
             return mag > kEpsilon ? value / mag : zero;
         }
 
-        public static float Magnitude(Vector3 v) { return v.magnitude; }
         public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -105,28 +104,9 @@ namespace UnityEngine
             return (float)Math.Acos(cos) * Mathf.Rad2Deg;
         }
 
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqr = Dot(onNormal, onNormal);
-            if (sqr < Mathf.Epsilon)
-                return zero;
-            return onNormal * Dot(vector, onNormal) / sqr;
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
-        }
-
         public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
         {
             return inDirection - 2f * Dot(inNormal, inDirection) * inNormal;
-        }
-
-        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
-        {
-            normal.Normalize();
-            tangent = ProjectOnPlane(tangent, normal).normalized;
         }
 
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
