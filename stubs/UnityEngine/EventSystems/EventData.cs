@@ -1,17 +1,14 @@
-// Stands in for Unity 5's event data (UnityEngine.EventSystems): AbstractEventData, BaseEventData, PointerEventData,
-// AxisEventData, MoveDirection and RaycastResult.
+// Stands in for Unity 5's event data (UnityEngine.EventSystems): AbstractEventData, BaseEventData, PointerEventData and
+// RaycastResult.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3, None = 4 }
-
     public abstract class AbstractEventData
     {
         protected bool m_Used;
 
         public virtual void Reset() { m_Used = false; }
-        public virtual void Use() { m_Used = true; }
         public virtual bool used { get { return m_Used; } }
     }
 
@@ -22,20 +19,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
 
         public BaseInputModule currentInputModule { get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; } }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
-    }
-
-    public class AxisEventData : BaseEventData
-    {
-        public Vector2 moveVector;
-        public MoveDirection moveDir;
-
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { moveDir = MoveDirection.None; }
     }
 
     public class PointerEventData : BaseEventData
@@ -56,7 +39,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition;
         public float clickTime;
         public int clickCount;
-        public Vector2 scrollDelta;
         public bool useDragThreshold;
         public bool dragging;
         public InputButton button;
@@ -82,9 +64,7 @@ namespace UnityEngine.EventSystems
         }
 
         public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
 
-        public Camera enterEventCamera { get { return pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null; } }
         public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
     }
 
@@ -96,15 +76,12 @@ namespace UnityEngine.EventSystems
         public float distance;
         public float index;
         public int depth;
-        public int sortingLayer;
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
 
         public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
-
-        public bool isValid { get { return module != null && gameObject != null; } }
 
         public void Clear()
         {

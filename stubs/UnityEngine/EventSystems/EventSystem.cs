@@ -11,8 +11,6 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> s_Systems = new List<EventSystem>();
         internal static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
 
-        [SerializeField] GameObject m_FirstSelected;
-        [SerializeField] bool m_sendNavigationEvents = true;
         [SerializeField] int m_DragThreshold = 5;
 
         GameObject m_CurrentSelected;
@@ -30,9 +28,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
         public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
         public bool alreadySelecting { get { return m_SelectionGuard; } }
         public BaseInputModule currentInputModule { get; private set; }
@@ -107,12 +103,6 @@ namespace UnityEngine.EventSystems
             base.OnDisable();
         }
 
-        protected override void Start()
-        {
-            base.Start();
-            if (m_CurrentSelected == null && m_FirstSelected != null) SetSelectedGameObject(m_FirstSelected);
-        }
-
         protected virtual void Update()
         {
             if (current != this) return;
@@ -138,7 +128,6 @@ namespace UnityEngine.EventSystems
     {
         protected List<RaycastResult> m_RaycastResultCache = new List<RaycastResult>();
         EventSystem m_EventSystem;
-        AxisEventData m_AxisEventData;
         BaseEventData m_BaseEventData;
 
         protected EventSystem eventSystem { get { return m_EventSystem != null ? m_EventSystem : (m_EventSystem = GetComponent<EventSystem>()); } }
@@ -211,9 +200,6 @@ namespace UnityEngine.EventSystems
     public abstract class PointerInputModule : BaseInputModule
     {
         public const int kMouseLeftId = -1;
-        public const int kMouseRightId = -2;
-        public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
 
         protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 

@@ -1,6 +1,6 @@
-// Stands in for Unity 5's raycasters: BaseRaycaster and PhysicsRaycaster (UnityEngine.EventSystems), GraphicRaycaster
-// (UnityEngine.UI). A GraphicRaycaster hits the active raycast-target graphics of its canvas whose rect holds the
-// point (ICanvasRaycastFilters and CanvasGroups permitting); a PhysicsRaycaster casts its camera's ray at colliders.
+// Stands in for Unity 5's raycasters: BaseRaycaster (UnityEngine.EventSystems) and GraphicRaycaster (UnityEngine.UI).
+// A GraphicRaycaster hits the active raycast-target graphics of its canvas whose rect holds the point
+// (ICanvasRaycastFilters and CanvasGroups permitting).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -24,39 +24,6 @@ namespace UnityEngine.EventSystems
         {
             EventSystem.s_Raycasters.Remove(this);
             base.OnDisable();
-        }
-    }
-
-    [RequireComponent(typeof(Camera))]
-    public class PhysicsRaycaster : BaseRaycaster
-    {
-        [SerializeField] LayerMask m_EventMask = -1;
-
-        protected PhysicsRaycaster() { }
-
-        public override Camera eventCamera { get { return GetComponent<Camera>(); } }
-        public LayerMask eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
-
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            Camera cam = eventCamera;
-            if (cam == null) return;
-            Ray ray = cam.ScreenPointToRay(eventData.position);
-            RaycastHit[] hits = Physics.RaycastAll(ray, cam.farClipPlane - cam.nearClipPlane, cam.cullingMask & m_EventMask);
-            System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
-            foreach (RaycastHit hit in hits)
-            {
-                resultAppendList.Add(new RaycastResult
-                {
-                    gameObject = hit.collider.gameObject,
-                    module = this,
-                    distance = hit.distance,
-                    worldPosition = hit.point,
-                    worldNormal = hit.normal,
-                    screenPosition = eventData.position,
-                    index = resultAppendList.Count
-                });
-            }
         }
     }
 }

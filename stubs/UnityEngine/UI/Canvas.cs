@@ -1,6 +1,6 @@
 // Stands in for Unity 5's Canvas, CanvasGroup, RenderMode, ICanvasRaycastFilter and RectTransformUtility
 // (UnityEngine). A root screen-space canvas fits its RectTransform to the screen (overlay: world units are screen
-// pixels, divided by scaleFactor; camera: placed in front of worldCamera); each frame it rebuilds dirty graphics.
+// pixels; camera: placed in front of worldCamera); each frame it rebuilds dirty graphics.
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -21,11 +21,7 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public float planeDistance = 100f;
-        public bool overrideSorting;
         public int sortingOrder;
-        float m_ScaleFactor = 1f;
-
-        public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = Mathf.Max(0.01f, value); } }
 
         public Canvas rootCanvas
         {
@@ -48,19 +44,13 @@ namespace UnityEngine
             return s_DefaultMaterial ?? (s_DefaultMaterial = new Material(Shader.Find("UI/Default")));
         }
 
-        public static void ForceUpdateCanvases()
-        {
-            foreach (Canvas c in FindObjectsOfType<Canvas>()) c.FitScreen();
-            Graphic.RebuildDirty();
-        }
-
         // Overlay: one unit is one pixel. Screen-space camera: the same rect placed planeDistance in front of the
         // camera and scaled so that it fills the view.
         void FitScreen()
         {
             var rt = transform as RectTransform;
             if (rt == null || renderMode == RenderMode.WorldSpace || !isRootCanvas) return;
-            var size = new Vector2(Screen.width / m_ScaleFactor, Screen.height / m_ScaleFactor);
+            var size = new Vector2(Screen.width, Screen.height);
             rt.sizeDelta = size;
             Vector2 pivot = rt.pivot;
             if (renderMode == RenderMode.ScreenSpaceCamera && worldCamera != null)
@@ -75,7 +65,7 @@ namespace UnityEngine
                 rt.position = cam.position + cam.forward * planeDistance + cam.rotation * offset;
                 return;
             }
-            rt.localScale = new Vector3(m_ScaleFactor, m_ScaleFactor, 1f);
+            rt.localScale = Vector3.one;
             rt.rotation = Quaternion.identity;
             rt.localPosition = new Vector3(Screen.width * pivot.x, Screen.height * pivot.y, 0f);
         }

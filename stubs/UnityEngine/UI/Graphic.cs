@@ -28,15 +28,6 @@ namespace UnityEngine
 
         public void SetColor(Color color) { m_From = m_To = color; m_Duration = 0f; }
 
-        public float GetAlpha() { return GetColor().a; }
-
-        public void SetAlpha(float alpha)
-        {
-            Color c = GetColor();
-            c.a = alpha;
-            SetColor(c);
-        }
-
         internal void Fade(Color target, float duration, bool ignoreTimeScale)
         {
             m_From = GetColor();
@@ -207,8 +198,5 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] bool m_Maskable = true;
-
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
     }
 }

@@ -1,7 +1,7 @@
-// Stands in for Unity 5's UI InputField: the text (kept within characterLimit and to the characters its content type
-// allows), shown in textComponent (masked for passwords) with the placeholder shown while empty; onValueChanged on
-// each change, onEndEdit when editing ends (deselect or DeactivateInputField). Nothing is typed here by a keyboard:
-// the start sets `text` and ends the edit.
+// Stands in for Unity 5's UI InputField: the text (kept to the characters its content type allows), shown in
+// textComponent (masked for passwords) with the placeholder shown while empty; onValueChanged on each change,
+// onEndEdit when editing ends (deselect or DeactivateInputField). Nothing is typed here by a keyboard: the start sets
+// `text` and ends the edit.
 using System;
 using System.Text;
 using UnityEngine.Events;
@@ -21,7 +21,6 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType;
         [SerializeField] InputType m_InputType;
-        [SerializeField] int m_CharacterLimit;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] protected string m_Text = "";
@@ -34,8 +33,6 @@ namespace UnityEngine.UI
         public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public bool isFocused { get { return m_Focused; } }
-        public InputType inputType { get { return m_InputType; } set { m_InputType = value; UpdateLabel(); } }
 
         public ContentType contentType
         {
@@ -49,19 +46,12 @@ namespace UnityEngine.UI
             }
         }
 
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); text = m_Text; }
-        }
-
         public string text
         {
             get { return m_Text; }
             set
             {
                 string v = Validate(value ?? "");
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
                 if (v == m_Text) return;
                 m_Text = v;
                 UpdateLabel();

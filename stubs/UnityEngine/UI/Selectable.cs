@@ -172,7 +172,7 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { m_HasSelection = false; EvaluateAndTransitionToSelectionState(); }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -194,11 +194,9 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public enum ToggleTransition { None, Fade }
 
@@ -275,8 +273,6 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
     [DisallowMultipleComponent]
@@ -301,15 +297,5 @@ namespace UnityEngine.UI
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
 
         public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
-
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.FindAll(t => t.isOn); }
-
-        public void SetAllTogglesOff()
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
-            m_AllowSwitchOff = old;
-        }
     }
 }

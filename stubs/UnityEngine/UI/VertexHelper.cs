@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 normal;
         public Color32 color;
         public Vector2 uv0;
-        public Vector2 uv1;
         public Vector4 tangent;
 
         public static readonly UIVertex simpleVert = new UIVertex { position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) };
@@ -27,17 +26,12 @@ namespace UnityEngine.UI
         readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear()
         {
             m_Verts.Clear();
             m_Indices.Clear();
         }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
-
-        public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
 
         public void AddVert(UIVertex v) { m_Verts.Add(v); }
 
@@ -55,21 +49,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = m_Verts.Count;
-            for (int i = 0; i < 4; i++) m_Verts.Add(verts[i]);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
-
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-        {
-            int start = m_Verts.Count;
-            m_Verts.AddRange(verts);
-            if (indices != null) foreach (int i in indices) m_Indices.Add(start + i);
         }
 
         // A triangle list: every three vertices make one triangle.
