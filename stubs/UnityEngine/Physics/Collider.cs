@@ -1,4 +1,4 @@
-// Stand-in for Unity 5's colliders (Collider, BoxCollider, SphereCollider, CapsuleCollider, MeshCollider), PhysicMaterial,
+// Stand-in for Unity 5's colliders (Collider, BoxCollider, CapsuleCollider, MeshCollider), PhysicMaterial,
 // RaycastHit, Collision and ContactPoint: shapes whose world bounds come from their transform.
 using System;
 
@@ -6,16 +6,8 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
-    public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
-
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public float bounciness;
-        public PhysicMaterialCombine frictionCombine;
-        public PhysicMaterialCombine bounceCombine;
-
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -26,7 +18,6 @@ namespace UnityEngine
         PhysicMaterial m_Material;
 
         public bool isTrigger;
-        public float contactOffset = 0.01f;
 
         public Collider() { Physics.Hook(); }
 
@@ -50,8 +41,6 @@ namespace UnityEngine
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         internal bool Active { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 
         public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
 
@@ -81,21 +70,6 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
 
         public override Bounds bounds { get { return WorldBox(transform, center, size); } }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                float r = radius * MaxAbs(transform.lossyScale);
-                return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
-            }
-        }
     }
 
     public class CapsuleCollider : Collider
@@ -172,28 +146,22 @@ namespace UnityEngine
     {
         internal Vector3 m_Point;
         internal Vector3 m_Normal;
-        internal Collider m_This;
-        internal Collider m_Other;
         internal float m_Separation;
 
         public Vector3 point { get { return m_Point; } }
         public Vector3 normal { get { return m_Normal; } }
-        public Collider thisCollider { get { return m_This; } }
-        public Collider otherCollider { get { return m_Other; } }
         public float separation { get { return m_Separation; } }
     }
 
     public class Collision
     {
         internal Collider m_Collider;
-        internal Vector3 m_RelativeVelocity;
         internal ContactPoint[] m_Contacts;
 
         public Collider collider { get { return m_Collider; } }
         public Rigidbody rigidbody { get { return m_Collider.attachedRigidbody; } }
         public GameObject gameObject { get { return m_Collider.gameObject; } }
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : m_Collider.transform; } }
-        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
         public ContactPoint[] contacts { get { return m_Contacts; } }
     }
 }

@@ -4,25 +4,18 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
-
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
         public float angularSpeed = 120f;
         public float acceleration = 8f;
         public float stoppingDistance;
-        public bool autoBraking = true;
-        public bool autoRepath = true;
         public bool autoTraverseOffMeshLink = true;
         public bool updatePosition = true;
         public bool updateRotation = true;
         public float baseOffset;
         public float radius = 0.5f;
         public float height = 2f;
-        public int areaMask = -1;
-        public int avoidancePriority = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
         Vector3 m_Destination;
         bool m_HasPath;
@@ -47,10 +40,6 @@ namespace UnityEngine
 
         public bool hasPath { get { return m_HasPath; } }
         public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-        public bool isOnOffMeshLink { get { return false; } }
-        public bool isPathStale { get { return false; } }
-        public Vector3 steeringTarget { get { return destination; } }
 
         public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
         public void Stop() { m_Stopped = true; }
@@ -63,15 +52,6 @@ namespace UnityEngine
         }
 
         public void CompleteOffMeshLink() { }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            m_NextPosition = newPosition;
-            m_NextSet = false;
-            m_Velocity = Vector3.zero;
-            return true;
-        }
 
         public Vector3 nextPosition
         {

@@ -8,15 +8,11 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
-        public static float bounceThreshold = 2f;
         public static float sleepThreshold = 0.005f;
-        public static float defaultContactOffset = 0.01f;
 
         const float ContactSkin = 0.01f;
 
@@ -29,7 +25,6 @@ namespace UnityEngine
         static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
         static readonly HashSet<long> ignoredPairs = new HashSet<long>();
         static readonly bool[,] ignoredLayers = new bool[32, 32];
-        static readonly Dictionary<Rigidbody, Vector3> impact = new Dictionary<Rigidbody, Vector3>();
 
         internal static void Hook()
         {
@@ -51,8 +46,6 @@ namespace UnityEngine
             else ignoredPairs.Remove(Key(collider1, collider2));
         }
 
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) { return ignoredPairs.Contains(Key(collider1, collider2)); }
-
         public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
@@ -60,8 +53,6 @@ namespace UnityEngine
             ignoredLayers[layer1, layer2] = ignore;
             ignoredLayers[layer2, layer1] = ignore;
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
         static bool Ignored(Collider a, Collider b)
         {
@@ -218,13 +209,6 @@ namespace UnityEngine
         #endregion
 
         #region Overlaps
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            List<Collider> list = Candidates(layerMask, queryTriggerInteraction);
-            list.RemoveAll(c => c.bounds.SqrDistance(position) > radius * radius);
-            return list.ToArray();
-        }
-
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Candidates(layerMask, queryTriggerInteraction).Exists(c => c.bounds.SqrDistance(position) <= radius * radius);
@@ -253,10 +237,6 @@ namespace UnityEngine
                 bodies.Add((Rigidbody)o);
             foreach (Rigidbody body in bodies)
                 body.Integrate(dt);
-
-            impact.Clear();
-            foreach (Rigidbody body in bodies)
-                impact[body] = body.velocity;
 
             List<Collider> colliders = ActiveColliders();
             var owner = new Dictionary<Collider, Rigidbody>();
@@ -342,32 +322,22 @@ namespace UnityEngine
                 Send(c.b, "OnTrigger" + phase, c.a, owner);
                 return;
             }
-            Send(c.a, "OnCollision" + phase, MakeCollision(c.a, c.b, owner), owner);
-            Send(c.b, "OnCollision" + phase, MakeCollision(c.b, c.a, owner), owner);
+            Send(c.a, "OnCollision" + phase, MakeCollision(c.a, c.b), owner);
+            Send(c.b, "OnCollision" + phase, MakeCollision(c.b, c.a), owner);
         }
 
-        static Collision MakeCollision(Collider self, Collider other, Dictionary<Collider, Rigidbody> owner)
+        static Collision MakeCollision(Collider self, Collider other)
         {
-            Rigidbody rs, ro;
-            owner.TryGetValue(self, out rs);
-            owner.TryGetValue(other, out ro);
             Bounds bs = self.bounds, bo = other.bounds;
             Vector3 point = bo.ClosestPoint(bs.center);
             Vector3 normal = bs.center - point;
             normal = normal.sqrMagnitude > 1e-12f ? normal.normalized : Vector3.up;
-            var contact = new ContactPoint { m_Point = point, m_Normal = normal, m_This = self, m_Other = other, m_Separation = 0f };
+            var contact = new ContactPoint { m_Point = point, m_Normal = normal, m_Separation = 0f };
             return new Collision
             {
                 m_Collider = other,
-                m_RelativeVelocity = Velocity(ro) - Velocity(rs),
                 m_Contacts = new[] { contact }
             };
-        }
-
-        static Vector3 Velocity(Rigidbody body)
-        {
-            Vector3 v;
-            return body != null && impact.TryGetValue(body, out v) ? v : Vector3.zero;
         }
 
         static void Send(Collider target, string message, object argument, Dictionary<Collider, Rigidbody> owner)

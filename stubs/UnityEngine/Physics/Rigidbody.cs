@@ -21,10 +21,6 @@ namespace UnityEngine
         FreezeAll = 126
     }
 
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
-
     public class Rigidbody : Component
     {
         public float mass = 1f;
@@ -36,8 +32,6 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
         public float sleepThreshold = 0.005f;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         public Vector3 centerOfMass;
 
         Vector3 m_Velocity;
@@ -46,14 +40,11 @@ namespace UnityEngine
         Vector3 m_VelocityChange;
         Vector3 m_AngularAcceleration;
         Vector3 m_AngularVelocityChange;
-        Vector3? m_MoveTo;
-        Quaternion? m_RotateTo;
         bool m_Sleeping;
 
         public Rigidbody() { Physics.Hook(); }
 
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_Sleeping = false; } }
-        public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; m_Sleeping = false; } }
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -71,11 +62,6 @@ namespace UnityEngine
         }
 
         public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; m_AngularVelocity = Vector3.zero; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
-
-        public void MovePosition(Vector3 position) { m_MoveTo = position; }
-        public void MoveRotation(Quaternion rot) { m_RotateTo = rot; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
@@ -126,12 +112,8 @@ namespace UnityEngine
             return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass);
         }
 
-        public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
-
         internal void Integrate(float dt)
         {
-            if (m_MoveTo.HasValue) { transform.position = m_MoveTo.Value; m_MoveTo = null; }
-            if (m_RotateTo.HasValue) { transform.rotation = m_RotateTo.Value; m_RotateTo = null; }
             if (isKinematic || m_Sleeping)
             {
                 m_Acceleration = m_VelocityChange = m_AngularAcceleration = m_AngularVelocityChange = Vector3.zero;
