@@ -19,7 +19,6 @@ namespace UnityEngine
         AudioClip() { }
 
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-        public int samples { get { return m_Samples; } }
         public int channels { get { return m_Channels; } }
         public int frequency { get { return m_Frequency; } }
 
@@ -74,21 +73,17 @@ namespace UnityEngine
 
         AudioClip m_Clip;
         float m_Volume = 1f;
-        float m_Pitch = 1f;
         float m_Time;
-        float m_Delay = -1f;
         bool m_Playing;
         bool m_Paused;
 
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public float spatialBlend;
         public int priority = 128;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
         public float time
@@ -97,34 +92,19 @@ namespace UnityEngine
             set { m_Time = Mathf.Clamp(value, 0f, m_Clip != null ? m_Clip.length : 0f); }
         }
 
-        public int timeSamples
-        {
-            get { return m_Clip != null ? (int)(m_Time * m_Clip.frequency) : 0; }
-            set { if (m_Clip != null) time = (float)value / m_Clip.frequency; }
-        }
-
         public void Play()
         {
             if (m_Clip == null) return;
             if (m_Playing && !m_Paused) m_Time = 0f;
             m_Playing = true;
             m_Paused = false;
-            m_Delay = -1f;
             Played.Add(m_Clip);
-        }
-
-        public void PlayDelayed(float delay)
-        {
-            if (m_Clip == null) return;
-            Stop();
-            m_Delay = Mathf.Max(0f, delay);
         }
 
         public void Stop()
         {
             m_Playing = false;
             m_Paused = false;
-            m_Delay = -1f;
             m_Time = 0f;
         }
 
@@ -148,17 +128,8 @@ namespace UnityEngine
         {
             if (AudioListener.pause) return;
             float dt = Time.unscaledDeltaTime;
-            if (m_Delay >= 0f)
-            {
-                m_Delay -= dt;
-                if (m_Delay >= 0f) return;
-                m_Delay = -1f;
-                m_Playing = true;
-                Played.Add(m_Clip);
-                dt = 0f;
-            }
             if (!isPlaying) return;
-            m_Time += dt * m_Pitch;
+            m_Time += dt;
             float len = m_Clip != null ? m_Clip.length : 0f;
             if (m_Time < len) return;
             if (loop && len > 0f) m_Time %= len;
@@ -199,13 +170,6 @@ namespace UnityEngine.Audio
         {
             if (m_Values.TryGetValue(name, out value)) return true;
             return m_Defaults.TryGetValue(name, out value);
-        }
-
-        public bool ClearFloat(string name)
-        {
-            if (!m_Defaults.ContainsKey(name)) return false;
-            m_Values.Remove(name);
-            return true;
         }
     }
 }

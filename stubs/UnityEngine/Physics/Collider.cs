@@ -60,8 +60,6 @@ namespace UnityEngine
             }
             return b;
         }
-
-        internal static float MaxAbs(Vector3 v) { return Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z))); }
     }
 
     public class BoxCollider : Collider

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
@@ -15,14 +13,8 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float depth;
-        public int cullingMask = -1;
-        public int eventMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public bool useOcclusionCulling = true;
-        public bool hdr;
 
         float m_Aspect = -1f;
         int m_Renders;
@@ -53,8 +45,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public int renderCount { get { return m_Renders; } }
 
         public void Render()
@@ -69,8 +59,6 @@ namespace UnityEngine
             get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
             set { m_Aspect = value; }
         }
-
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public Rect pixelRect
         {
@@ -136,11 +124,5 @@ namespace UnityEngine
         }
 
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        internal bool Sees(Vector3 point)
-        {
-            Vector3 v = WorldToViewportPoint(point);
-            return v.z >= nearClipPlane && v.z <= farClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity 5's Mesh and MeshFilter: vertex data with real bounds and normals computed from it.
+// Stand-in for Unity 5's Mesh and MeshFilter: vertex data with real bounds computed from it.
 using System;
 using System.Collections.Generic;
 
@@ -27,14 +27,9 @@ namespace UnityEngine
         public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value != null ? (Color[])value.Clone() : new Color[0]; } }
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value != null ? (int[])value.Clone() : new int[0]; } }
 
-        public int vertexCount { get { return m_Vertices.Length; } }
-        public int subMeshCount { get { return 1; } }
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
         public int blendShapeCount { get { return m_BlendShapes.Count; } }
-        public string GetBlendShapeName(int shapeIndex) { return m_BlendShapes[shapeIndex]; }
-        public int GetBlendShapeIndex(string blendShapeName) { return m_BlendShapes.IndexOf(blendShapeName); }
-        public void ClearBlendShapes() { m_BlendShapes.Clear(); }
 
         public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
         {
@@ -64,20 +59,6 @@ namespace UnityEngine
             foreach (Vector3 v in m_Vertices)
                 b.Encapsulate(v);
             m_Bounds = b;
-        }
-
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-            {
-                int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-                Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                n[a] += face; n[b] += face; n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++)
-                n[i] = n[i].normalized;
-            m_Normals = n;
         }
     }
 

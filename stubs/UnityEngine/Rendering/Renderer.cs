@@ -1,5 +1,5 @@
 // Stand-in for Unity 5's Renderer, MeshRenderer, SkinnedMeshRenderer and SpriteRenderer: the state a renderer keeps
-// (materials, sorting, bounds from its mesh and transform, visibility from the enabled cameras); nothing is drawn.
+// (materials, sorting, bounds from its mesh and transform); nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -12,10 +12,6 @@ namespace UnityEngine
         bool m_Instanced;
 
         public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
-        public bool receiveShadows = true;
-        public int lightmapIndex = -1;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
@@ -30,12 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Instanced = false; }
-        }
-
         public Material material
         {
             get
@@ -46,16 +36,6 @@ namespace UnityEngine
                 return m_Materials[0];
             }
             set { sharedMaterial = value; m_Instanced = true; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Instance();
-                return (Material[])m_Materials.Clone();
-            }
-            set { sharedMaterials = value; m_Instanced = true; }
         }
 
         void Instance()
@@ -69,20 +49,6 @@ namespace UnityEngine
         }
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
-        public bool isVisible
-        {
-            get
-            {
-                if (!m_Enabled || !gameObject.activeInHierarchy)
-                    return false;
-                Bounds b = bounds;
-                foreach (Camera c in Camera.allCameras)
-                    if ((c.cullingMask & (1 << gameObject.layer)) != 0 && (c.Sees(b.center) || c.Sees(b.ClosestPoint(c.transform.position + c.transform.forward * c.nearClipPlane))))
-                        return true;
-                return false;
-            }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -106,8 +72,6 @@ namespace UnityEngine
 
         public Mesh sharedMesh;
         public Transform rootBone;
-        public Transform[] bones = new Transform[0];
-        public bool updateWhenOffscreen;
 
         public float GetBlendShapeWeight(int index)
         {
@@ -116,11 +80,6 @@ namespace UnityEngine
         }
 
         public void SetBlendShapeWeight(int index, float value) { m_BlendShapeWeights[index] = value; }
-
-        public Bounds localBounds
-        {
-            get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); }
-        }
 
         public override Bounds bounds
         {
@@ -138,8 +97,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         public override Bounds bounds
         {
