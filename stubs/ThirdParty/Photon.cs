@@ -39,8 +39,6 @@ public class PhotonStream
 
     public bool isWriting { get { return write; } }
 
-    public bool isReading { get { return !write; } }
-
     public int Count { get { return data.Count; } }
 
     public void SendNext(object obj)

@@ -244,8 +244,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { Param(StringToHash(name), name, AnimatorControllerParameterType.Trigger).value = 1f; }
         public void SetTrigger(int id) { Param(id, null, AnimatorControllerParameterType.Trigger).value = 1f; }
-        public void ResetTrigger(string name) { Param(StringToHash(name), name, AnimatorControllerParameterType.Trigger).value = 0f; }
-        public void ResetTrigger(int id) { Param(id, null, AnimatorControllerParameterType.Trigger).value = 0f; }
         #endregion
 
         #region Layers and states
@@ -275,8 +273,6 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Request(StringToHash(stateName), layer, normalizedTime, 0f, false); }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Request(stateNameHash, layer, normalizedTime, 0f, false); }
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) { Request(StringToHash(stateName), layer, fixedTime, 0f, true); }
-        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) { Request(stateNameHash, layer, fixedTime, 0f, true); }
 
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { CrossFade(StringToHash(stateName), transitionDuration, layer, normalizedTime); }
 
@@ -286,9 +282,6 @@ namespace UnityEngine
             float seconds = l != null && l.current != null ? transitionDuration * l.current.state.length : transitionDuration;
             Request(stateNameHash, layer, normalizedTime, Math.Max(seconds, 1e-4f), false);
         }
-
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1, float fixedTime = 0f) { Request(StringToHash(stateName), layer, fixedTime, Math.Max(transitionDuration, 1e-4f), true); }
-        public void CrossFadeInFixedTime(int stateNameHash, float transitionDuration, int layer = -1, float fixedTime = 0f) { Request(stateNameHash, layer, fixedTime, Math.Max(transitionDuration, 1e-4f), true); }
 
         Layer Find(int hash, int layer)
         {
@@ -340,15 +333,6 @@ namespace UnityEngine
                     b.behaviour = Instantiate(b.behaviour);
                     b.owner = GetInstanceID();
                 }
-        }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            OwnBehaviours();
-            foreach (Binding b in m_Behaviours)
-                if (b.behaviour is T)
-                    return (T)b.behaviour;
-            return null;
         }
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour

@@ -22,8 +22,6 @@ namespace UnityEngine
         internal static string SceneName(int index) { return index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index; }
 
         public static void Quit() { Engine.Quit(); }
-
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
 
     public sealed class PlayerPrefs

@@ -39,8 +39,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
     }
 
     public class Behaviour : Component
@@ -80,17 +78,12 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return Engine.invokes.Any(i => i.owner == this); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
     }
 
     public class ScriptableObject : Object

@@ -1,4 +1,4 @@
-// Stands in for Unity 5's Debug (log calls written to standard output; drawing calls do nothing), Gizmos (nothing is
+// Stands in for Unity 5's Debug (log calls written to standard output), Gizmos (nothing is
 // drawn) and the attributes that the engine's serializer and inspector read.
 using System;
 
@@ -18,12 +18,6 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
         public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
         public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void Break() { }
     }
 
@@ -32,8 +26,6 @@ namespace UnityEngine
         public static Color color;
         public static Matrix4x4 matrix;
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -188,24 +188,6 @@ namespace UnityEngine
             Deliver(new[] { this }, methodName, value, options);
         }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var list = new List<GameObject>();
-            for (Transform t = transform; t != null; t = t.parentT) list.Add(t.gameObject);
-            Deliver(list, methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var list = new List<GameObject>();
-            foreach (Transform t in GetComponentsInChildren(typeof(Transform))) list.Add(t.gameObject);
-            Deliver(list, methodName, parameter, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
         static void Deliver(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
         {
             bool received = false;

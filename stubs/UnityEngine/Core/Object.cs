@@ -49,13 +49,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (!IsNull(obj)) Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);

@@ -62,7 +62,6 @@ namespace UnityEngine
             return mag > kEpsilon ? value / mag : zero;
         }
 
-        public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
@@ -102,11 +101,6 @@ namespace UnityEngine
                 return 0f;
             float cos = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
             return (float)Math.Acos(cos) * Mathf.Rad2Deg;
-        }
-
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            return inDirection - 2f * Dot(inNormal, inDirection) * inNormal;
         }
 
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }

@@ -26,17 +26,13 @@ namespace UnityEngine
         public float duration = 5f;
         public float startLifetime = 5f;
         public float startSpeed = 5f;
-        public float startSize = 1f;
-        public Color startColor = Color.white;
         public float emissionRate = 10f;
         public int maxParticles = 1000;
         public float time;
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
         public bool isStopped { get { return !m_Playing && !m_Paused && m_Ages.Count == 0; } }
-        public int particleCount { get { return m_Ages.Count; } }
 
         public void Play() { Play(true); }
 

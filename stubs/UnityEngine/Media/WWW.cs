@@ -74,16 +74,11 @@ namespace UnityEngine
         public bool isDone { get { return m_Done; } }
         public bool keepWaiting { get { m_Sending.Wait(TimeSpan.FromSeconds(10)); return !m_Done; } }
         public float progress { get { return m_Done ? 1f : 0f; } }
-        public float uploadProgress { get { return m_Done ? 1f : 0f; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
         public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 
         public void Dispose() { }
-
-        public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-
-        public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
     }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
         }
 
         static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
-        static readonly HashSet<long> ignoredPairs = new HashSet<long>();
-        static readonly bool[,] ignoredLayers = new bool[32, 32];
 
         internal static void Hook()
         {
@@ -36,27 +34,6 @@ namespace UnityEngine
         {
             long x = a.GetInstanceID(), y = b.GetInstanceID();
             return x < y ? (x << 32) ^ (uint)y : (y << 32) ^ (uint)x;
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-        {
-            if (ignore) ignoredPairs.Add(Key(collider1, collider2));
-            else ignoredPairs.Remove(Key(collider1, collider2));
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-            ignoredLayers[layer1, layer2] = ignore;
-            ignoredLayers[layer2, layer1] = ignore;
-        }
-
-        static bool Ignored(Collider a, Collider b)
-        {
-            return ignoredLayers[a.gameObject.layer & 31, b.gameObject.layer & 31] || ignoredPairs.Contains(Key(a, b));
         }
 
         static List<Collider> ActiveColliders()
@@ -251,7 +228,7 @@ namespace UnityEngine
                 foreach (Collider other in colliders)
                 {
                     Rigidbody otherBody = owner[other];
-                    if (other.isTrigger || otherBody == body || (otherBody != null && !otherBody.detectCollisions) || Ignored(c, other))
+                    if (other.isTrigger || otherBody == body || (otherBody != null && !otherBody.detectCollisions))
                         continue;
                     Vector3 normal;
                     float depth = Penetration(c.bounds, other.bounds, out normal);
@@ -269,7 +246,7 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i], b = colliders[j];
                     Rigidbody ra = owner[a], rb = owner[b];
-                    if ((ra == null && rb == null) || ra == rb || Ignored(a, b))
+                    if ((ra == null && rb == null) || ra == rb)
                         continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic))

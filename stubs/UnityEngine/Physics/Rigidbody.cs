@@ -79,9 +79,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 
         public void AddTorque(Vector3 torque, ForceMode mode)
@@ -95,9 +92,6 @@ namespace UnityEngine
                 default: m_AngularVelocityChange += torque; break;
             }
         }
-
-        public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
 

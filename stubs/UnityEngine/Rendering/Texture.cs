@@ -28,9 +28,6 @@ namespace UnityEngine
             m_Height = height;
             this.format = format;
         }
-
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public class RenderTexture : Texture
