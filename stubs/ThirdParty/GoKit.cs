@@ -230,12 +230,6 @@ public abstract class AbstractGoTween
             state = GoTweenState.Paused;
     }
 
-    public void complete()
-    {
-        if (iterations >= 0)
-            goTo(isReversed ? 0f : totalDuration);
-    }
-
     public void destroy()
     {
         state = GoTweenState.Destroyed;

@@ -12,15 +12,14 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
     public struct AnimatorStateInfo
     {
         internal int m_Name, m_Path, m_Tag;
-        internal float m_NormalizedTime, m_Length;
-        internal bool m_Loop;
+        internal float m_NormalizedTime;
 
         public bool IsName(string name)
         {
@@ -33,8 +32,6 @@ namespace UnityEngine
         public int shortNameHash { get { return m_Name; } }
         public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
-        public bool loop { get { return m_Loop; } }
         public float speed { get { return 1f; } }
     }
 
@@ -54,7 +51,7 @@ namespace UnityEngine
         class State
         {
             public string name;
-            public int hash, path, tag, layer;
+            public int hash, path, tag;
             public float length;
             public bool loop;
         }
@@ -157,7 +154,6 @@ namespace UnityEngine
                 hash = StringToHash(name),
                 path = StringToHash(GetLayerName(layer) + "." + name),
                 tag = StringToHash(tag ?? ""),
-                layer = layer,
                 length = length > 0f ? length : 1f,
                 loop = loop || l.states.Count == 0
             });
@@ -220,7 +216,6 @@ namespace UnityEngine
         public void SetFloat(int id, float value) { SetFloat(id, value, null); }
         void SetFloat(int id, float value, string name) { Param(id, name, AnimatorControllerParameterType.Float).value = value; }
 
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime, name); }
         public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value, dampTime, deltaTime, null); }
 
         void SetFloat(int id, float value, float dampTime, float deltaTime, string name)
@@ -235,15 +230,11 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { Param(StringToHash(name), name, AnimatorControllerParameterType.Int).value = value; }
         public void SetInteger(int id, int value) { Param(id, null, AnimatorControllerParameterType.Int).value = value; }
         public int GetInteger(string name) { return (int)Value(StringToHash(name)); }
-        public int GetInteger(int id) { return (int)Value(id); }
 
         public void SetBool(string name, bool value) { Param(StringToHash(name), name, AnimatorControllerParameterType.Bool).value = value ? 1f : 0f; }
-        public void SetBool(int id, bool value) { Param(id, null, AnimatorControllerParameterType.Bool).value = value ? 1f : 0f; }
         public bool GetBool(string name) { return Value(StringToHash(name)) != 0f; }
-        public bool GetBool(int id) { return Value(id) != 0f; }
 
         public void SetTrigger(string name) { Param(StringToHash(name), name, AnimatorControllerParameterType.Trigger).value = 1f; }
-        public void SetTrigger(int id) { Param(id, null, AnimatorControllerParameterType.Trigger).value = 1f; }
         #endregion
 
         #region Layers and states
@@ -258,8 +249,6 @@ namespace UnityEngine
                 m_Name = p.state.hash,
                 m_Path = p.state.path,
                 m_Tag = p.state.tag,
-                m_Length = p.state.length,
-                m_Loop = p.state.loop,
                 m_NormalizedTime = p.time / p.state.length
             };
         }

@@ -13,19 +13,11 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         int m_Samples;
-        int m_Channels = 1;
         int m_Frequency = 44100;
 
         AudioClip() { }
 
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-        public int channels { get { return m_Channels; } }
-        public int frequency { get { return m_Frequency; } }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
-        }
 
         // RIFF/WAVE: "fmt " gives channels, sample rate and block size; "data" gives the data size (the declared
         // size counts, so a header with no samples still stands for its length). Any other file: length 0.
@@ -48,7 +40,7 @@ namespace UnityEngine
                         if (id == "fmt ")
                         {
                             r.ReadInt16();
-                            clip.m_Channels = r.ReadInt16();
+                            r.ReadInt16();
                             clip.m_Frequency = r.ReadInt32();
                             r.ReadInt32();
                             blockAlign = r.ReadInt16();
@@ -80,7 +72,6 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public int priority = 128;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }

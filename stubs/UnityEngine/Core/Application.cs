@@ -10,14 +10,10 @@ namespace UnityEngine
 {
     public sealed class Application
     {
-        public static bool isPlaying { get { return true; } }
-
         public static string loadedLevelName { get { return Engine.activeScene; } }
 
         public static void LoadLevel(string name) { Engine.LoadScene(name); }
-        public static void LoadLevel(int index) { Engine.LoadScene(SceneName(index)); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadSceneAsync(name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadSceneAsync(SceneName(index)); }
 
         internal static string SceneName(int index) { return index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index; }
 
@@ -44,7 +40,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value ?? ""; }
 
         static T Get<T>(string key, T defaultValue)
@@ -55,8 +50,6 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
@@ -81,7 +74,6 @@ namespace UnityEngine
         public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
 
         public string text { get { return new StreamReader(new MemoryStream(data), true).ReadToEnd(); } }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
 
@@ -125,8 +117,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             string dir = Path.GetDirectoryName(Path.Combine(Engine.ResourcesRoot, path));
@@ -141,8 +131,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -176,23 +164,19 @@ namespace UnityEngine
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-        public static void IncreaseLevel() { IncreaseLevel(false); }
         public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level + 1); }
-        public static void DecreaseLevel() { DecreaseLevel(false); }
         public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level - 1); }
-        public static int antiAliasing;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         internal string sceneName;
         public string name { get { return sceneName; } }
-        public bool IsValid() { return sceneName != null; }
         public GameObject[] GetRootGameObjects() { return Engine.Objects().Where(g => g.transform.parentT == null).ToArray(); }
     }
 
@@ -206,7 +190,5 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Application.SceneName(sceneBuildIndex)); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadSceneAsync(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.LoadSceneAsync(Application.SceneName(sceneBuildIndex)); }
     }
 }

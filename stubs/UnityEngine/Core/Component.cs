@@ -17,23 +17,13 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public void GetComponents<T>(System.Collections.Generic.List<T> results) { go.GetComponents(results); }
         public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return go.GetComponentInChildren(type, includeInactive); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return go.GetComponentsInParent(type, includeInactive); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
@@ -62,7 +52,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
@@ -75,14 +65,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Engine.StartCoroutine(this, routine, methodName);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
     }
 
@@ -117,7 +106,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal object wait;
         internal double until;
         internal int frame, fixedStep;
@@ -131,7 +119,6 @@ namespace UnityEngine
         internal bool done;
 
         public bool allowSceneActivation = true;
-        public int priority;
         public bool isDone { get { return done; } }
         public float progress { get { return progressValue; } }
     }

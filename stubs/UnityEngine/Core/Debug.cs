@@ -15,16 +15,11 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
-        public static void Break() { }
     }
 
     public sealed class Gizmos
     {
         public static Color color;
-        public static Matrix4x4 matrix;
         public static void DrawSphere(Vector3 center, float radius) { }
     }
 
@@ -39,16 +34,14 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute() { }
+        public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

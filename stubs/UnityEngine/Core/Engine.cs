@@ -209,7 +209,7 @@ namespace UnityEngine
         {
             if (Find(target.GetType(), name, args == null ? 0 : args.Length) == null) return false;
             var routine = CallMethod(target, name, args) as IEnumerator;
-            if (routine != null && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, routine, null);
+            if (routine != null && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, routine);
             return true;
         }
 
@@ -344,7 +344,7 @@ namespace UnityEngine
         #endregion
 
         #region Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -352,7 +352,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, method = method };
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Resume(co);
             return co;
@@ -382,7 +382,7 @@ namespace UnityEngine
             co.fixedStep = fixedSteps;
             co.wait = y;
             if (y is WaitForSeconds) co.until = Time.now + ((WaitForSeconds)y).seconds;
-            else if (y is IEnumerator) co.wait = StartCoroutine(co.owner, (IEnumerator)y, null);
+            else if (y is IEnumerator) co.wait = StartCoroutine(co.owner, (IEnumerator)y);
         }
 
         static int Kind(object w) { return w is WaitForEndOfFrame ? 1 : w is WaitForFixedUpdate ? 2 : 0; }

@@ -127,7 +127,6 @@ namespace UnityEngine
 
         public Component[] GetComponents(Type type) { return components.Where(c => Matches(c, type)).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         void Collect(Type type, bool includeInactive, List<Component> into, bool first)
         {
@@ -151,7 +150,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
@@ -163,7 +161,6 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
         public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
         {
@@ -175,7 +172,6 @@ namespace UnityEngine
 
         public Component GetComponentInParent(Type type) { return GetComponentsInParent(type).FirstOrDefault(); }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray(); }
         #endregion
 
         #region Messages

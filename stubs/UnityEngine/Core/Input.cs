@@ -13,8 +13,6 @@ namespace UnityEngine
         internal static Vector3 mouse;
         static Vector3 lastMouse, mouseDelta;
 
-        public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
-
         internal static void Reset()
         {
             held.Clear(); pressed.Clear(); released.Clear(); pendingDown.Clear(); pendingUp.Clear(); axes.Clear();
@@ -35,33 +33,9 @@ namespace UnityEngine
             lastMouse = mouse;
         }
 
-        static KeyCode Code(string name)
-        {
-            string n = (name ?? "").Replace(" ", "").ToLowerInvariant();
-            switch (n)
-            {
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "enter": return KeyCode.KeypadEnter;
-                case "leftctrl": return KeyCode.LeftControl;
-                case "rightctrl": return KeyCode.RightControl;
-                case "esc": return KeyCode.Escape;
-            }
-            if (n.Length == 1 && char.IsDigit(n[0])) return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.Length == 3 && n[0] == '[' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
-                if (k.ToString().ToLowerInvariant() == n) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
-
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(Code(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Code(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Code(name)); }
 
         static float Pair(KeyCode neg, KeyCode pos, KeyCode neg2, KeyCode pos2)
         {

@@ -75,25 +75,11 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
         #region Instantiate
-        public static Object Instantiate(Object original) { return Clone(original, null, false, null, null); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, position, rotation); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null, null); }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, null, null); }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null, null); }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, position, rotation); }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, position, rotation); }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, null, null); }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, null, null); }
 
         static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
         {

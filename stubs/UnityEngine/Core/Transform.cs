@@ -16,19 +16,11 @@ namespace UnityEngine
         Quaternion localRot = Quaternion.identity;
         Vector3 localScl = Vector3.one;
 
-        public bool hasChanged = true;
-
         internal void CopyLocal(Transform t) { localPos = t.localPos; localRot = t.localRot; localScl = t.localScl; }
 
-        void Changed()
-        {
-            hasChanged = true;
-            foreach (Transform c in children) c.Changed();
-        }
-
-        public Vector3 localPosition { get { return localPos; } set { localPos = value; Changed(); } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; Changed(); } }
-        public Vector3 localScale { get { return localScl; } set { localScl = value; Changed(); } }
+        public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+        public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
         public Vector3 position
         {
@@ -61,8 +53,6 @@ namespace UnityEngine
             return parentT != null ? parentT.TransformPoint(v) : v;
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 v = parentT != null ? parentT.InverseTransformPoint(p) : p;
@@ -70,16 +60,11 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 
-        public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
         public void Rotate(Vector3 eulerAngles, Space relativeTo)
         {
@@ -88,17 +73,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = localRot * q;
-            else rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -125,7 +99,6 @@ namespace UnityEngine
                 Vector3 ps = p != null ? p.lossyScale : Vector3.one;
                 localScale = new Vector3(Div(scl.x, ps.x), Div(scl.y, ps.y), Div(scl.z, ps.z));
             }
-            Changed();
             Engine.ActiveChanged(gameObject, wasActive);
         }
 

@@ -14,16 +14,12 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        public BaseInputModule currentInputModule { get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; } }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public GameObject pointerEnter;
         public GameObject lastPress;
@@ -33,7 +29,6 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerPressRaycast;
         public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick;
-        public int pointerId;
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
@@ -48,7 +43,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
             eligibleForClick = false;
-            pointerId = -1;
             useDragThreshold = true;
         }
 
@@ -77,9 +71,6 @@ namespace UnityEngine.EventSystems
         public float index;
         public int depth;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
 
         public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
 

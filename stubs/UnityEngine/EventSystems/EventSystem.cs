@@ -79,13 +79,6 @@ namespace UnityEngine.EventSystems
             raycastResults.Sort(Compare);
         }
 
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(PointerInputModule.kMouseLeftId); }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return currentInputModule != null && currentInputModule.IsPointerOverGameObject(pointerId);
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -134,7 +127,6 @@ namespace UnityEngine.EventSystems
 
         public abstract void Process();
 
-        public virtual bool IsPointerOverGameObject(int pointerId) { return false; }
         public virtual bool ShouldActivateModule() { return enabled && gameObject.activeInHierarchy; }
         public virtual void DeactivateModule() { }
         public virtual void ActivateModule() { }
@@ -206,22 +198,9 @@ namespace UnityEngine.EventSystems
         protected bool GetPointerData(int id, out PointerEventData data, bool create)
         {
             if (m_PointerData.TryGetValue(id, out data) || !create) return false;
-            data = new PointerEventData(eventSystem) { pointerId = id };
+            data = new PointerEventData(eventSystem);
             m_PointerData.Add(id, data);
             return true;
-        }
-
-        protected PointerEventData GetLastPointerEventData(int id)
-        {
-            PointerEventData data;
-            GetPointerData(id, out data, false);
-            return data;
-        }
-
-        public override bool IsPointerOverGameObject(int pointerId)
-        {
-            PointerEventData last = GetLastPointerEventData(pointerId);
-            return last != null && last.pointerEnter != null;
         }
 
         protected void DeselectIfSelectionChanged(GameObject currentOverGo, BaseEventData pointerEvent)

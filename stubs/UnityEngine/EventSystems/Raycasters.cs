@@ -94,9 +94,6 @@ namespace UnityEngine.UI
                     gameObject = g.gameObject,
                     module = this,
                     distance = distance,
-                    worldPosition = world,
-                    worldNormal = -rt.forward,
-                    screenPosition = eventData.position,
                     index = resultAppendList.Count,
                     depth = depth,
                     sortingOrder = c.sortingOrder

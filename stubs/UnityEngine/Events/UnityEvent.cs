@@ -48,8 +48,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1)
         {
             foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
@@ -59,8 +57,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0, T1, T2> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
             foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
@@ -70,8 +66,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
         {
             foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);

@@ -36,7 +36,6 @@ namespace UnityEngine
         }
 
         public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-        public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
         public bool Contains(Vector3 point)
         {
@@ -53,38 +52,6 @@ namespace UnityEngine
         public Vector3 ClosestPoint(Vector3 point) { return Vector3.Min(Vector3.Max(point, min), max); }
 
         public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
-        }
-
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-            distance = 0f;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1e-8f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i])
-                        return false;
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
-                if (tMin > tMax)
-                    return false;
-            }
-            if (tMax < 0f)
-                return false;
-            distance = tMin > 0f ? tMin : 0f;
-            return true;
-        }
 
         public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
         public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }

@@ -99,13 +99,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static Matrix4x4 Scale(Vector3 v)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = v.x; m.m11 = v.y; m.m22 = v.z;
-            return m;
-        }
-
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             Matrix4x4 m = identity;

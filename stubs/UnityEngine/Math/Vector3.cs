@@ -54,7 +54,6 @@ namespace UnityEngine
 
         public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
         public void Normalize() { this = Normalize(this); }
-        public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -101,70 +100,6 @@ namespace UnityEngine
                 return 0f;
             float cos = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
             return (float)Math.Acos(cos) * Mathf.Rad2Deg;
-        }
-
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            float magA = a.magnitude, magB = b.magnitude;
-            if (magA < kEpsilon || magB < kEpsilon)
-                return LerpUnclamped(a, b, t);
-            Vector3 dirA = a / magA, dirB = b / magB;
-            float angle = (float)Math.Acos(Mathf.Clamp(Dot(dirA, dirB), -1f, 1f));
-            float mag = magA + (magB - magA) * t;
-            if (angle < 1e-6f)
-                return LerpUnclamped(dirA, dirB, t).normalized * mag;
-            Vector3 axis = Cross(dirA, dirB);
-            if (axis.sqrMagnitude < 1e-12f)
-                axis = Cross(dirA, Math.Abs(dirA.x) < 0.9f ? right : up);
-            Vector3 dir = Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis) * dirA;
-            return dir * mag;
-        }
-
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float magA = current.magnitude, magB = target.magnitude;
-            float mag = Mathf.MoveTowards(magA, magB, maxMagnitudeDelta);
-            if (magA < kEpsilon || magB < kEpsilon)
-                return MoveTowards(current, target, maxMagnitudeDelta);
-            Vector3 dirA = current / magA, dirB = target / magB;
-            float angle = (float)Math.Acos(Mathf.Clamp(Dot(dirA, dirB), -1f, 1f));
-            if (angle <= maxRadiansDelta)
-                return dirB * mag;
-            Vector3 axis = Cross(dirA, dirB);
-            if (axis.sqrMagnitude < 1e-12f)
-                axis = Cross(dirA, Math.Abs(dirA.x) < 0.9f ? right : up);
-            return (Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * dirA) * mag;
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float k = omega * deltaTime;
-            float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-            Vector3 change = ClampMagnitude(current - target, maxSpeed * smoothTime);
-            Vector3 goal = current - change;
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            Vector3 output = goal + (change + temp) * decay;
-            if (Dot(target - current, output - target) > 0f)
-            {
-                output = target;
-                currentVelocity = zero;
-            }
-            return output;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused && m_Ages.Count == 0; } }
 
         public void Play() { Play(true); }
 

@@ -73,9 +73,7 @@ namespace UnityEngine
 
         public bool isDone { get { return m_Done; } }
         public bool keepWaiting { get { m_Sending.Wait(TimeSpan.FromSeconds(10)); return !m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
         public string error { get { return m_Done ? m_Error : null; } }
-        public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
         public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 

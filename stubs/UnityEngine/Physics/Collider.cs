@@ -1,5 +1,5 @@
 // Stand-in for Unity 5's colliders (Collider, BoxCollider, CapsuleCollider, MeshCollider), PhysicMaterial,
-// RaycastHit, Collision and ContactPoint: shapes whose world bounds come from their transform.
+// RaycastHit and Collision: shapes whose world bounds come from their transform.
 using System;
 
 namespace UnityEngine
@@ -27,27 +27,9 @@ namespace UnityEngine
 
         public PhysicMaterial sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 
-        public PhysicMaterial material
-        {
-            get
-            {
-                if (m_Material == null)
-                    m_Material = new PhysicMaterial("Default (Instance)");
-                return m_Material;
-            }
-            set { m_Material = value; }
-        }
-
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         internal bool Active { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
-
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Physics.RayBounds(this, ray, 0f, maxDistance, out hitInfo);
-        }
 
         internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
         {
@@ -140,26 +122,12 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        internal Vector3 m_Point;
-        internal Vector3 m_Normal;
-        internal float m_Separation;
-
-        public Vector3 point { get { return m_Point; } }
-        public Vector3 normal { get { return m_Normal; } }
-        public float separation { get { return m_Separation; } }
-    }
-
     public class Collision
     {
         internal Collider m_Collider;
-        internal ContactPoint[] m_Contacts;
 
         public Collider collider { get { return m_Collider; } }
         public Rigidbody rigidbody { get { return m_Collider.attachedRigidbody; } }
-        public GameObject gameObject { get { return m_Collider.gameObject; } }
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : m_Collider.transform; } }
-        public ContactPoint[] contacts { get { return m_Contacts; } }
     }
 }

@@ -8,27 +8,16 @@ namespace UnityEngine
     {
         public float speed = 3.5f;
         public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool autoTraverseOffMeshLink = true;
         public bool updatePosition = true;
         public bool updateRotation = true;
-        public float baseOffset;
-        public float radius = 0.5f;
-        public float height = 2f;
 
         Vector3 m_Destination;
         bool m_HasPath;
-        bool m_Stopped;
         Vector3 m_Velocity;
         Vector3 m_NextPosition;
         bool m_NextSet;
-
-        public Vector3 destination
-        {
-            get { return m_HasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
 
         public bool SetDestination(Vector3 target)
         {
@@ -41,9 +30,7 @@ namespace UnityEngine
         public bool hasPath { get { return m_HasPath; } }
         public bool pathPending { get { return false; } }
 
-        public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
-        public void Stop() { m_Stopped = true; }
-        public void Resume() { m_Stopped = false; }
+        public void Resume() { }
 
         public void ResetPath()
         {
@@ -65,7 +52,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!m_HasPath || m_Stopped)
+                if (!m_HasPath)
                     return Vector3.zero;
                 Vector3 delta = m_Destination - nextPosition;
                 if (delta.magnitude <= Math.Max(stoppingDistance, 1e-4f))

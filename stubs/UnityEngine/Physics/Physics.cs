@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
-        public static float sleepThreshold = 0.005f;
 
         const float ContactSkin = 0.01f;
 
@@ -115,23 +114,6 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return CastFirst(new Ray(origin, direction), 0f, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return CastFirst(new Ray(origin, direction), 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return CastFirst(ray, 0f, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return CastFirst(ray, 0f, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
@@ -142,33 +124,6 @@ namespace UnityEngine
             return Cast(ray, 0f, maxDistance, layerMask, queryTriggerInteraction);
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(new Ray(origin, direction), 0f, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return CastFirst(new Ray(start, end - start), 0f, out hitInfo, (end - start).magnitude, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return CastFirst(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool SphereCast(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return CastFirst(ray, radius, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return CastFirst(ray, radius, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
@@ -177,11 +132,6 @@ namespace UnityEngine
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Cast(new Ray(origin, direction), radius, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(ray, radius, maxDistance, layerMask, queryTriggerInteraction);
         }
         #endregion
 
@@ -299,22 +249,13 @@ namespace UnityEngine
                 Send(c.b, "OnTrigger" + phase, c.a, owner);
                 return;
             }
-            Send(c.a, "OnCollision" + phase, MakeCollision(c.a, c.b), owner);
-            Send(c.b, "OnCollision" + phase, MakeCollision(c.b, c.a), owner);
+            Send(c.a, "OnCollision" + phase, MakeCollision(c.b), owner);
+            Send(c.b, "OnCollision" + phase, MakeCollision(c.a), owner);
         }
 
-        static Collision MakeCollision(Collider self, Collider other)
+        static Collision MakeCollision(Collider other)
         {
-            Bounds bs = self.bounds, bo = other.bounds;
-            Vector3 point = bo.ClosestPoint(bs.center);
-            Vector3 normal = bs.center - point;
-            normal = normal.sqrMagnitude > 1e-12f ? normal.normalized : Vector3.up;
-            var contact = new ContactPoint { m_Point = point, m_Normal = normal, m_Separation = 0f };
-            return new Collision
-            {
-                m_Collider = other,
-                m_Contacts = new[] { contact }
-            };
+            return new Collision { m_Collider = other };
         }
 
         static void Send(Collider target, string message, object argument, Dictionary<Collider, Rigidbody> owner)

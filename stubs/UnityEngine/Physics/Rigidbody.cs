@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -13,12 +13,10 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezePosition = 14,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public class Rigidbody : Component
@@ -30,7 +28,6 @@ namespace UnityEngine
         public bool isKinematic;
         public bool detectCollisions = true;
         public float maxAngularVelocity = 7f;
-        public float sleepThreshold = 0.005f;
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
 
@@ -61,11 +58,7 @@ namespace UnityEngine
             }
         }
 
-        public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; m_AngularVelocity = Vector3.zero; }
-
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -78,8 +71,6 @@ namespace UnityEngine
                 default: m_VelocityChange += force; break;
             }
         }
-
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 
         public void AddTorque(Vector3 torque, ForceMode mode)
         {

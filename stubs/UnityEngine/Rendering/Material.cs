@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 
-        public int renderQueue = 2000;
-
         public static Shader Find(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -19,8 +17,6 @@ namespace UnityEngine
             if (!shaders.TryGetValue(name, out shader))
             {
                 shader = new Shader { name = name };
-                if (name.Contains("Transparent") || name.StartsWith("UI/") || name.StartsWith("Sprites/"))
-                    shader.renderQueue = 3000;
                 shaders[name] = shader;
             }
             return shader;
@@ -47,14 +43,6 @@ namespace UnityEngine
             m_Shader = source.m_Shader;
             name = source.name;
             CopyPropertiesFromMaterial(source);
-        }
-
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-
-        public int renderQueue
-        {
-            get { return m_RenderQueue >= 0 ? m_RenderQueue : (m_Shader != null ? m_Shader.renderQueue : 2000); }
-            set { m_RenderQueue = value; }
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -90,9 +78,6 @@ namespace UnityEngine
 
         public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
         public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-
-        public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 
         Vector4 TextureST(string propertyName)
         {

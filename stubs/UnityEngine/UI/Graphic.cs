@@ -1,6 +1,6 @@
 // Stands in for Unity 5's Graphic, MaskableGraphic (UnityEngine.UI) and CanvasRenderer (UnityEngine).
-// Nothing is drawn. A graphic's mesh is rebuilt when it is dirty, at the end of each frame (by its Canvas) or by
-// Canvas.ForceUpdateCanvases(): OnPopulateMesh fills a VertexHelper, then every IMeshModifier on the object edits it.
+// Nothing is drawn. A graphic's mesh is rebuilt when it is dirty, at the end of each frame (by its Canvas):
+// OnPopulateMesh fills a VertexHelper, then every IMeshModifier on the object edits it.
 // CrossFadeColor/CrossFadeAlpha fade the CanvasRenderer's colour over scaled or unscaled time.
 // Stub-only: CanvasRenderer.vertices, the last built mesh as a triangle list (rebuilt first if the graphic is dirty).
 using System.Collections.Generic;
@@ -82,16 +82,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
-
-        public Canvas canvas
-        {
-            get
-            {
-                foreach (Canvas c in GetComponentsInParent<Canvas>(true))
-                    if (c.isActiveAndEnabled) return c;
-                return null;
-            }
-        }
 
         public virtual void SetAllDirty()
         {

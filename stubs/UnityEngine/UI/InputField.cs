@@ -1,7 +1,6 @@
 // Stands in for Unity 5's UI InputField: the text (kept to the characters its content type allows), shown in
-// textComponent (masked for passwords) with the placeholder shown while empty; onValueChanged on each change,
-// onEndEdit when editing ends (deselect or DeactivateInputField). Nothing is typed here by a keyboard: the start sets
-// `text` and ends the edit.
+// textComponent (masked for passwords) with the placeholder shown while empty; onEndEdit when editing ends (deselect
+// or DeactivateInputField). Nothing is typed here by a keyboard: the start sets `text` and ends the edit.
 using System;
 using System.Text;
 using UnityEngine.Events;
@@ -15,14 +14,12 @@ namespace UnityEngine.UI
         public enum InputType { Standard, AutoCorrect, Password }
 
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType;
         [SerializeField] InputType m_InputType;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] protected string m_Text = "";
 
         bool m_Focused;
@@ -32,7 +29,6 @@ namespace UnityEngine.UI
         public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         public ContentType contentType
         {
@@ -55,7 +51,6 @@ namespace UnityEngine.UI
                 if (v == m_Text) return;
                 m_Text = v;
                 UpdateLabel();
-                m_OnValueChanged.Invoke(m_Text);
             }
         }
 

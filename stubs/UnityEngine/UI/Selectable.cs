@@ -58,8 +58,6 @@ namespace UnityEngine.UI
 
         bool m_PointerInside, m_PointerDown, m_HasSelection;
 
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; OnSetProperty(); } }
-        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
         public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; OnSetProperty(); } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }

@@ -1,6 +1,6 @@
 // Stands in for Unity 5's UI Text (UnityEngine.UI) and TextAnchor (UnityEngine). The mesh is laid out simply: one quad
 // of four vertices per character of the text (newlines and rich-text tags included, as the engine does), each
-// fontSize * 0.6 wide and fontSize high, lines fontSize * lineSpacing apart, placed by the alignment in the rect.
+// fontSize * 0.6 wide and fontSize high, lines fontSize apart, placed by the alignment in the rect.
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
@@ -14,7 +14,6 @@ namespace UnityEngine.UI
         [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] float m_LineSpacing = 1f;
 
         protected Text() { }
 
@@ -33,13 +32,12 @@ namespace UnityEngine.UI
         public Font font { get { return m_Font; } set { if (m_Font != value) { m_Font = value; SetAllDirty(); } } }
         public int fontSize { get { return m_FontSize; } set { if (m_FontSize != value) { m_FontSize = value; SetVerticesDirty(); } } }
         public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment != value) { m_Alignment = value; SetVerticesDirty(); } } }
-        public float lineSpacing { get { return m_LineSpacing; } set { if (m_LineSpacing != value) { m_LineSpacing = value; SetVerticesDirty(); } } }
 
         protected override void OnPopulateMesh(VertexHelper vh)
         {
             vh.Clear();
             Rect r = rectTransform != null ? rectTransform.rect : new Rect(0f, 0f, 0f, 0f);
-            float advance = m_FontSize * 0.6f, height = m_FontSize, step = m_FontSize * m_LineSpacing;
+            float advance = m_FontSize * 0.6f, height = m_FontSize, step = m_FontSize;
             string[] lines = m_Text.Split('\n');
             int col = (int)m_Alignment % 3, row = (int)m_Alignment / 3;
             float block = height + step * (lines.Length - 1);

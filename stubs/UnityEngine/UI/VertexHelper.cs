@@ -9,12 +9,8 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Color32 color;
-        public Vector2 uv0;
-        public Vector4 tangent;
 
-        public static readonly UIVertex simpleVert = new UIVertex { position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) };
+        public static readonly UIVertex simpleVert = new UIVertex { position = Vector3.zero };
     }
 }
 
@@ -33,14 +29,10 @@ namespace UnityEngine.UI
             m_Indices.Clear();
         }
 
-        public void AddVert(UIVertex v) { m_Verts.Add(v); }
-
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
         {
             UIVertex v = UIVertex.simpleVert;
             v.position = position;
-            v.color = color;
-            v.uv0 = uv0;
             m_Verts.Add(v);
         }
 
