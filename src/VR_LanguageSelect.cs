@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sits on the object named "ChangeLanguage": the language the player chose for the language mode,
-/// which also picks PW2's words and progress keys, and the answers file of each language.
+/// which also picks PW2's words and progress keys, and the answers file of each language. The
+/// language is kept in PlayerPrefs, so every scene starts from the last choice (English at first).
 /// </summary>
 public class VR_LanguageSelect : MonoBehaviour {
 
@@ -17,4 +18,13 @@ public class VR_LanguageSelect : MonoBehaviour {
 	public TextAsset englishAnswers;
 	public TextAsset spanishAnswers;
 	public TextAsset chineseAnswers;
+
+	void Awake() {
+		VR_CurrentLanguage = (VR_Language)System.Enum.Parse(typeof(VR_Language), PlayerPrefs.GetString("VR_CurrentLanguage", "English"));
+	}
+
+	public void SetLanguage(VR_Language language) {
+		VR_CurrentLanguage = language;
+		PlayerPrefs.SetString("VR_CurrentLanguage", language.ToString());
+	}
 }
