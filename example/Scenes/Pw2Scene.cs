@@ -39,6 +39,9 @@ namespace Example
             var lockLevel = levelScripts.AddComponent<PW2_LockLevel>();
             levelSelectScript.levelSelectMenu = lockLevel.levelSelectMenu = gm.levelSelectMenu;
             changeLanguage.choosedFlag = gm.languageButtonOnOff.image;
+            var english = Btn("English", gm.languageHolder, changeLanguage.usFlag);
+            var spanish = Btn("Spanish", gm.languageHolder, changeLanguage.esFlag);
+            var chinese = Btn("Chinese", gm.languageHolder, changeLanguage.zhFlag);
             var languageMode = Btn("LanguageMode", levelSelect, null, 6f, 4f);
             var debugReset = Btn("DebugReset", levelSelect);
 
@@ -81,6 +84,9 @@ namespace Example
             // the buttons' persistent listeners
             play.onClick.AddListener(tutorial.Tutorial2Launch);
             languageMode.onClick.AddListener(gm.LoadVRLanguageModeStart);
+            english.onClick.AddListener(changeLanguage.LanguageEnglish);
+            spanish.onClick.AddListener(changeLanguage.LanguageSpanish);
+            chinese.onClick.AddListener(changeLanguage.LanguageChinese);
             debugReset.onClick.AddListener(levelSelectScript.DebugMode);
             for (int i = 1; i <= 10; i++)
             {
