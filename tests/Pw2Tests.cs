@@ -36,14 +36,12 @@ public class Pw2Tests
         return Host.Find(path).GetComponent<Text>().text;
     }
 
-    /// <summary>Starts PW2 in a language, as the language mode left it, and opens the level menu.</summary>
+    /// <summary>Starts PW2, opens the level menu and chooses a language on the language panel.</summary>
     static void OpenLevelMenu(Language language = Language.English)
     {
         Host.Start("pw2");
-        LanguageSelect.VR_CurrentLanguage = language;
-        Manager.LanguageSelect();
-        Manager.LoadAnswers();
         Host.Exec("click Canvas/MainMenu/Play");
+        Host.Exec("click Canvas/LevelSelect/LanguagePanel/Holder/" + language);
     }
 
     static int CorrectSlot(PW2_GameManager gm)
@@ -164,6 +162,24 @@ public class Pw2Tests
         }
         Assert.Equal(language == Language.English ? "4" : "0", TextOf("Canvas/LevelSelect/Level1/upperPart1/TotalStars1"));
         Assert.Equal(language == Language.Spanish ? "2" : "0", TextOf("Canvas/LevelSelect/Level2/upperPart2/TotalStars2"));
+    }
+
+    [Fact]
+    public void TheChosenLanguageLastsIntoTheLanguageModeAndTheNextStart()
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("VR_LangModeLevel1es", 1);
+        OpenLevelMenu(Language.Spanish);
+
+        Host.Exec("click Canvas/LevelSelect/LanguageMode");
+        Assert.Equal(Language.Spanish, LanguageSelect.VR_CurrentLanguage);
+        Host.Start("pw2");
+        Host.Exec("click Canvas/MainMenu/Play");
+
+        Assert.Equal("Spanish", Host.Find("Canvas/LevelSelect/Language").GetComponent<Image>().sprite.name);
+        Assert.True(Shown("Canvas/LevelSelect/Level1/upperPart1"));
+        Host.Exec("click Canvas/LevelSelect/Level3/upperPart3");
+        Assert.Contains(TextOf("Canvas/TheGame/Word"), Level3[Language.Spanish]);
     }
 
     [Fact]
