@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Sits on the object named "ChangeLanguage": the language the player chose for the language mode,
 /// which also picks PW2's words and progress keys, and the answers file of each language. The
-/// language is kept in PlayerPrefs, so every scene starts from the last choice (English at first).
+/// language is kept in PlayerPrefs, so every scene starts from the last choice (the scene's language at first).
 /// </summary>
 public class VR_LanguageSelect : MonoBehaviour {
 
@@ -20,7 +20,7 @@ public class VR_LanguageSelect : MonoBehaviour {
 	public TextAsset chineseAnswers;
 
 	void Awake() {
-		VR_CurrentLanguage = (VR_Language)System.Enum.Parse(typeof(VR_Language), PlayerPrefs.GetString("VR_CurrentLanguage", "English"));
+		VR_CurrentLanguage = (VR_Language)System.Enum.Parse(typeof(VR_Language), PlayerPrefs.GetString("VR_CurrentLanguage", VR_CurrentLanguage.ToString()));
 	}
 
 	public void SetLanguage(VR_Language language) {
