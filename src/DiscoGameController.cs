@@ -213,8 +213,9 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
         currentTime = 0;
         audioDuration = audioS.clip.length;
         // Any earlier timer is cancelled first, so a restart never runs two timers that would
-        // count double speed.
+        // count double speed, nor the end of an earlier run's bonus.
         CancelInvoke("CheckForEndOfSong");
+        CancelInvoke("StopDoubleMultiplier");
         InvokeRepeating("CheckForEndOfSong", 0, 0.1f);
         // Dancing starts only after the note lead-in offset.
         Invoke("StartAlbetixAnimation", timeOffsetForStartNotes);
@@ -692,6 +693,8 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
         albetixFemaleDanceAnimator.speed = 1;
         perfectHitsCount = 0;
         multiplierExtra = 1;
+        bonusMultiplierGlowLeft.gameObject.SetActive(false);
+        bonusMultiplierGlowRight.gameObject.SetActive(false);
         scoreText.text = score.ToString();
         comboText.text = combo.ToString();
         multiplierText.text = "x" + multiplier;
@@ -871,8 +874,8 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
     public void DoubleMultiplier()
     {
         multiplierExtra = 2;
-        // The bonus lasts 15 seconds of scaled time, so a pause also pauses it. ExitGame cancels
-        // this pending call.
+        // The bonus lasts 15 seconds of scaled time, so a pause also pauses it. ExitGame and the
+        // next game's start cancel this pending call.
         Invoke("StopDoubleMultiplier", 15f);
         // This doubles whatever multiplier is current, e.g. x3 becomes x6. StopDoubleMultiplier
         // halves it again with integer division.
@@ -896,6 +899,8 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
         multiplier /= 2;
 
         multiplierText.text = "x" + multiplier;
+        bonusMultiplierGlowLeft.gameObject.SetActive(false);
+        bonusMultiplierGlowRight.gameObject.SetActive(false);
         isWordColecionFinnished = true;
         isWordColected = false;
     }
