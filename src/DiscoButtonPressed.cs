@@ -47,6 +47,8 @@ public class DiscoButtonPressed : MonoBehaviour {
 	}
 
 	public void BtnPressed () {
+		if (Time.timeScale == 0)
+			return;
 		BtnReleased();
 
 		DiscoMoveNote nearest = null;
@@ -100,8 +102,9 @@ public class DiscoButtonPressed : MonoBehaviour {
 
 	void EndHold (bool isComplete) {
 		isHolding = false;
-		if (heldNote)
-			Remove(heldNote);
+		if (!heldNote)
+			return;
+		Remove(heldNote);
 
 		if (isComplete)
 		{
