@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class DiscoSongContentPanel : MonoBehaviour {
 
+    public SongButton songButton;
+
 	// Use this for initialization
 	void Start () {
 	
@@ -11,6 +13,29 @@ public class DiscoSongContentPanel : MonoBehaviour {
 	void Update () {
 	
 	}
+
+    /// <summary>
+    /// One entry per song of the chosen difficulty: its name, its saved best stars, the lock with
+    /// the stars it needs while the collected stars are fewer, and a click that selects it.
+    /// </summary>
+    void OnEnable()
+    {
+        DiscoGameController controller = DiscoGameController.Instance;
+        foreach (var song in SingletonMonoBehaviour<SongsDatabase>.Instance.songsList)
+        {
+            SongButton entry = Instantiate(songButton, transform);
+            entry.name = entry.songName.text = song["name"];
+            entry.index = int.Parse(song["index"]);
+            entry.starsRequired = int.Parse(song["starsRequired"]);
+            entry.starsReached = PlayerPrefs.GetInt(controller.levelDiff + entry.index);
+            entry.starIcon1.enabled = entry.starsReached >= 1;
+            entry.starIcon2.enabled = entry.starsReached >= 2;
+            entry.starIcon3.enabled = entry.starsReached >= 3;
+            entry.starsCountLabel.text = entry.starsRequired.ToString();
+            entry.songIconLockUnlock.gameObject.SetActive(PlayerPrefs.GetInt("starsColected") < entry.starsRequired);
+            entry.button.onClick.AddListener(() => controller.SongSelected(entry.index));
+        }
+    }
 
     void OnDisable()
     {

@@ -9,10 +9,11 @@ public class SongsDatabase : SingletonMonoBehaviour<SongsDatabase>
     public TextAsset songsAssetXml;
     
 	/// <summary>
-	/// songsList is not cleared here, so each call appends to whatever is already in it.
+	/// songsList is cleared first, so it holds the songs of levelDiff only.
 	/// </summary>
 	public void Load(string levelDiff)
     {
+        songsList.Clear();
         try
         {
             XDocument xmlDocument = XDocument.Parse(songsAssetXml.text);

@@ -11,6 +11,7 @@ using Xunit;
 public class DiscoTests
 {
     static readonly KeyCode[] LaneKeys = { KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.RightArrow };
+    static readonly string[] SongNames = { "Disco Fever", "Night Groove" };
 
     static DiscoGameController Controller
     {
@@ -37,7 +38,7 @@ public class DiscoTests
     static void ChooseAndPlay(string difficulty, int index)
     {
         Host.Exec("click Canvas/Menu/" + difficulty);
-        Host.Exec("click Canvas/Songs/List/Song" + index);
+        Host.Exec("click Canvas/Songs/List/" + SongNames[index]);
         Host.Exec("click Canvas/Songs/Play");
         Host.Exec("wait 0.2");
     }
@@ -126,10 +127,10 @@ public class DiscoTests
         StartScene(0);
         Host.Exec("click Canvas/Menu/Easy");
 
-        Host.Exec("click Canvas/Songs/List/Song1");
+        Host.Exec("click Canvas/Songs/List/Night Groove");
         Assert.Equal("Song1", Song.clip.name);
         Assert.False(Active("Canvas/Songs/Play"));
-        Host.Exec("click Canvas/Songs/List/Song0");
+        Host.Exec("click Canvas/Songs/List/Disco Fever");
         Assert.Equal("Song0", Song.clip.name);
         Assert.True(Active("Canvas/Songs/Play"));
     }
@@ -146,10 +147,29 @@ public class DiscoTests
 
         Assert.Equal(count + "\nTRACKS", TextOf("Canvas/Menu/" + difficulty + "/Tracks"));
         Host.Exec("click Canvas/Menu/" + difficulty);
-        Host.Exec("click Canvas/Songs/List/Song0");
+        Host.Exec("click Canvas/Songs/List/Disco Fever");
         Assert.Equal(firstPlayable, Active("Canvas/Songs/Play"));
-        Host.Exec("click Canvas/Songs/List/Song1");
+        Host.Exec("click Canvas/Songs/List/Night Groove");
         Assert.Equal(secondPlayable, Active("Canvas/Songs/Play"));
+    }
+
+    [Fact]
+    public void TheSongListIsBuiltFromTheSongsOfTheChosenDifficulty()
+    {
+        StartScene(1);
+        PlayerPrefs.SetInt("Easy0", 1);
+        Func<string> list = () => string.Join(" | ", Host.Find("Canvas/Songs/List").transform.Cast<Transform>().Select(entry =>
+            entry.Find("Name").GetComponent<Text>().text + " " + new[] { "Star1", "Star2", "Star3" }.Count(star => entry.Find(star).GetComponent<Image>().enabled)
+            + (entry.Find("Lock").gameObject.activeSelf ? " locked " + entry.Find("Lock/StarsRequired").GetComponent<Text>().text : "")));
+
+        Host.Exec("click Canvas/Menu/Easy");
+        Assert.Equal("Disco Fever 1 | Night Groove 0 locked 2", list());
+        Host.Exec("click Canvas/Songs/List/Night Groove");
+        Assert.Equal("Song1", Song.clip.name);
+        Assert.False(Active("Canvas/Songs/Play"));
+        Host.Exec("click Canvas/Songs/Back");
+        Host.Exec("click Canvas/Menu/Medium");
+        Assert.Equal("Disco Fever 0 locked 3 | Night Groove 0 locked 5", list());
     }
 
     [Fact]

@@ -8,15 +8,14 @@ namespace Example
 {
     /// <summary>
     /// The disco dance game's scene as its scene file holds it: the menu (difficulty buttons with
-    /// their track counters, sound toggle, how-to-play, the menu interstitial), the song list with a
-    /// button per song and Play, the game's HUD, pause menu, results and tutorial panels, and the
+    /// their track counters, sound toggle, how-to-play, the menu interstitial), the song list with an
+    /// entry prefab and Play, the game's HUD, pause menu, results and tutorial panels, and the
     /// world: the runway with its three lanes, lane buttons and note prefab, dancers, crowd, lights,
     /// projector and cameras.
     /// </summary>
     public static class DiscoScene
     {
         static readonly string[] Difficulties = { "Easy", "Medium", "Hard" };
-        static readonly string[] SongNames = { "Disco Fever", "Night Groove" };
 
         [Scene("disco")]
         public static void Build()
@@ -31,7 +30,7 @@ namespace Example
             var runwayObject = Child(world, "Runway");
             var runway = runwayObject.AddComponent<DiscoRunway>();
             var song = runwayObject.AddComponent<AudioSource>();
-            var audioFiles = new AudioClip[SongNames.Length];
+            var audioFiles = new AudioClip[2];
             for (int i = 0; i < audioFiles.Length; i++)
                 audioFiles[i] = Resources.Load<AudioClip>("Disco/Song" + i);
             song.playOnAwake = false;
@@ -240,17 +239,7 @@ namespace Example
             var songList = Hidden(Child(canvasRoot, "Songs"));
             controller.Songs = songList;
             controller.difficultyLabel = Label(songList, "Difficulty", "");
-            var list = Child(songList, "List");
-            for (int i = 0; i < SongNames.Length; i++)
-            {
-                var button = MakeButton(list, "Song" + i, null);
-                var entry = button.gameObject.AddComponent<SongButton>();
-                entry.button = button;
-                entry.index = i;
-                entry.songName = Label(button.gameObject, "Name", SongNames[i]);
-                int index = i;
-                On(button, () => controller.SongSelected(index));
-            }
+            Child(songList, "List").AddComponent<DiscoSongContentPanel>().songButton = SongButtonPrefab();
             var play = MakeButton(songList, "Play", "PLAY");
             controller.playButton = play.gameObject;
             var songsBack = MakeButton(songList, "Back", "BACK");
@@ -442,6 +431,22 @@ namespace Example
             note.tailBeamParticle = Child(note.noteTail, "Beam").AddComponent<ParticleSystem>();
             Engine.MakePrefab(prefab);
             return note;
+        }
+
+        static SongButton SongButtonPrefab()
+        {
+            var prefab = new GameObject("Song");
+            prefab.AddComponent<Image>();
+            var entry = prefab.AddComponent<SongButton>();
+            entry.button = prefab.AddComponent<Button>();
+            entry.songName = Label(prefab, "Name", "");
+            entry.starIcon1 = MakeImage(prefab, "Star1", "Star");
+            entry.starIcon2 = MakeImage(prefab, "Star2", "Star");
+            entry.starIcon3 = MakeImage(prefab, "Star3", "Star");
+            entry.songIconLockUnlock = MakeImage(prefab, "Lock", null);
+            entry.starsCountLabel = Label(entry.songIconLockUnlock.gameObject, "StarsRequired", "");
+            Engine.MakePrefab(prefab);
+            return entry;
         }
 
         static TextMesh Letter(GameObject note, string name)
