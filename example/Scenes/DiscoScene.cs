@@ -132,6 +132,7 @@ namespace Example
             controller.star1 = MakeImage(stars, "Star1", "Star");
             controller.star2 = MakeImage(stars, "Star2", "Star");
             controller.star3 = MakeImage(stars, "Star3", "Star");
+            controller.star1.enabled = controller.star2.enabled = controller.star3.enabled = false;
             controller.progressBar = MakeProgressBar(gamePanel);
             var word = MakeImage(gamePanel, "Word", null);
             word.color = new Color(1, 1, 1, 0);
@@ -298,16 +299,23 @@ namespace Example
                         note.text3d.text == "" ? "" : "[" + note.text3d.text + "]", child.position.y, child.tag == "NoteLong" ? " held" : "");
                 }
                 return string.Format(CultureInfo.InvariantCulture,
-                    "disco: {0} song {1} | score {2} combo {3} {4} hits {5} misses {6} | word {7} {8} collected | song {9} {10:0.00}s{11} | stars bar {12:0.00} | sound {13}{14}\nnotes (lane@height, buttons at 0):{15}",
+                    "disco: {0} song {1} | score {2} combo {3} {4} hits {5} misses {6} | word {7} {8} collected | song {9} {10:0.00}s{11} | stars bar {12:0.00} | sound {13} | dance variant {16}{14}\nnotes (lane@height, buttons at 0):{15}",
                     controller.levelDiff, controller.songIndex, controller.score, controller.combo, controller.multiplierText.text,
                     controller.hits, controller.miss, controller.wordToDisplay, controller.letterCount, song.clip.name, song.time,
                     song.isPlaying ? " playing" : "", controller.progressBar.fillImage.fillAmount, AudioListener.volume,
-                    controller.isHowToPlay ? " | tutorial stage " + howToPlay.tutorialStage : "", notes.Length == 0 ? " none" : notes.ToString());
+                    controller.isHowToPlay ? " | tutorial stage " + howToPlay.tutorialStage : "", notes.Length == 0 ? " none" : notes.ToString(), controller.albetixFemaleDanceAnimator.GetInteger("RandomIdle"));
             };
 
             world.SetActive(true);
             scripts.SetActive(true);
             canvasRoot.SetActive(true);
+            // The dancers' controller: the dance clip comes round again and again, its variant picked
+            // each time.
+            foreach (var dancer in new[] { female, male })
+            {
+                dancer.DefineTransition("Idle", "Idle");
+                dancer.AddBehaviour(ScriptableObject.CreateInstance<RandomAnimationPicker>());
+            }
         }
 
         /// <summary>
