@@ -255,6 +255,20 @@ public class DiscoTests
     }
 
     [Fact]
+    public void APerfectReplayRightAfterAPerfectRunScoresTheSame()
+    {
+        StartScene();
+        ChooseAndPlay("Easy", 0);
+        Play(66f);
+        string first = TextOf("Canvas/GameOver/Score");
+
+        Host.Exec("click Canvas/GameOver/Replay");
+        Play(66f);
+        Assert.Equal("54 / 54", TextOf("Canvas/GameOver/Hits"));
+        Assert.Equal(first, TextOf("Canvas/GameOver/Score"));
+    }
+
+    [Fact]
     public void PauseCountsDownBeforeResumingAndReplayAndExitRestart()
     {
         StartScene();
