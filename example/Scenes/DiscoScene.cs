@@ -8,15 +8,14 @@ namespace Example
 {
     /// <summary>
     /// The disco dance game's scene as its scene file holds it: the menu (difficulty buttons with
-    /// their track counters, sound toggle, how-to-play, the menu interstitial), the song list with a
-    /// button per song and Play, the game's HUD, pause menu, results and tutorial panels, and the
+    /// their track counters, sound toggle, how-to-play, the menu interstitial), the song list with an
+    /// entry prefab and Play, the game's HUD, pause menu, results and tutorial panels, and the
     /// world: the runway with its three lanes, lane buttons and note prefab, dancers, crowd, lights,
     /// projector and cameras.
     /// </summary>
     public static class DiscoScene
     {
         static readonly string[] Difficulties = { "Easy", "Medium", "Hard" };
-        static readonly string[] SongNames = { "Disco Fever", "Night Groove" };
 
         [Scene("disco")]
         public static void Build()
@@ -31,7 +30,7 @@ namespace Example
             var runwayObject = Child(world, "Runway");
             var runway = runwayObject.AddComponent<DiscoRunway>();
             var song = runwayObject.AddComponent<AudioSource>();
-            var audioFiles = new AudioClip[SongNames.Length];
+            var audioFiles = new AudioClip[2];
             for (int i = 0; i < audioFiles.Length; i++)
                 audioFiles[i] = Resources.Load<AudioClip>("Disco/Song" + i);
             song.playOnAwake = false;
@@ -133,6 +132,7 @@ namespace Example
             controller.star1 = MakeImage(stars, "Star1", "Star");
             controller.star2 = MakeImage(stars, "Star2", "Star");
             controller.star3 = MakeImage(stars, "Star3", "Star");
+            controller.star1.enabled = controller.star2.enabled = controller.star3.enabled = false;
             controller.progressBar = MakeProgressBar(gamePanel);
             var word = MakeImage(gamePanel, "Word", null);
             word.color = new Color(1, 1, 1, 0);
@@ -240,17 +240,7 @@ namespace Example
             var songList = Hidden(Child(canvasRoot, "Songs"));
             controller.Songs = songList;
             controller.difficultyLabel = Label(songList, "Difficulty", "");
-            var list = Child(songList, "List");
-            for (int i = 0; i < SongNames.Length; i++)
-            {
-                var button = MakeButton(list, "Song" + i, null);
-                var entry = button.gameObject.AddComponent<SongButton>();
-                entry.button = button;
-                entry.index = i;
-                entry.songName = Label(button.gameObject, "Name", SongNames[i]);
-                int index = i;
-                On(button, () => controller.SongSelected(index));
-            }
+            Child(songList, "List").AddComponent<DiscoSongContentPanel>().songButton = SongButtonPrefab();
             var play = MakeButton(songList, "Play", "PLAY");
             controller.playButton = play.gameObject;
             var songsBack = MakeButton(songList, "Back", "BACK");
@@ -309,16 +299,23 @@ namespace Example
                         note.text3d.text == "" ? "" : "[" + note.text3d.text + "]", child.position.y, child.tag == "NoteLong" ? " held" : "");
                 }
                 return string.Format(CultureInfo.InvariantCulture,
-                    "disco: {0} song {1} | score {2} combo {3} {4} hits {5} misses {6} | word {7} {8} collected | song {9} {10:0.00}s{11} | stars bar {12:0.00} | sound {13}{14}\nnotes (lane@height, buttons at 0):{15}",
+                    "disco: {0} song {1} | score {2} combo {3} {4} hits {5} misses {6} | word {7} {8} collected | song {9} {10:0.00}s{11} | stars bar {12:0.00} | sound {13} | dance variant {16}{14}\nnotes (lane@height, buttons at 0):{15}",
                     controller.levelDiff, controller.songIndex, controller.score, controller.combo, controller.multiplierText.text,
                     controller.hits, controller.miss, controller.wordToDisplay, controller.letterCount, song.clip.name, song.time,
                     song.isPlaying ? " playing" : "", controller.progressBar.fillImage.fillAmount, AudioListener.volume,
-                    controller.isHowToPlay ? " | tutorial stage " + howToPlay.tutorialStage : "", notes.Length == 0 ? " none" : notes.ToString());
+                    controller.isHowToPlay ? " | tutorial stage " + howToPlay.tutorialStage : "", notes.Length == 0 ? " none" : notes.ToString(), controller.albetixFemaleDanceAnimator.GetInteger("RandomIdle"));
             };
 
             world.SetActive(true);
             scripts.SetActive(true);
             canvasRoot.SetActive(true);
+            // The dancers' controller: the dance clip comes round again and again, its variant picked
+            // each time.
+            foreach (var dancer in new[] { female, male })
+            {
+                dancer.DefineTransition("Idle", "Idle");
+                dancer.AddBehaviour(ScriptableObject.CreateInstance<RandomAnimationPicker>());
+            }
         }
 
         /// <summary>
@@ -442,6 +439,22 @@ namespace Example
             note.tailBeamParticle = Child(note.noteTail, "Beam").AddComponent<ParticleSystem>();
             Engine.MakePrefab(prefab);
             return note;
+        }
+
+        static SongButton SongButtonPrefab()
+        {
+            var prefab = new GameObject("Song");
+            prefab.AddComponent<Image>();
+            var entry = prefab.AddComponent<SongButton>();
+            entry.button = prefab.AddComponent<Button>();
+            entry.songName = Label(prefab, "Name", "");
+            entry.starIcon1 = MakeImage(prefab, "Star1", "Star");
+            entry.starIcon2 = MakeImage(prefab, "Star2", "Star");
+            entry.starIcon3 = MakeImage(prefab, "Star3", "Star");
+            entry.songIconLockUnlock = MakeImage(prefab, "Lock", null);
+            entry.starsCountLabel = Label(entry.songIconLockUnlock.gameObject, "StarsRequired", "");
+            Engine.MakePrefab(prefab);
+            return entry;
         }
 
         static TextMesh Letter(GameObject note, string name)
