@@ -251,6 +251,18 @@ public class CharacterTests
     }
 
     [Fact]
+    public void TheRemoteCopysStatesSwitchItsOwnProps()
+    {
+        Start();
+        Player.GetComponent<Animator>().enabled = false;
+
+        Wait(0.65f);
+
+        Assert.True(Remote.transform.Find("Props/Broom").gameObject.activeSelf);
+        Assert.False(Player.transform.Find("Props/Broom").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheEyesFixRestoresTheEyesAndClearsTheFaceOnDisable()
     {
         Start();

@@ -177,7 +177,7 @@ namespace UnityEngine
         {
             if (v == null) return null;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
+            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && !Serializable(t)) return v;
             object known;
             if (map.TryGetValue(v, out known)) return known;
             if (v is Object) return v;
