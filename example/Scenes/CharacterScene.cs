@@ -122,6 +122,10 @@ namespace Example
             broomState.deactivateExitTime = 0.75f;
             broomState.items = new GameObject[0];
             animator.AddBehaviour(broomState, "Sweep", 1);
+            var dustpanState = ScriptableObject.CreateInstance<AnimationInstantiate>();
+            dustpanState.normalizedActivationTime = 0.1f;
+            dustpanState.normalizedDeactivationTime = 0.4f;
+            animator.AddBehaviour(dustpanState, "Sweep", 1);
 
             var agent = player.AddComponent<NavMeshAgent>();
             agent.speed = 5f;
@@ -161,6 +165,10 @@ namespace Example
             var sparkle = new GameObject("Sparkle");
             sparkle.AddComponent<ParticleSystem>();
             Engine.MakePrefab(sparkle);
+            dustpanState.objectToIntantiate = new GameObject("Dustpan");
+            dustpanState.localOffset = new Vector3(-0.3f, 0.8f, 0.2f);
+            Engine.MakePrefab(dustpanState.objectToIntantiate);
+            dustpanState.SetTargetParent(props.transform);
 
             player.AddComponent<CharacterAgent>();
             player.AddComponent<CharacterNavigator>();
@@ -247,6 +255,7 @@ namespace Example
             remote.tag = "Untagged";
             remote.transform.position = new Vector3(3f, 0f, -3f);
             remote.GetComponent<PhotonView>().isMine = false;
+            remote.GetComponent<Animator>().GetBehaviours<AnimationInstantiate>()[0].SetTargetParent(remote.transform.Find("Props"));
             remote.SetActive(true);
         }
 
