@@ -27,12 +27,10 @@ public class DraggableObject : MonoBehaviour, IDragHandler, IPointerDownHandler
 
     private void MoveObject(Camera eventCamera, Vector3 pos)
     {
-        // Uses the current camera-to-object distance as depth, so the point keeps the object's
-        // range.
-        var newPos = eventCamera.ScreenToWorldPoint(new Vector3(pos.x, pos.y, Vector3.Distance(eventCamera.transform.position, transform.position)));
+        // The point where the pointer's ray meets the ground plane at the object's height.
+        var ray = eventCamera.ScreenPointToRay(pos);
+        var newPos = ray.GetPoint((transform.position.y - ray.origin.y) / ray.direction.y);
 
-        // The world Y from the screen goes into Z while the object's own Y is kept: newPos (3, 2,
-        // 7) gives (3, y, 2).
-        transform.position = new Vector3(newPos.x, transform.position.y, newPos.y);
+        transform.position = new Vector3(newPos.x, transform.position.y, newPos.z);
     }
 }

@@ -4,13 +4,14 @@ using System.Linq;
 using System.Text;
 using Lanvano.SteeringBehaviours;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Example
 {
     /// <summary>
     /// Physics and movement helpers: a water pool and a magma pool with floating and sinking bodies, a wind material
-    /// on a bush, a flock of boids in a bounding volume, and a player walking past fading pillars, followed by the
-    /// camera.
+    /// on a bush, a flock of boids in a bounding volume, a player walking past fading pillars, followed by the camera,
+    /// and a crate the pointer drags over the ground.
     /// </summary>
     public static class PhysicsScene
     {
@@ -76,11 +77,18 @@ namespace Example
             Pillar(root, "Pillar2", new Vector3(28.5f, 0f, 6f), true);
             Pillar(root, "Wall", new Vector3(31f, 0f, 12f), false);
 
+            // A crate the pointer drags over the ground.
+            GameObject crate = Box(root, "Crate", new Vector3(27f, 0f, 2f), Vector3.one);
+            crate.AddComponent<BoxCollider>();
+            crate.AddComponent<DraggableObject>();
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule)).transform.SetParent(root.transform);
+
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.transform.SetParent(root.transform);
             camera.transform.position = new Vector3(30f, 2f, -11f);
             camera.AddComponent<Camera>();
+            camera.AddComponent<PhysicsRaycaster>();
             var follow = camera.AddComponent<SmoothFollowTarget>();
             follow.target = player.transform;
             follow.positionOffset = new Vector3(0f, 2f, -5f);
@@ -169,6 +177,8 @@ namespace Example
             }
             foreach (FadingObstacle obstacle in Object.FindObjectsOfType<FadingObstacle>().OrderBy(o => o.name))
                 sb.AppendLine(obstacle.name + ": alpha " + F(obstacle.GetComponent<Renderer>().material.color.a));
+            foreach (DraggableObject crate in Object.FindObjectsOfType<DraggableObject>())
+                sb.AppendLine(crate.name + ": position " + F(crate.transform.position));
             foreach (SmoothFollowTarget follow in Object.FindObjectsOfType<SmoothFollowTarget>())
                 sb.AppendLine(follow.name + ": position " + F(follow.transform.position) + ", looking " + F(follow.transform.forward) + " at " + follow.target.name);
             return sb.ToString().TrimEnd();

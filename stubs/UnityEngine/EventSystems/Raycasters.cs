@@ -1,6 +1,7 @@
-// Stands in for Unity 5's raycasters: BaseRaycaster (UnityEngine.EventSystems) and GraphicRaycaster (UnityEngine.UI).
-// A GraphicRaycaster hits the active raycast-target graphics of its canvas whose rect holds the point
-// (ICanvasRaycastFilters and CanvasGroups permitting).
+// Stands in for Unity 5's raycasters: BaseRaycaster and PhysicsRaycaster (UnityEngine.EventSystems) and GraphicRaycaster
+// (UnityEngine.UI). A PhysicsRaycaster hits the colliders along its camera's ray through the point. A GraphicRaycaster
+// hits the active raycast-target graphics of its canvas whose rect holds the point (ICanvasRaycastFilters and
+// CanvasGroups permitting).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -24,6 +25,20 @@ namespace UnityEngine.EventSystems
         {
             EventSystem.s_Raycasters.Remove(this);
             base.OnDisable();
+        }
+    }
+
+    [RequireComponent(typeof(Camera))]
+    public class PhysicsRaycaster : BaseRaycaster
+    {
+        protected PhysicsRaycaster() { }
+
+        public override Camera eventCamera { get { return GetComponent<Camera>(); } }
+
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            foreach (RaycastHit hit in Physics.RaycastAll(eventCamera.ScreenPointToRay(eventData.position)))
+                resultAppendList.Add(new RaycastResult { gameObject = hit.collider.gameObject, module = this, distance = hit.distance, index = resultAppendList.Count });
         }
     }
 }
