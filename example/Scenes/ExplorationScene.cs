@@ -109,7 +109,7 @@ namespace Example
                 tiles[x - 1].onClick.AddListener(() => { gm.levelSelectMenu.SetActive(false); gm.theGame.SetActive(true); });
             }
 
-            Host.ShowExtra = () => "language: " + ChangeLanguage.language + ", level " + gm.currentLevel + ", round " + gm.round
+            Host.ShowExtra = () => gm == null ? "" : "language: " + ChangeLanguage.language + ", level " + gm.currentLevel + ", round " + gm.round
                 + ", correct " + gm.correctWords + "; audio: " + (audioSource.clip != null ? audioSource.clip.name : "none")
                 + (audioSource.isPlaying ? " playing" : " stopped") + ", volume " + audioSource.volume
                 + ", mute button " + gm.muteButtonImage.overrideSprite.name
