@@ -102,9 +102,10 @@ public class DiscoButtonPressed : MonoBehaviour {
 
 	void EndHold (bool isComplete) {
 		isHolding = false;
-		if (!heldNote)
+		if (heldNote)
+			Remove(heldNote);
+		else if (!heldNote.reachedEnd)
 			return;
-		Remove(heldNote);
 
 		if (isComplete)
 		{

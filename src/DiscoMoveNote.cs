@@ -36,6 +36,8 @@ public class DiscoMoveNote : MonoBehaviour {
 	bool isOnButton;
 	float alpha;
 	float speed;
+	// Set when the note destroys itself at its end point rather than being cleared by the runway.
+	public bool reachedEnd;
 	
 	// Use this for initialization
 	void Start () 
@@ -124,6 +126,7 @@ public class DiscoMoveNote : MonoBehaviour {
 		// Lerp clamps at 1, so the note lands exactly on finalPosition and is destroyed there.
 		if (transform.position == finalPosition)
 		{
+			reachedEnd = true;
 			Destroy(gameObject);
 		}
 		

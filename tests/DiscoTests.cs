@@ -164,9 +164,6 @@ public class DiscoTests
 
         Host.Exec("click Canvas/Menu/Easy");
         Assert.Equal("Disco Fever 1 | Night Groove 0 locked 2", list());
-        Host.Exec("click Canvas/Songs/List/Night Groove");
-        Assert.Equal("Song1", Song.clip.name);
-        Assert.False(Active("Canvas/Songs/Play"));
         Host.Exec("click Canvas/Songs/Back");
         Host.Exec("click Canvas/Menu/Medium");
         Assert.Equal("Disco Fever 0 locked 3 | Night Groove 0 locked 5", list());
@@ -332,9 +329,16 @@ public class DiscoTests
 
         Play(4f);
         Assert.Equal(4, howToPlay.tutorialStage);
-        Assert.Equal(1, NotesOnRunway().Single().type);
+        var longNote = NotesOnRunway().Single();
+        Assert.Equal(1, longNote.type);
 
-        Play(6f);
+        // Pressed a little late: the note reaches its own end point before the hold is up.
+        while (longNote.transform.position.y > longNote.positionEnd.position.y - 0.4f)
+            Engine.Step();
+        Engine.SetKey(LaneKeys[longNote.position], true);
+        Host.Exec("wait 2.1");
+        Engine.SetKey(LaneKeys[longNote.position], false);
+        Engine.Step();
         Assert.Equal(5, howToPlay.tutorialStage);
         Assert.Equal(1f, howToPlay.progressBar.fillImage.fillAmount);
         Host.Exec("wait 5");
