@@ -8,6 +8,8 @@ public class DiscoShakeGamePlayCamera : MonoBehaviour {
 
 	public float duration;
 	float magnitude;
+	Vector3 originalCamPos;
+	bool isShaking;
 
 	// Use this for initialization
 	void Start () {
@@ -24,9 +26,11 @@ public class DiscoShakeGamePlayCamera : MonoBehaviour {
 		duration = shakeDuration;
 		magnitude = shakeMagnitude;
 
-		// Restarting stops a running shake first, which would otherwise record a shaken position
-		// as the original.
+		// Restarting stops a running shake first and puts the camera back, which would otherwise
+		// record a shaken position as the original.
 		StopAllCoroutines();
+		if (isShaking)
+			transform.localPosition = originalCamPos;
 		StartCoroutine("Shake");
 	}
 
@@ -34,7 +38,8 @@ public class DiscoShakeGamePlayCamera : MonoBehaviour {
 
 		float elapsed = 0.0f;
 
-		Vector3 originalCamPos = transform.localPosition;
+		originalCamPos = transform.localPosition;
+		isShaking = true;
 		
 		while (elapsed < duration) {
 			
@@ -58,6 +63,7 @@ public class DiscoShakeGamePlayCamera : MonoBehaviour {
 		}
 		
 		transform.localPosition = originalCamPos;
+		isShaking = false;
 		
 	}
 }

@@ -464,6 +464,24 @@ public class DiscoTests
         Assert.True(controller.isWordColecionFinnished);
     }
 
+    [Fact]
+    public void ABrokenComboDuringAShakeLeavesTheCameraWhereItWas()
+    {
+        StartScene();
+        var controller = Controller;
+        var camera = Host.Find("World/CameraRig/MainCamera").transform;
+        Vector3 place = camera.localPosition;
+
+        for (int i = 0; i < 2; i++)
+        {
+            controller.ComboIncrease(1);
+            controller.ComboFailed();
+            Engine.Step(5);
+        }
+        Host.Exec("wait 1");
+        Assert.Equal(place, camera.localPosition);
+    }
+
     [Theory]
     [InlineData(32, 0)]
     [InlineData(34, 1)]
