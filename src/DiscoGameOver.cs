@@ -145,8 +145,8 @@ public class DiscoGameOver : MonoBehaviour {
 			break;
 		}
 		
-		enableDisable.Enable();
 		isGameOverShown = true;
+		enableDisable.Enable();
 
 	}
 	
