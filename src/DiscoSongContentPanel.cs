@@ -49,6 +49,6 @@ public class DiscoSongContentPanel : MonoBehaviour {
 
     public void CenterScrollView()
     {
-        gameObject.transform.localPosition = new Vector3(-1, gameObject.transform.position.y, gameObject.transform.position.z);
+        gameObject.transform.localPosition = new Vector3(-1, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
     }
 }
