@@ -889,14 +889,13 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
     }
     private void StopDoubleMultiplier()
     {
+        // Only a running bonus is taken off the multiplier, so x1 stays x1 when no bonus was active.
+        multiplier /= multiplierExtra;
         multiplierExtra = 1;
         // The word letters fade from alpha 1 by 0.015 every 0.02 s, about 67 ticks or roughly 1.3
         // seconds.
         allLettersAlpha = 1;
         InvokeRepeating("DecrementAllLettersALpha", 0, 0.02f);
-        // This halving runs even when no bonus was active, e.g. LevelComplete calls it
-        // unconditionally, so x1 becomes 0.
-        multiplier /= 2;
 
         multiplierText.text = "x" + multiplier;
         bonusMultiplierGlowLeft.gameObject.SetActive(false);
