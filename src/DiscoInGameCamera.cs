@@ -18,7 +18,7 @@ public class DiscoInGameCamera : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		SetDefoultCamera ();
-		choosenCamera = 0;
+		choosenCamera = 1;
 	}
 
 	void OnEnable () 
@@ -89,6 +89,7 @@ public class DiscoInGameCamera : MonoBehaviour {
 		
 		// Default view is the second camera; cameras needs at least two entries.
 		cameras[1].enabled = true;
+		choosenCamera = 1;
 	}
 	
 	void FixedUpdate () {
