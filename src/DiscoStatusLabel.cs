@@ -21,7 +21,7 @@ public class DiscoStatusLabel : MonoBehaviour {
     /// </summary>
     public void ChangeLabel(int label)
     {
-        gameObject.GetComponent<Image>().CrossFadeAlpha(255, 0.5f, false);
+        gameObject.GetComponent<Image>().CrossFadeAlpha(1, 0.5f, false);
         gameObject.GetComponent<Image>().sprite = multiplierStatuses[label];
        
         // Each call schedules its own fade-out, so calls less than 3 seconds apart can fade a
