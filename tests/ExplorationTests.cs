@@ -88,6 +88,11 @@ public class ExplorationTests
         Assert.False(Shown("1star3"));
         Assert.True(Shown("LockImage2"));
         Assert.Equal("0", TextOf(Tiles + "Level4/upperPart4/TotalStars4"));
+
+        // a single call of a language's entry point unlocks by that language's own total
+        Host.Find("Canvas/ChangeLanguage").GetComponent<Lanvano.ExplorationGame.ChangeLanguage>().LanguageChinese();
+        Assert.False(Shown("LockImage3"));
+        Assert.True(Shown("LockImage4"));
     }
 
     [Fact]

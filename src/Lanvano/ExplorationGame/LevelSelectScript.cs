@@ -163,8 +163,8 @@ namespace Lanvano.ExplorationGame
 
         /// <summary>
         /// Sums the US stars of completed levels and unlocks tiles whose threshold is reached. The
-        /// comparisons inside use totalStars as left by the previous call, because TotalStarsUS
-        /// only runs at the end. A fresh total therefore takes effect on the tiles one call later.
+        /// comparisons inside use the stars summed so far in this call, so the last counted level
+        /// compares the full total; TotalStarsUS then hands it over to totalStars.
         /// </summary>
         public void CheckLockedLevelUS()
         {
@@ -189,7 +189,7 @@ namespace Lanvano.ExplorationGame
                         // neededStars is ascending, so every tile up to the highest threshold
                         // reached unlocks. With a total of 5 and thresholds 0, 2, 4, 6, tiles 1, 2
                         // and 3 unlock and tile 4 stays locked.
-                        if (totalStars >= neededStars[j])
+                        if (getStarsUS >= neededStars[j])
                         {
                             // Tiles are numbered from 1, so threshold j belongs to tile j + 1.
                             // Objects LockImage1 up to LockImage<neededStars.Length> and their
@@ -209,7 +209,7 @@ namespace Lanvano.ExplorationGame
                             GameObject.Find(i + "star" + 0).GetComponent<Image>().enabled = false;
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
-                        else if (totalStars < neededStars[j])
+                        else if (getStarsUS < neededStars[j])
                         {
                             // A still-locked tile shows the rating of row i as well. This means
                             // stars must stay within the range of existing star images.
@@ -218,7 +218,7 @@ namespace Lanvano.ExplorationGame
 
                         // Compares against 2 stars per counted level, not against the threshold
                         // table.
-                        if (totalStars >= countStarsNeededUS)
+                        if (getStarsUS >= countStarsNeededUS)
                         {
                             int x = j + 1;
                             // Acts only on tiles the branch above has already unlocked in this
@@ -255,7 +255,7 @@ namespace Lanvano.ExplorationGame
                     countStarsNeededZH += 2;
                     for (int j = 0; j < neededStars.Length; j++)
                     {
-                        if (totalStars >= neededStars[j])
+                        if (getStarsZH >= neededStars[j])
                         {
                             int x = j + 1;
                             GameObject.Find("LockImage" + x).GetComponent<Image>().enabled = false;
@@ -268,12 +268,12 @@ namespace Lanvano.ExplorationGame
                             GameObject.Find(i + "star" + 0).GetComponent<Image>().enabled = false;
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
-                        else if (totalStars < neededStars[j])
+                        else if (getStarsZH < neededStars[j])
                         {
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
 
-                        if (totalStars >= countStarsNeededZH)
+                        if (getStarsZH >= countStarsNeededZH)
                         {
                             int x = j + 1;
                             if (GameObject.Find("LockImage" + x).GetComponent<Image>().enabled == false)
@@ -308,7 +308,7 @@ namespace Lanvano.ExplorationGame
                     countStarsNeededDE += 2;
                     for (int j = 0; j < neededStars.Length; j++)
                     {
-                        if (totalStars >= neededStars[j])
+                        if (getStarsDE >= neededStars[j])
                         {
                             int x = j + 1;
                             GameObject.Find("LockImage" + x).GetComponent<Image>().enabled = false;
@@ -321,12 +321,12 @@ namespace Lanvano.ExplorationGame
                             GameObject.Find(i + "star" + 0).GetComponent<Image>().enabled = false;
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
-                        else if (totalStars < neededStars[j])
+                        else if (getStarsDE < neededStars[j])
                         {
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
 
-                        if (totalStars >= countStarsNeededDE)
+                        if (getStarsDE >= countStarsNeededDE)
                         {
                             int x = j + 1;
                             if (GameObject.Find("LockImage" + x).GetComponent<Image>().enabled == false)
@@ -361,7 +361,7 @@ namespace Lanvano.ExplorationGame
                     countStarsNeededES += 2;
                     for (int j = 0; j < neededStars.Length; j++)
                     {
-                        if (totalStars >= neededStars[j])
+                        if (getStarsES >= neededStars[j])
                         {
                             int x = j + 1;
                             GameObject.Find("LockImage" + x).GetComponent<Image>().enabled = false;
@@ -374,12 +374,12 @@ namespace Lanvano.ExplorationGame
                             GameObject.Find(i + "star" + 0).GetComponent<Image>().enabled = false;
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
-                        else if (totalStars < neededStars[j])
+                        else if (getStarsES < neededStars[j])
                         {
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
 
-                        if (totalStars >= countStarsNeededES)
+                        if (getStarsES >= countStarsNeededES)
                         {
                             int x = j + 1;
                             if (GameObject.Find("LockImage" + x).GetComponent<Image>().enabled == false)
@@ -414,7 +414,7 @@ namespace Lanvano.ExplorationGame
                     countStarsNeededFR += 2;
                     for (int j = 0; j < neededStars.Length; j++)
                     {
-                        if (totalStars >= neededStars[j])
+                        if (getStarsFR >= neededStars[j])
                         {
                             int x = j + 1;
                             GameObject.Find("LockImage" + x).GetComponent<Image>().enabled = false;
@@ -427,12 +427,12 @@ namespace Lanvano.ExplorationGame
                             GameObject.Find(i + "star" + 0).GetComponent<Image>().enabled = false;
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
-                        else if (totalStars < neededStars[j])
+                        else if (getStarsFR < neededStars[j])
                         {
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
 
-                        if (totalStars >= countStarsNeededFR)
+                        if (getStarsFR >= countStarsNeededFR)
                         {
                             int x = j + 1;
                             if (GameObject.Find("LockImage" + x).GetComponent<Image>().enabled == false)
@@ -467,7 +467,7 @@ namespace Lanvano.ExplorationGame
                     countStarsNeededRUS += 2;
                     for (int j = 0; j < neededStars.Length; j++)
                     {
-                        if (totalStars >= neededStars[j])
+                        if (getStarsRUS >= neededStars[j])
                         {
                             int x = j + 1;
                             GameObject.Find("LockImage" + x).GetComponent<Image>().enabled = false;
@@ -480,12 +480,12 @@ namespace Lanvano.ExplorationGame
                             GameObject.Find(i + "star" + 0).GetComponent<Image>().enabled = false;
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
-                        else if (totalStars < neededStars[j])
+                        else if (getStarsRUS < neededStars[j])
                         {
                             GameObject.Find(i + "star" + stars).GetComponent<Image>().enabled = true;
                         }
 
-                        if (totalStars >= countStarsNeededRUS)
+                        if (getStarsRUS >= countStarsNeededRUS)
                         {
                             int x = j + 1;
                             if (GameObject.Find("LockImage" + x).GetComponent<Image>().enabled == false)
