@@ -227,7 +227,7 @@ namespace Lanvano.ExplorationGame
                             {
                                 for (int y = i + 1; y <= x; y++)
                                 {
-                                    GameObject.Find(x + "star" + 0).GetComponent<Image>().enabled = true;
+                                    GameObject.Find(y + "star" + 0).GetComponent<Image>().enabled = true;
                                 }
                             }
                         }
@@ -280,7 +280,7 @@ namespace Lanvano.ExplorationGame
                             {
                                 for (int y = i + 1; y <= x; y++)
                                 {
-                                    GameObject.Find(x + "star" + 0).GetComponent<Image>().enabled = true;
+                                    GameObject.Find(y + "star" + 0).GetComponent<Image>().enabled = true;
                                 }
                             }
                         }
@@ -333,7 +333,7 @@ namespace Lanvano.ExplorationGame
                             {
                                 for (int y = i + 1; y <= x; y++)
                                 {
-                                    GameObject.Find(x + "star" + 0).GetComponent<Image>().enabled = true;
+                                    GameObject.Find(y + "star" + 0).GetComponent<Image>().enabled = true;
                                 }
                             }
                         }
@@ -386,7 +386,7 @@ namespace Lanvano.ExplorationGame
                             {
                                 for (int y = i + 1; y <= x; y++)
                                 {
-                                    GameObject.Find(x + "star" + 0).GetComponent<Image>().enabled = true;
+                                    GameObject.Find(y + "star" + 0).GetComponent<Image>().enabled = true;
                                 }
                             }
                         }
@@ -439,7 +439,7 @@ namespace Lanvano.ExplorationGame
                             {
                                 for (int y = i + 1; y <= x; y++)
                                 {
-                                    GameObject.Find(x + "star" + 0).GetComponent<Image>().enabled = true;
+                                    GameObject.Find(y + "star" + 0).GetComponent<Image>().enabled = true;
                                 }
                             }
                         }
@@ -492,7 +492,7 @@ namespace Lanvano.ExplorationGame
                             {
                                 for (int y = i + 1; y <= x; y++)
                                 {
-                                    GameObject.Find(x + "star" + 0).GetComponent<Image>().enabled = true;
+                                    GameObject.Find(y + "star" + 0).GetComponent<Image>().enabled = true;
                                 }
                             }
                         }
