@@ -143,9 +143,7 @@ public class AnswerCheck : SingletonMonoBehaviour<AnswerCheck>, IAnswersOnClick 
 
 
 		#region Tabela audio manager
-		// Checks the sign's audio image but copies the component onto summeryScreenAnswers, which
-		// then gains one more copy on each call while the check fails.
-		if (tabelaAnswerPlayAudioImg.gameObject.GetComponent("VR_AudioManager") == null) {
+		if (gameManagerInstance.summeryScreenAnswers.GetComponent("VR_AudioManager") == null) {
 			CopyComponent(vr_manager, gameManagerInstance.summeryScreenAnswers);
 		}
 		// GetComponent returns the first VR_AudioManager on that object.
