@@ -212,8 +212,8 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 
 	private string PickWord(int answerNumber)
 	{
-		randomPW2Word = parser[answersHolder[answerNumber]].Children().Values().Children().ElementAt(Random.Range(0, randomPW2Word.Count)).ToList();
-		return "" + randomPW2Word;
+		JToken word = parser[answersHolder[answerNumber]].Children().Values().Children().ElementAt(Random.Range(0, randomPW2Word.Count)).First;
+		return "" + word;
 	}
 	
 	void DisplayAnswer() //Displays the answer
@@ -321,7 +321,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 			levelMenuBackButton.onClick.Invoke();
 		}
 		
-		if (theGame.activeSelf && Input.GetKeyDown (KeyCode.Escape)) 
+		if (theGame.activeSelf && Input.GetKeyDown (KeyCode.Escape) && levelSelectButton.enabled) 
 		{
 			levelSelectButton.onClick.Invoke();
 			KillShineParticle();
@@ -352,7 +352,11 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	}
 	  void SummeryScreenTextDisplay()
 	{
-		// Scores of 0 to 2 set no text here, so the field keeps whatever it last held.
+		// Scores of 0 to 2 have no praise, so the field is cleared.
+		if (correctWords < 3)
+		{
+		congratulatoryWord.text = "";
+		}
 		if (correctWords == 3) 
 		{
 		congratulatoryWord.text = "Nice try!";	
