@@ -324,16 +324,15 @@ namespace Lanvano.ExplorationGame
             levelMenuBackButton.onClick.Invoke();
          }
 
-         // onClick.Invoke calls the listeners even while the button is disabled. So Escape leaves
-         // the game even during the pause between rounds, when levelSelectButton is off.
-         if (theGame.activeSelf && Input.GetKeyDown(KeyCode.Escape))
+         // onClick.Invoke would call the listeners even while the button is disabled, so Escape is
+         // ignored during the pause between rounds, when levelSelectButton is off.
+         if (theGame.activeSelf && Input.GetKeyDown(KeyCode.Escape) && levelSelectButton.enabled)
          {
             levelSelectButton.onClick.Invoke();
             KillShineParticle();
          }
 
-         // Unlike the other Escape paths, this one is ignored while the continue button is
-         // disabled.
+         // Like the game's Escape path, this one is ignored while its button is disabled.
          if (summeryScreen.activeSelf && Input.GetKeyDown(KeyCode.Escape) && continueSummmeryButton.enabled)
          {
             continueSummmeryButton.onClick.Invoke();
@@ -438,11 +437,16 @@ namespace Lanvano.ExplorationGame
 
       /// <summary>
       /// Re-parses the selected language's XML for every word. Only English, Chinese and Russian
-      /// load clips here. A currentLevel outside 1 to 10 leaves generateWord and countWords
-      /// unchanged.
+      /// load clips here; the other languages' words have none. A currentLevel outside 1 to 10
+      /// leaves generateWord and countWords unchanged.
       /// </summary>
       public void LoadRandomWord()
       {
+         for (int i = 0; i < usedImages.Length; i++)
+         {
+            usedImages[i].sound = null;
+         }
+
          if (ChangeLanguage.language == us)
          {
             LoadEnglishSounds();
@@ -835,7 +839,8 @@ namespace Lanvano.ExplorationGame
 
       /// <summary>
       /// After the wait, enables the summary buttons. It then moves the panel and background one
-      /// MoveTowards step, of at most Time.deltaTime units, toward their default positions.
+      /// MoveTowards step a frame, of at most Time.deltaTime units, until both are back at their
+      /// default positions.
       /// </summary>
       private IEnumerator SummeryScreenEffects(float waitDuration)
       {
@@ -843,11 +848,16 @@ namespace Lanvano.ExplorationGame
          summeryScreenButtonReplay.enabled = true;
          summeryScreenButtonBack.enabled = true;
 
-         summeryScreenRect.transform.position = Vector3.MoveTowards(summeryScreenRect.transform.position,
-            summeryScreenRectDefaultPos.transform.position, 1.0f * Time.deltaTime);
+         while (summeryScreenRect.transform.position != summeryScreenRectDefaultPos.transform.position
+            || background.transform.position != backgroundDefaultPos.transform.position)
+         {
+            summeryScreenRect.transform.position = Vector3.MoveTowards(summeryScreenRect.transform.position,
+               summeryScreenRectDefaultPos.transform.position, 1.0f * Time.deltaTime);
 
-         background.transform.position = Vector3.MoveTowards(background.transform.position,
-            backgroundDefaultPos.transform.position, 1.0f * Time.deltaTime);
+            background.transform.position = Vector3.MoveTowards(background.transform.position,
+               backgroundDefaultPos.transform.position, 1.0f * Time.deltaTime);
+            yield return null;
+         }
       }
 
       // time between rounds
