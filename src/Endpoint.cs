@@ -5,7 +5,7 @@ public static class Endpoint
     /// <summary>
     /// A setting: the start and the tests point it at the game server's stand-in on this machine.
     /// </summary>
-    public static string serverBase = "http://203.0.113.10:8001";
+    public static string serverBase = "https://203.0.113.10:8001";
     public const string epLogin = "/users/login";
     public const string epRegister = "/users/register";
     public const string epMe = "/users/me";
