@@ -25,9 +25,16 @@ public class RegisterManager : MonoBehaviour
 			valid = false;
 			PopupManager.Instance.MessagePopup("Passwords do not match!", null);		
 		}
+
+		int ageValue;
+		if(!int.TryParse(age.text, out ageValue))
+		{
+			valid = false;
+			PopupManager.Instance.MessagePopup("Age must be a number!", null);
+		}
 		
 		if (valid)
-			ClientApi.RegisterUser(new RegisterUserRequest { Username = username.StrText, Password = password.StrText, Age = int.Parse(age.text) },
+			ClientApi.RegisterUser(new RegisterUserRequest { Username = username.StrText, Password = password.StrText, Age = ageValue },
 			                       result => OnRegisterSuccess(), error => OnRegisterError(error.Message));
 	}
 	

@@ -176,6 +176,19 @@ public class LoginTests
     }
 
     [Fact]
+    public void RegisterWithAnEmptyAgeShowsAPopupAndSendsNothing()
+    {
+        StartLogin();
+
+        OpenRegister();
+        TypeRegister("alice", "", "secret1", "secret1");
+
+        Assert.Equal("Age must be a number!", PopupText().text);
+        Assert.Equal(401, Call<LocalUserResult>(ClientApi.GetMe).error.StatusCode);
+        Assert.Equal(new[] { "Register" }, ActivePanels());
+    }
+
+    [Fact]
     public void RefusedRegistrationShowsTheServersErrorAndHandsNothingOn()
     {
         StartLogin();
