@@ -21,7 +21,8 @@ public class AudioToggle : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// The mixer's value at startup is taken as the unmuted volume.
+		// The mixer's own value, cleared of what an earlier scene left set, is taken as the unmuted volume.
+		audioMixer.ClearFloat(audioParamName);
 		audioMixer.GetFloat(audioParamName, out defaultVolume);
 
 		toggle = GetComponent<Toggle>();

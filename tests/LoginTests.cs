@@ -563,6 +563,24 @@ public class LoginTests
         Assert.True(PlayerPrefsProxy.GetBool("login_MusicVolume", false));
     }
 
+    [Fact]
+    public void AToggleStartingOnAMixerLeftMutedStillUnmutesToTheMixersVolume()
+    {
+        StartLogin();
+        AudioMixer mixer = Host.Find("Canvas/Music").GetComponent<AudioToggle>().audioMixer;
+        Exec("toggle Canvas/Music off");
+
+        var later = new GameObject("LaterMusic").AddComponent<AudioToggle>();
+        later.audioMixer = mixer;
+        later.audioParamName = "MusicVolume";
+        Exec("wait 0.1");
+
+        float volume;
+        mixer.GetFloat("MusicVolume", out volume);
+        Assert.Equal(-10f, volume);
+        Assert.True(later.IsOn());
+    }
+
     [Theory]
     [InlineData("LOGIN", TextAnchor.MiddleLeft, new float[] { 0, 10, 20, 30, 40 })]
     [InlineData("LOGIN", TextAnchor.UpperCenter, new float[] { -20, -10, 0, 10, 20 })]

@@ -2,7 +2,7 @@
 // Nothing is heard; the state is kept.
 // Stub-only: AudioClip.FromFile(path, name) (internal; Resources.Load uses it) reads a clip's length from a WAV header;
 // AudioSource.Played lists every clip started by Play/PlayOneShot; AudioMixer.Expose(name, value) declares an exposed
-// parameter with its value, as the mixer asset would (SetFloat/GetFloat refuse names that are not exposed).
+// parameter with its value, as the mixer asset would (SetFloat/GetFloat/ClearFloat refuse names that are not exposed).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -161,6 +161,13 @@ namespace UnityEngine.Audio
         {
             if (m_Values.TryGetValue(name, out value)) return true;
             return m_Defaults.TryGetValue(name, out value);
+        }
+
+        public bool ClearFloat(string name)
+        {
+            if (!m_Defaults.ContainsKey(name)) return false;
+            m_Values.Remove(name);
+            return true;
         }
     }
 }
