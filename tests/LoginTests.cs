@@ -176,6 +176,19 @@ public class LoginTests
     }
 
     [Fact]
+    public void RegisterWithAnEmptyAgeShowsAPopupAndSendsNothing()
+    {
+        StartLogin();
+
+        OpenRegister();
+        TypeRegister("alice", "", "secret1", "secret1");
+
+        Assert.Equal("Age must be a number!", PopupText().text);
+        Assert.Equal(401, Call<LocalUserResult>(ClientApi.GetMe).error.StatusCode);
+        Assert.Equal(new[] { "Register" }, ActivePanels());
+    }
+
+    [Fact]
     public void RefusedRegistrationShowsTheServersErrorAndHandsNothingOn()
     {
         StartLogin();
@@ -548,6 +561,24 @@ public class LoginTests
         Host.Start("login");
         Assert.True(Host.Find("Canvas/Music").GetComponent<Toggle>().isOn);
         Assert.True(PlayerPrefsProxy.GetBool("login_MusicVolume", false));
+    }
+
+    [Fact]
+    public void AToggleStartingOnAMixerLeftMutedStillUnmutesToTheMixersVolume()
+    {
+        StartLogin();
+        AudioMixer mixer = Host.Find("Canvas/Music").GetComponent<AudioToggle>().audioMixer;
+        Exec("toggle Canvas/Music off");
+
+        var later = new GameObject("LaterMusic").AddComponent<AudioToggle>();
+        later.audioMixer = mixer;
+        later.audioParamName = "MusicVolume";
+        Exec("wait 0.1");
+
+        float volume;
+        mixer.GetFloat("MusicVolume", out volume);
+        Assert.Equal(-10f, volume);
+        Assert.True(later.IsOn());
     }
 
     [Theory]
