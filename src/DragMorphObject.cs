@@ -90,7 +90,7 @@ public class DragMorphObject : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 		if (simulateIn2D && prefab2D == null) { return; }
 
 		// We cant drag it if we actually drag it in 3D scene while no 3D object assigned
-		if (prefab3D == null) { return; }
+		if (!simulateIn2D && prefab3D == null) { return; }
 
 		// Simulate the started dragging object by spawning a copy of the prefab 2D and
 		// make it become to the top hierarchy so that it would be rendered on the top of canvas.

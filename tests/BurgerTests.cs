@@ -160,6 +160,7 @@ public class BurgerTests
     public void DraggingIngredientsOntoThePlateBuildsABurgerAndTheBoardSumsThePrices()
     {
         StartDay();
+        Get<DragMorphObject>(Ingredients + "Patty").prefab3D = null;
 
         Build(Ingredient.Patty);
         Assert.Equal(0, Host.Find(Plate + "/Stack").transform.childCount);
