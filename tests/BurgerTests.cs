@@ -434,6 +434,7 @@ public class BurgerTests
     [InlineData(new[] { 1, 2 }, -1, 0)]
     [InlineData(new[] { 0, 1, 2 }, 3, 3)]
     [InlineData(new[] { 0, 1, 2, 3 }, 1, -1)]
+    [InlineData(new[] { 0, 1, 2, 3 }, -1, -1)]
     public void SeatsAreHandedOutInTurnAndTheLastOneHandedOutIsCheckedToo(int[] taken, int last, int expected)
     {
         PlayerPrefs.DeleteAll();

@@ -263,11 +263,12 @@ namespace Lanvano.BurgerMaker
 
 		public BurgerSeatPosition GetSequentialBarSeatPosition()
 		{
-			int lastIndex = barSeatIndex;
+			// Before any seat is handed out, the last seat stands in as the start so the loop can stop.
+			int lastIndex = barSeatIndex < 0 ? barSeatPositions.Length - 1 : barSeatIndex;
 
 			// Steps round the ring starting after the last seat handed out. The loop stops on
 			// reaching that seat again, so it is checked last, after the loop. On a full bar,
-			// barSeatIndex ends up back where it started.
+			// barSeatIndex ends up on that seat.
 			while ((barSeatIndex = (barSeatIndex + 1) % barSeatPositions.Length) != lastIndex)
 			{
 				BurgerSeatPosition pos = barSeatPositions[barSeatIndex];
