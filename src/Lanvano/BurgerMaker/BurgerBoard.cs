@@ -24,6 +24,7 @@ namespace Lanvano.BurgerMaker {
 		AudioSource audioSource;
 		Text text;
 		GoTweenConfig tweenConfig;
+		GoTween fadeTween;
 
 		// Use this for initialization
 		void Start () {
@@ -140,7 +141,7 @@ namespace Lanvano.BurgerMaker {
 			Color fadedColor = inspirationLabel.color;
 			fadedColor.a = 0f;
 
-			Go.to(inspirationLabel, 0.5f, new GoTweenConfig().colorProp("color", fadedColor).setEaseType(GoEaseType.Linear).onComplete(x =>
+			fadeTween = Go.to(inspirationLabel, 0.5f, new GoTweenConfig().colorProp("color", fadedColor).setEaseType(GoEaseType.Linear).onComplete(x =>
 			{
 				ResetLabel();
 			}));
@@ -164,6 +165,8 @@ namespace Lanvano.BurgerMaker {
 		{
 			// Stops a pending fade from a previous label before the label is reset.
 			StopAllCoroutines();
+			if (fadeTween != null)
+				fadeTween.destroy();
 
 			inspirationLabel.enabled = false;
 			Color color = inspirationLabel.color;
