@@ -160,6 +160,7 @@ public class BurgerTests
     public void DraggingIngredientsOntoThePlateBuildsABurgerAndTheBoardSumsThePrices()
     {
         StartDay();
+        Get<DragMorphObject>(Ingredients + "Patty").prefab3D = null;
 
         Build(Ingredient.Patty);
         Assert.Equal(0, Host.Find(Plate + "/Stack").transform.childCount);
@@ -433,6 +434,7 @@ public class BurgerTests
     [InlineData(new[] { 1, 2 }, -1, 0)]
     [InlineData(new[] { 0, 1, 2 }, 3, 3)]
     [InlineData(new[] { 0, 1, 2, 3 }, 1, -1)]
+    [InlineData(new[] { 0, 1, 2, 3 }, -1, -1)]
     public void SeatsAreHandedOutInTurnAndTheLastOneHandedOutIsCheckedToo(int[] taken, int last, int expected)
     {
         PlayerPrefs.DeleteAll();
