@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Rigidbody character whose grounded velocity comes from the animator's root motion. Ray checks
-/// find the ground, the slope ahead and step-up jumps.
+/// find the ground, the slope ahead and a drop ahead to jump off.
 /// </summary>
 [RequireComponent(typeof(Animator))]
 public class CharacterAgentEx : MonoBehaviour 
@@ -69,6 +69,8 @@ public class CharacterAgentEx : MonoBehaviour
         // A jump found by JumpSlopeCheck counts the same as a requested jump.
         jump = jump || jumpSlope;
 
+        ClimbData climbData = climbTrigger.QueryClimbData();
+
         if (onGround)
         {
             // for some reason the player slides even though our friction looks to be infinite
@@ -93,8 +95,6 @@ public class CharacterAgentEx : MonoBehaviour
                 // Standing still always uses high friction, overriding the slope choice above.
                 collider.sharedMaterial = highFrictionMat;
             }
-           
-            ClimbData climbData = climbTrigger.QueryClimbData();
 
             // GroundCheck stamps timeLastJump on every airborne frame. A landing at t=3.0
             // therefore allows a jump only after t=3.5.
@@ -111,7 +111,7 @@ public class CharacterAgentEx : MonoBehaviour
             rigidbody.AddForce(Physics.gravity * (3 - 1)); 
         }
 
-        locomotion.Motion(moveSpeed, angle, false, climbTrigger.QueryClimbData());
+        locomotion.Motion(moveSpeed, angle * Mathf.Rad2Deg, false, climbData);
 
         rigidbody.velocity = velocity;
     }
@@ -139,7 +139,7 @@ public class CharacterAgentEx : MonoBehaviour
 
         RaycastHit rayHit;
 
-        if (Physics.Raycast(ray, out rayHit, playerHeight, groundCheckMask))
+        if (Physics.Raycast(ray, out rayHit, Mathf.Infinity, groundCheckMask))
         {
             if ((transform.position.y - rayHit.point.y) > playerHeight)
             {

@@ -193,7 +193,7 @@ public class CharacterAgentSM : MonoBehaviour {
             forwardVector = transform.forward * playerRadius * 2f, 
             shiftedCenterStart = transform.position + transform.up * playerCenter.y + forwardVector, shiftedCenterEnd = transform.position + forwardVector;
         Ray ray2 = new Ray(shiftedCenterStart, shiftedCenterEnd - shiftedCenterStart);
-        if (Physics.Raycast(ray2, out slopeHit, playerHeight, groundCheckMask)) {
+        if (Physics.Raycast(ray2, out slopeHit, Mathf.Infinity, groundCheckMask)) {
             if((transform.position.y - slopeHit.point.y) > playerHeight) {
                 jump = true;
             }

@@ -473,4 +473,36 @@ public class CharacterTests
             Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 7, 8, 9 }, picks.Distinct().OrderBy(p => p));
     }
     #endregion
+
+    #region Movement and climbing
+    [Fact]
+    public void TheRigidbodyControllerSeesLedgesTurnsInDegreesAndJumpsOffADrop()
+    {
+        Start();
+        Wait(1f);
+        Runner.GetComponent<CharacterNavigatorEx>().enabled = false;
+        var agent = Runner.AddComponent<CharacterAgentEx>();
+        agent.groundCheckMask = 1;
+        Animator animator = Runner.GetComponent<Animator>();
+
+        Runner.transform.position = new Vector3(-4f, 0f, -6.18f);
+        Engine.Step(1);
+        agent.Move(Vector3.right, false);
+        Assert.Equal(1f, animator.GetFloat("ObstacleHeight"), 2);
+        Assert.Equal(90f, animator.GetFloat("Direction"), 1);
+
+        var pit = new GameObject("Pit").AddComponent<BoxCollider>();
+        pit.transform.position = new Vector3(0f, -3f, 17f);
+        pit.size = new Vector3(4f, 2f, 4f);
+        Runner.transform.position = new Vector3(0f, 0f, 14.8f);
+        Runner.transform.rotation = Quaternion.identity;
+        agent.Move(Vector3.zero, false);
+        float slope;
+        bool jump;
+        Runner.GetComponent<CharacterAgentSM>().JumpSlopeCheck(out slope, out jump);
+
+        Assert.Equal(agent.jumpPower, Runner.GetComponent<Rigidbody>().velocity.y);
+        Assert.True(jump);
+    }
+    #endregion
 }
