@@ -51,8 +51,8 @@ public class CharacterClimbTrigger : MonoBehaviour {
         float sphereDia = playerRadius * 2, playerCastDistance = playerHeight * 2f, maxClimbingHeight = playerHeight * maxClimbHeightMultiplier;
 
         Vector3 raycastHitPosition = transform.position;
-        // -1 marks "no free spot found"; checked after the upward search.
-        raycastHitPosition.y = -1;
+        // One unit below the feet marks "no free spot found"; checked after the upward search.
+        raycastHitPosition.y = player.position.y - 1;
 
         //Check for head clearance after moving upwards (Interact here so it never encapuslates the others etc)
         testPhase = JUMPTEST_PHASE.CheckUp;
@@ -73,7 +73,7 @@ public class CharacterClimbTrigger : MonoBehaviour {
         Vector3 step = transform.up * stepUp;
         // Raises the capsule until it fits, at most maxClimbingHeight above the player.
         while (start.y - player.position.y <= maxClimbingHeight) {
-            if (Physics.CheckCapsule(start, end, sphereDia, collisionMask)) {
+            if (Physics.CheckCapsule(start, end, playerRadius, collisionMask)) {
                 start += step;
                 end += step;
             }
@@ -83,8 +83,8 @@ public class CharacterClimbTrigger : MonoBehaviour {
             }
         }
 
-        // Still -1 means the capsule never fit within the limit.
-        if (raycastHitPosition.y <= 0) {
+        // Still below the feet means the capsule never fit within the limit, or fit without rising.
+        if (raycastHitPosition.y <= player.position.y) {
             Utils.DebugLog(gameObject, "Climb not necessary!");
             return;     //No height jump necessary
         }
@@ -93,8 +93,8 @@ public class CharacterClimbTrigger : MonoBehaviour {
         testPhase = JUMPTEST_PHASE.FixForward;
         Ray forward = new Ray(start + new Vector3(0, (end.y - start.y) * 0.5f, 0), Vector3.down);
         RaycastHit forwardFixHit;
-        // forwardFixHit stays default when this misses, and it is used below.
-        if (Physics.SphereCast(forward, sphereDia, out forwardFixHit, maxClimbingHeight, collisionMask)) {
+        // forwardFixHit stays default, with no collider, when this misses.
+        if (Physics.SphereCast(forward, playerRadius, out forwardFixHit, maxClimbingHeight, collisionMask)) {
             raycastHitPosition = forwardFixHit.point;
         }
 
@@ -104,7 +104,7 @@ public class CharacterClimbTrigger : MonoBehaviour {
         testPhase = JUMPTEST_PHASE.MoveBack;
         // Width is the obstacle's bounds projected on the facing direction: size 2 x 1 x 4 facing
         // +z gives width 4.
-        if(raycastHitPosition.y <= playerHeight * 0.5f) {
+        if(raycastHitPosition.y - player.position.y <= playerHeight * 0.5f && forwardFixHit.collider != null) {
             Vector3 size = forwardFixHit.collider.bounds.size;
             Vector3 dir = transform.forward;
             size.x *= dir.x;

@@ -475,6 +475,26 @@ public class CharacterTests
     #endregion
 
     #region Movement and climbing
+    [Theory]
+    [InlineData(-3f, 0f, 1f)]
+    [InlineData(0f, 0.68f, 0f)]
+    public void TheLedgeProbeFindsTheCrateOnAnyLevelButNotOneBesideItsShape(float level, float side, float height)
+    {
+        Start();
+        Host.Find("World/Ground").transform.position += Vector3.up * level;
+        Host.Find("World/Crate").transform.position += Vector3.up * level;
+        Runner.transform.position = new Vector3(-4f + side, level, -6.18f);
+
+        float found = 0f;
+        for (int i = 0; i < 5; i++)
+        {
+            Engine.Step(1);
+            found = Math.Max(found, Runner.GetComponent<Animator>().GetFloat("ObstacleHeight"));
+        }
+
+        Assert.Equal(height, found, 2);
+    }
+
     [Fact]
     public void TheRigidbodyControllerSeesLedgesTurnsInDegreesAndJumpsOffADrop()
     {

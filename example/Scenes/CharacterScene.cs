@@ -218,7 +218,7 @@ namespace Example
 
             var climb = Child(runner, "ClimbTrigger", new Vector3(0f, 0f, 0.5f));
             climb.tag = "Player";
-            Box(climb, new Vector3(0f, 0.6f, 0f), new Vector3(0.6f, 1.2f, 0.6f), true);
+            Box(climb, new Vector3(0f, 0.6f, 0f), new Vector3(0.4f, 1.2f, 0.4f), true);
             climb.AddComponent<CharacterClimbTrigger>().collisionMask = 1 << ClimbableLayer;
 
             runner.AddComponent<CharacterAgentSM>();
