@@ -32,8 +32,7 @@ public class CharacterNavigatorEx : MonoBehaviour
         // or lift movement; right is used as is.
         velocity = (vert * camFwd) + (horiz * cam.transform.right);
 
-        // GetKeyDown is true only on the press frame, so the halving applies for that one frame.
-        if (Input.GetKeyDown(KeyCode.LeftShift))
+        if (Input.GetKey(KeyCode.LeftShift))
         {
             velocity = velocity * 0.5f;
         }

@@ -496,6 +496,17 @@ public class CharacterTests
     }
 
     [Fact]
+    public void HoldingShiftKeepsTheRunnerAtHalfSpeed()
+    {
+        Start();
+        Host.Exec("axis Horizontal 1");
+        Host.Exec("down LeftShift");
+        Wait(0.3f);
+
+        Assert.Equal(5f, Runner.GetComponent<CharacterAgentSM>().MoveInput, 2);
+    }
+
+    [Fact]
     public void TheRigidbodyControllerSeesLedgesTurnsInDegreesAndJumpsOffADrop()
     {
         Start();
