@@ -85,9 +85,7 @@ public class ClimbingState : FSMState<CharacterAgentSM>
         // This direction decides whether the character must turn to face the ledge on entering the
         // climb.
         UnityEngine.Vector3 to = fsm.currentClimbData.ledgePoint - fsm.transform.position;
-        // The y component is set to the character's height, not zeroed, so the direction still
-        // carries that height.
-        to.y = fsm.transform.position.y;
+        to.y = 0.0f;
         to.Normalize();
 
         // Below a dot of 0.90 the facing is too far from the ledge direction, so the rotation is

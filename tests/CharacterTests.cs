@@ -507,6 +507,23 @@ public class CharacterTests
     }
 
     [Fact]
+    public void ClimbingHighUpTurnsTheRunnerLevelTowardTheLedge()
+    {
+        Start();
+        var agent = Runner.GetComponent<CharacterAgentSM>();
+        Runner.transform.position = new Vector3(0f, 5f, 0f);
+        agent.currentClimbData.ledgePoint = new Vector3(2f, 5.5f, 0f);
+        var climb = new ClimbingState();
+
+        climb.OnStateEnter(agent);
+        for (int i = 0; i < 30; i++)
+            climb.OnStateUpdate(agent);
+
+        Assert.Equal(0f, Runner.transform.forward.y, 3);
+        Assert.True(Runner.transform.forward.x > 0.9f);
+    }
+
+    [Fact]
     public void TheRigidbodyControllerSeesLedgesTurnsInDegreesAndJumpsOffADrop()
     {
         Start();
