@@ -27,7 +27,8 @@ public class CharacterAgent : MonoBehaviour {
     void OnAnimatorMove()
     {
         // Root motion feeds back into the agent, so the animation sets the actual speed.
-        agent.velocity = animator.deltaPosition / Time.deltaTime;
+        if (Time.deltaTime > 0)
+            agent.velocity = animator.deltaPosition / Time.deltaTime;
         transform.rotation = animator.rootRotation;
     }
 

@@ -524,6 +524,20 @@ public class CharacterTests
     }
 
     [Fact]
+    public void APausedFrameGivesTheWalkersAgentNoBrokenVelocity()
+    {
+        Start();
+        Tap(new Vector3(4f, 0f, -3f));
+        Wait(0.5f);
+        Time.timeScale = 0f;
+        Engine.Step(1);
+        Player.SendMessage("OnAnimatorMove");
+        Time.timeScale = 1f;
+
+        Assert.False(float.IsNaN(Player.GetComponent<NavMeshAgent>().velocity.x));
+    }
+
+    [Fact]
     public void TheRigidbodyControllerSeesLedgesTurnsInDegreesAndJumpsOffADrop()
     {
         Start();
