@@ -473,4 +473,98 @@ public class CharacterTests
             Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 7, 8, 9 }, picks.Distinct().OrderBy(p => p));
     }
     #endregion
+
+    #region Movement and climbing
+    [Theory]
+    [InlineData(-3f, 0f, 1f)]
+    [InlineData(0f, 0.68f, 0f)]
+    public void TheLedgeProbeFindsTheCrateOnAnyLevelButNotOneBesideItsShape(float level, float side, float height)
+    {
+        Start();
+        Host.Find("World/Ground").transform.position += Vector3.up * level;
+        Host.Find("World/Crate").transform.position += Vector3.up * level;
+        Runner.transform.position = new Vector3(-4f + side, level, -6.18f);
+
+        float found = 0f;
+        for (int i = 0; i < 5; i++)
+        {
+            Engine.Step(1);
+            found = Math.Max(found, Runner.GetComponent<Animator>().GetFloat("ObstacleHeight"));
+        }
+
+        Assert.Equal(height, found, 2);
+    }
+
+    [Fact]
+    public void HoldingShiftKeepsTheRunnerAtHalfSpeed()
+    {
+        Start();
+        Host.Exec("axis Horizontal 1");
+        Host.Exec("down LeftShift");
+        Wait(0.3f);
+
+        Assert.Equal(5f, Runner.GetComponent<CharacterAgentSM>().MoveInput, 2);
+    }
+
+    [Fact]
+    public void ClimbingHighUpTurnsTheRunnerLevelTowardTheLedge()
+    {
+        Start();
+        var agent = Runner.GetComponent<CharacterAgentSM>();
+        Runner.transform.position = new Vector3(0f, 5f, 0f);
+        agent.currentClimbData.ledgePoint = new Vector3(2f, 5.5f, 0f);
+        var climb = new ClimbingState();
+
+        climb.OnStateEnter(agent);
+        for (int i = 0; i < 30; i++)
+            climb.OnStateUpdate(agent);
+
+        Assert.Equal(0f, Runner.transform.forward.y, 3);
+        Assert.True(Runner.transform.forward.x > 0.9f);
+    }
+
+    [Fact]
+    public void APausedFrameGivesTheWalkersAgentNoBrokenVelocity()
+    {
+        Start();
+        Tap(new Vector3(4f, 0f, -3f));
+        Wait(0.5f);
+        Time.timeScale = 0f;
+        Engine.Step(1);
+        Player.SendMessage("OnAnimatorMove");
+        Time.timeScale = 1f;
+
+        Assert.False(float.IsNaN(Player.GetComponent<NavMeshAgent>().velocity.x));
+    }
+
+    [Fact]
+    public void TheRigidbodyControllerSeesLedgesTurnsInDegreesAndJumpsOffADrop()
+    {
+        Start();
+        Wait(1f);
+        Runner.GetComponent<CharacterNavigatorEx>().enabled = false;
+        var agent = Runner.AddComponent<CharacterAgentEx>();
+        agent.groundCheckMask = 1;
+        Animator animator = Runner.GetComponent<Animator>();
+
+        Runner.transform.position = new Vector3(-4f, 0f, -6.18f);
+        Engine.Step(1);
+        agent.Move(Vector3.right, false);
+        Assert.Equal(1f, animator.GetFloat("ObstacleHeight"), 2);
+        Assert.Equal(90f, animator.GetFloat("Direction"), 1);
+
+        var pit = new GameObject("Pit").AddComponent<BoxCollider>();
+        pit.transform.position = new Vector3(0f, -3f, 17f);
+        pit.size = new Vector3(4f, 2f, 4f);
+        Runner.transform.position = new Vector3(0f, 0f, 14.8f);
+        Runner.transform.rotation = Quaternion.identity;
+        agent.Move(Vector3.zero, false);
+        float slope;
+        bool jump;
+        Runner.GetComponent<CharacterAgentSM>().JumpSlopeCheck(out slope, out jump);
+
+        Assert.Equal(agent.jumpPower, Runner.GetComponent<Rigidbody>().velocity.y);
+        Assert.True(jump);
+    }
+    #endregion
 }
