@@ -42,16 +42,15 @@ public class AnimationItemState : StateMachineBehaviour
         {
             if (active == false)
             {
-                if (stateInfo.normalizedTime >= activateStartTime)
+                if (stateInfo.normalizedTime >= activateStartTime && (deactivateOnExit || stateInfo.normalizedTime <= deactivateExitTime))
                 {
                     Active(true);
                 }
             }
         }       
 
-        // Items switch off once past deactivateExitTime, even after activating on enter. With the
-        // default of 0, they turn off on the first update past 0.
-        if (active == true)
+        // With deactivateOnExit off, items switch off once past deactivateExitTime and stay off.
+        if (!deactivateOnExit && active == true)
         {
             if (stateInfo.normalizedTime > deactivateExitTime)
             {

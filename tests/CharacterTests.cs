@@ -430,6 +430,30 @@ public class CharacterTests
         Assert.Contains(catalogue.GetRandom(gender).name, expected);
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AnItemStateWithTheDefaultExitTimeKeepsItsItemsOnUntilTheStateExits(bool activateOnStart)
+    {
+        Start();
+        var prop = new GameObject("Prop");
+        prop.SetActive(false);
+        var animator = new GameObject("Waver").AddComponent<Animator>();
+        animator.DefineState("Idle");
+        animator.DefineState("Wave", 1f);
+        var state = ScriptableObject.CreateInstance<AnimationItemState>();
+        state.activateOnStart = activateOnStart;
+        state.activateStartTime = 0.25f;
+        state.items = new[] { prop };
+        animator.AddBehaviour(state, "Wave");
+        animator.Play("Wave");
+
+        Wait(0.5f);
+        Assert.True(prop.activeSelf);
+        Wait(0.6f);
+        Assert.False(prop.activeSelf);
+    }
+
     [Fact]
     public void TheRemoteCopyKeepsGoingAtItsLastSpeedWhenUpdatesStop()
     {

@@ -119,6 +119,7 @@ namespace Example
             broomState.name = "Broom";
             broomState.activateOnStart = false;
             broomState.activateStartTime = 0.25f;
+            broomState.deactivateOnExit = false;
             broomState.deactivateExitTime = 0.75f;
             broomState.items = new GameObject[0];
             animator.AddBehaviour(broomState, "Sweep", 1);
