@@ -236,11 +236,12 @@ public class PhysicsTests
     [InlineData("flee", -2f, 0f, 0f)]
     [InlineData("arrival near", 0.5f, 0f, 0f)]  // speed falls inside the stopping distance: 2 × 1/4
     [InlineData("arrival far", 2f, 0f, 0f)]
+    [InlineData("arrival on", 0f, 0f, 0f)]      // on the target: stop
     [InlineData("direction", 0f, 0f, -2f)]
     public void PointForcesAimAtFullOrArrivalSpeed(string behaviour, float x, float y, float z)
     {
         WanderingBoid vehicle = Vehicle(new Vector3(0f, 0f, 1f));
-        Vector3 target = new Vector3(behaviour == "arrival near" ? 1f : 10f, 0f, 0f);
+        Vector3 target = new Vector3(behaviour == "arrival near" ? 1f : behaviour == "arrival on" ? 0f : 10f, 0f, 0f);
         Vector3 force =
             behaviour == "seek" ? vehicle.SteerForSeek(target) :
             behaviour == "flee" ? vehicle.SteerForFlee(target) :

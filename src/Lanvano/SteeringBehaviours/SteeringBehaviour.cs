@@ -84,9 +84,8 @@ namespace Lanvano.SteeringBehaviours
             float speed    = maxSpeed * (distance / stoppingDistance);
             speed = Mathf.Min(speed, maxSpeed);
 
-            // When the agent sits exactly on the target, distance is zero and this divides zero by
-            // zero.
-            Vector3 desiredVelocity = (speed / distance) * toTarget;
+            // When the agent sits exactly on the target, the desired velocity is zero.
+            Vector3 desiredVelocity = distance > 0 ? (speed / distance) * toTarget : Vector3.zero;
             return desiredVelocity - Velocity;
         }
 
