@@ -118,6 +118,11 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	
 	void ExtrapolateStates()
 	{
+		// Before the first packet the buffer holds no state to move towards.
+		if (timestampCount == 0)
+		{
+			return;
+		}
 		SyncState latest = bufferedStates[0];
 		// Keeps moving at the last measured velocity; rotation jumps to the newest snapshot.
 		transform.position += lastMovement*Time.deltaTime;
@@ -168,8 +173,12 @@ public class NetworkPlayer : Photon.MonoBehaviour
 			// Calculate movement
 			float timeSinceLastPos = 1.0F/(Time.time - lastTime);
 			// timeSinceLastPos holds the reciprocal of the seconds since the previous packet: 0.5
-			// units over 0.1 s gives 5 units per second.
-			lastMovement = (realPosition - lastCorrectPosition)*timeSinceLastPos;
+			// units over 0.1 s gives 5 units per second. A packet in the same frame as the previous
+			// one keeps the last movement.
+			if (Time.time > lastTime)
+			{
+				lastMovement = (realPosition - lastCorrectPosition)*timeSinceLastPos;
+			}
 			lastTime = Time.time;
 			lastCorrectPosition = realPosition;
 

@@ -469,6 +469,24 @@ public class CharacterTests
         Assert.True(moved.magnitude > 1.5f && moved.magnitude < 3.5f);
         Assert.True(Vector3.Dot(moved.normalized, (new Vector3(8f, 0f, -4f) - last).normalized) > 0.9f);
     }
+
+    [Fact]
+    public void TwoPacketsInOneFrameKeepTheRemoteCopysLastSpeed()
+    {
+        Start();
+        Player.GetComponent<PhotonView>().enabled = false;
+        var receive = typeof(NetworkPlayer).GetMethod("OnPhotonSerializeView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        Action<float> packet = x => receive.Invoke(Remote.GetComponent<NetworkPlayer>(), new object[]
+            { new PhotonStream(false, new object[] { new Vector3(x, 0f, 0f), Quaternion.identity, Vector3.one, 0f, 0f, 1f }), new PhotonMessageInfo(PhotonNetwork.time) });
+
+        packet(0f);
+        Wait(0.1f);
+        packet(0.5f);
+        packet(0.5f);
+        Wait(0.5f);
+
+        Assert.InRange(Remote.transform.position.x, 1.5f, 3f);
+    }
     [Theory]
     [InlineData(1)]
     [InlineData(2)]
