@@ -180,6 +180,11 @@ public class CharacterTests
         Assert.Equal(4, portrait.renderCount);
         Assert.Equal("12,Head,Helmet;13,Body,Jacket", PlayerPrefs.GetString("Equipment"));
         Assert.Equal(Player.transform.TransformPoint(new Vector3(0f, 1.6f, 1.2f)), portrait.transform.position);
+
+        UnityEngine.Object.Destroy(portrait.gameObject);
+        Engine.Step(1);
+        Assert.DoesNotContain("Exception", Host.Exec("toggle World/Canvas/Equipment/Jacket on"));
+        Assert.Equal(4, portrait.renderCount);
     }
 
     [Fact]
