@@ -27,8 +27,9 @@ public class AnimationInstantiate : StateMachineBehaviour
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // Validate activation-deactivation
-        normalizedActivationTime = Mathf.Min(normalizedActivationTime, normalizedDeactivationTime);
-        normalizedDeactivationTime = Mathf.Max(normalizedActivationTime, normalizedDeactivationTime);
+        float activationTime = normalizedActivationTime;
+        normalizedActivationTime = Mathf.Min(activationTime, normalizedDeactivationTime);
+        normalizedDeactivationTime = Mathf.Max(activationTime, normalizedDeactivationTime);
         
         // Validate existing action 
         if (objectToIntantiate == null || parent == null)
