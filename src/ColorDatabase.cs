@@ -101,8 +101,8 @@ public class ColorDatabase : MonoBehaviour {
 			int numOfMale 	 	= doc.Root.Elements("TintColor").Count(x => (GENDER)Enum.Parse(typeof(GENDER),x.Attribute("gender").Value)==GENDER.male);
 			int numOfFemale  	= doc.Root.Elements("TintColor").Count(x => (GENDER)Enum.Parse(typeof(GENDER),x.Attribute("gender").Value)==GENDER.female);
 
-			maleColors = new TintColor[numOfMale];	
-			femaleColors = new TintColor[numOfFemale];
+			TintColor[] males = new TintColor[numOfMale];
+			TintColor[] females = new TintColor[numOfFemale];
 
 			int maleIndex = 0, femaleIndex=0;
 			foreach(XElement element in doc.Root.Elements("TintColor"))
@@ -118,15 +118,18 @@ public class ColorDatabase : MonoBehaviour {
 
 				if(gender == GENDER.male)
 				{
-					maleColors[maleIndex] = tempTint;
+					males[maleIndex] = tempTint;
 					maleIndex++;
 				} 
 				else
 				{
-					femaleColors[femaleIndex] = tempTint;
+					females[femaleIndex] = tempTint;
 					femaleIndex++;
 				}
 			}
+
+			maleColors = males;
+			femaleColors = females;
 		}
 		catch(Exception e)
 		{
