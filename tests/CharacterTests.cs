@@ -180,6 +180,11 @@ public class CharacterTests
         Assert.Equal(4, portrait.renderCount);
         Assert.Equal("12,Head,Helmet;13,Body,Jacket", PlayerPrefs.GetString("Equipment"));
         Assert.Equal(Player.transform.TransformPoint(new Vector3(0f, 1.6f, 1.2f)), portrait.transform.position);
+
+        UnityEngine.Object.Destroy(portrait.gameObject);
+        Engine.Step(1);
+        Assert.DoesNotContain("Exception", Host.Exec("toggle World/Canvas/Equipment/Jacket on"));
+        Assert.Equal(4, portrait.renderCount);
     }
 
     [Fact]
@@ -430,6 +435,30 @@ public class CharacterTests
         Assert.Contains(catalogue.GetRandom(gender).name, expected);
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AnItemStateWithTheDefaultExitTimeKeepsItsItemsOnUntilTheStateExits(bool activateOnStart)
+    {
+        Start();
+        var prop = new GameObject("Prop");
+        prop.SetActive(false);
+        var animator = new GameObject("Waver").AddComponent<Animator>();
+        animator.DefineState("Idle");
+        animator.DefineState("Wave", 1f);
+        var state = ScriptableObject.CreateInstance<AnimationItemState>();
+        state.activateOnStart = activateOnStart;
+        state.activateStartTime = 0.25f;
+        state.items = new[] { prop };
+        animator.AddBehaviour(state, "Wave");
+        animator.Play("Wave");
+
+        Wait(0.5f);
+        Assert.True(prop.activeSelf);
+        Wait(0.6f);
+        Assert.False(prop.activeSelf);
+    }
+
     [Fact]
     public void TheRemoteCopyKeepsGoingAtItsLastSpeedWhenUpdatesStop()
     {
@@ -444,6 +473,24 @@ public class CharacterTests
 
         Assert.True(moved.magnitude > 1.5f && moved.magnitude < 3.5f);
         Assert.True(Vector3.Dot(moved.normalized, (new Vector3(8f, 0f, -4f) - last).normalized) > 0.9f);
+    }
+
+    [Fact]
+    public void TwoPacketsInOneFrameKeepTheRemoteCopysLastSpeed()
+    {
+        Start();
+        Player.GetComponent<PhotonView>().enabled = false;
+        var receive = typeof(NetworkPlayer).GetMethod("OnPhotonSerializeView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        Action<float> packet = x => receive.Invoke(Remote.GetComponent<NetworkPlayer>(), new object[]
+            { new PhotonStream(false, new object[] { new Vector3(x, 0f, 0f), Quaternion.identity, Vector3.one, 0f, 0f, 1f }), new PhotonMessageInfo(PhotonNetwork.time) });
+
+        packet(0f);
+        Wait(0.1f);
+        packet(0.5f);
+        packet(0.5f);
+        Wait(0.5f);
+
+        Assert.InRange(Remote.transform.position.x, 1.5f, 3f);
     }
     [Theory]
     [InlineData(1)]
