@@ -192,32 +192,32 @@ public class DiscoRunway : MonoBehaviour {
 	/// </summary>
 	public void SpawnNote (int position, int type, float duration, string letter, int currentNoteIndex) {
 		
-		var operation1 = Instantiate(note);
-		operation1.text3d.text = letter;
-		operation1.noteIndex = currentNoteIndex;
-		operation1.transform.parent = canvas.transform;
+		var newNote = Instantiate(note);
+		newNote.text3d.text = letter;
+		newNote.noteIndex = currentNoteIndex;
+		newNote.transform.parent = canvas.transform;
 		switch (position)
 		{
 		case 0:
-			operation1.positionStart = positionOne;
-			operation1.positionEnd = redButton;
-			operation1.position = 0;
-			operation1.duration = duration;
-			operation1.type = type; 
+			newNote.positionStart = positionOne;
+			newNote.positionEnd = redButton;
+			newNote.position = 0;
+			newNote.duration = duration;
+			newNote.type = type; 
 			break;
 		case 1:
-			operation1.positionStart = positionTwo;
-			operation1.positionEnd = yellowButton;
-			operation1.position = 1;
-			operation1.duration = duration;
-			operation1.type = type;
+			newNote.positionStart = positionTwo;
+			newNote.positionEnd = yellowButton;
+			newNote.position = 1;
+			newNote.duration = duration;
+			newNote.type = type;
 			break;
 		case 2:
-			operation1.positionStart = positionTree;
-			operation1.positionEnd = greenButton;
-			operation1.position = 2;
-			operation1.duration = duration;
-			operation1.type = type;
+			newNote.positionStart = positionTree;
+			newNote.positionEnd = greenButton;
+			newNote.position = 2;
+			newNote.duration = duration;
+			newNote.type = type;
 			break;
 		default:
 			break;
