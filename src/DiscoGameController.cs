@@ -301,7 +301,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
     public int CalculatePerfectPercent()
     {
         // Perfect percent is perfect hits over all notes, e.g. 45 of 180 gives 25.
-        float appeariance = ((float)perfectHitsCount / (float)allNotesCount) * 100;
+        float appeariance = ((float)perfectHitsCount / allNotesCount) * 100;
         perfectPercent = Mathf.RoundToInt(appeariance);
         return perfectPercent;
     }
@@ -772,7 +772,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
     {
         if (!songsDatabase)
         {
-            songsDatabase = (SingletonMonoBehaviour<SongsDatabase>.Instance as SongsDatabase);
+            songsDatabase = SingletonMonoBehaviour<SongsDatabase>.Instance;
         }
 
         // An empty string keeps the current difficulty and just reloads it.

@@ -164,7 +164,7 @@ public class DiscoGameOver : MonoBehaviour {
 		var config = new GoTweenConfig();
 		config = config.setEaseType (GoEaseType.QuadOut);
 		config = config.scale(scaleVector);
-		var tween = Go.to (currentStar, 0.6f, config);
+		Go.to (currentStar, 0.6f, config);
 
 		starsParticles[i].transform.position = currentStar.transform.position;
 		starsParticles[i].Play();

@@ -171,7 +171,7 @@ public class DiscoHowToPlay : MonoBehaviour {
 			config = new GoTweenConfig();
 			config = config.setEaseType (GoEaseType.QuadOut);
 			config = config.scale(scaleVector);
-			var tween1 = Go.from (star1.transform, 0.3f, config);
+			Go.from (star1.transform, 0.3f, config);
 			progressBar.Fill (0.33f);
 
 			break;
@@ -188,7 +188,7 @@ public class DiscoHowToPlay : MonoBehaviour {
 			config = new GoTweenConfig();
 			config = config.setEaseType (GoEaseType.QuadOut);
 			config = config.scale(scaleVector);
-			var tween2 = Go.from (star2.transform, 0.3f, config);
+			Go.from (star2.transform, 0.3f, config);
 			progressBar.Fill (0.66f);
 
 			break;
@@ -198,7 +198,7 @@ public class DiscoHowToPlay : MonoBehaviour {
 			config = new GoTweenConfig();
 			config = config.setEaseType (GoEaseType.QuadOut);
 			config = config.scale(scaleVector);
-			var tween3 = Go.from (star3.transform, 0.3f, config);
+			Go.from (star3.transform, 0.3f, config);
 			progressBar.Fill (1f);
 
 			isStageFourReached = true;
