@@ -353,9 +353,9 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
                 // The star starts at alpha 0.01 and fades up over 2 seconds while Go.from scales
                 // it down from 50 to its normal size.
                 star1.GetComponent<Image>().CrossFadeAlpha(255, 2.0f, false);
-                GoTweenConfig playerTweenConfig2 = new GoTweenConfig().setEaseType(GoEaseType.QuadOut);
-                playerTweenConfig2.scale(scale);
-                Go.from(star1.transform, 0.3f, playerTweenConfig2);
+                GoTweenConfig starTweenConfig = new GoTweenConfig().setEaseType(GoEaseType.QuadOut);
+                starTweenConfig.scale(scale);
+                Go.from(star1.transform, 0.3f, starTweenConfig);
                 starsParticle.transform.position = star1.transform.position;
                 starsParticle.Play();
                 countStarsToShowInProgressBar = 1;
@@ -374,9 +374,9 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
                 star2.enabled = true;
                 star2.color = color;
                 star2.GetComponent<Image>().CrossFadeAlpha(255, 2.0f, false);
-                GoTweenConfig playerTweenConfig2 = new GoTweenConfig().setEaseType(GoEaseType.QuadOut);
-                playerTweenConfig2.scale(scale);
-                Go.from(star2.transform, 0.3f, playerTweenConfig2);
+                GoTweenConfig starTweenConfig = new GoTweenConfig().setEaseType(GoEaseType.QuadOut);
+                starTweenConfig.scale(scale);
+                Go.from(star2.transform, 0.3f, starTweenConfig);
                 starsParticle.transform.position = star2.transform.position;
                 starsParticle.Play();
                 countStarsToShowInProgressBar = 2;
@@ -393,9 +393,9 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
                 star3.enabled = true;
                 star3.color = color;
                 star3.GetComponent<Image>().CrossFadeAlpha(255, 2.0f, false);
-                GoTweenConfig playerTweenConfig2 = new GoTweenConfig().setEaseType(GoEaseType.QuadOut);
-                playerTweenConfig2.scale(scale);
-                Go.from(star3.transform, 0.3f, playerTweenConfig2);
+                GoTweenConfig starTweenConfig = new GoTweenConfig().setEaseType(GoEaseType.QuadOut);
+                starTweenConfig.scale(scale);
+                Go.from(star3.transform, 0.3f, starTweenConfig);
                 starsParticle.transform.position = star3.transform.position;
                 starsParticle.Play();
                 countStarsToShowInProgressBar = 3;
