@@ -32,23 +32,23 @@ public class ObstacleFader : MonoBehaviour {
 
 		rays.Clear();
 
-		Ray forwardFacingBack = new Ray (transform.position, transform.forward);
-		Ray backwardFacingBack = new Ray (transform.position, -transform.forward);
-		Ray forwardFacingLeft = new Ray (transform.position, -transform.right);
-		Ray forwardFacingRight = new Ray (transform.position, transform.right);
-		Ray downFacingBack = new Ray (transform.position, -transform.up);
-		Ray upFacingBack = new Ray (transform.position, transform.up);
-		Ray leftDiagonalFacingBack = new Ray (transform.position, transform.right + transform.forward);
-		Ray rightDiagonalFacingBack = new Ray (transform.position, -transform.right + transform.forward);
+		Ray forwardRay = new Ray (transform.position, transform.forward);
+		Ray backwardRay = new Ray (transform.position, -transform.forward);
+		Ray leftRay = new Ray (transform.position, -transform.right);
+		Ray rightRay = new Ray (transform.position, transform.right);
+		Ray downRay = new Ray (transform.position, -transform.up);
+		Ray upRay = new Ray (transform.position, transform.up);
+		Ray forwardRightRay = new Ray (transform.position, transform.right + transform.forward);
+		Ray forwardLeftRay = new Ray (transform.position, -transform.right + transform.forward);
 
-		rays.Add (forwardFacingBack);
-		rays.Add (backwardFacingBack);
-		rays.Add (forwardFacingLeft);
-		rays.Add (forwardFacingRight);
-		rays.Add (downFacingBack);
-		rays.Add (upFacingBack);
-		rays.Add (leftDiagonalFacingBack);
-		rays.Add (rightDiagonalFacingBack);
+		rays.Add (forwardRay);
+		rays.Add (backwardRay);
+		rays.Add (leftRay);
+		rays.Add (rightRay);
+		rays.Add (downRay);
+		rays.Add (upRay);
+		rays.Add (forwardRightRay);
+		rays.Add (forwardLeftRay);
 
 		RaycastHit rayHit;
 
