@@ -7,7 +7,7 @@ public const float cleanWaterDensity = 1000f;
 public const float oceanWaterDensity = 1027f;
 public const float magmaDensity = 2700f;
 
-public float density = 1000f;
+public float density = cleanWaterDensity;
 
 private Vector3 actualPosition = Vector3.zero;
 

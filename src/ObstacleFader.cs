@@ -56,7 +56,7 @@ public class ObstacleFader : MonoBehaviour {
 			if (Physics.Raycast (ray, out rayHit, minObstacleDistance)) {
 				// The Contains check stops an obstacle hit by several rays from being tracked
 				// twice.
-				if (rayHit.collider.gameObject.tag == "FadeObstacle" && !nearObjects.Contains(rayHit.collider.gameObject)){
+				if (rayHit.collider.gameObject.tag == Tags.fade_colider && !nearObjects.Contains(rayHit.collider.gameObject)){
 					nearObjects.Add(rayHit.collider.gameObject);
 					nearObstacles.Add(rayHit.collider.gameObject.GetComponent<FadingObstacle> ());
 				}
