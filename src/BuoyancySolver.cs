@@ -43,7 +43,7 @@ public class BuoyancySolver : MonoBehaviour
 			
 			// Unity rejects non-convex mesh colliders on non-kinematic rigidbodies, so the added
 			// one is convex.
-			MeshCollider meshCollider = gameObject.AddComponent<MeshCollider>() as MeshCollider;
+			MeshCollider meshCollider = gameObject.AddComponent<MeshCollider>();
 			meshCollider.convex = true;
 			collider = meshCollider;
 		}

@@ -238,8 +238,7 @@ namespace Lanvano.SteeringBehaviours
         public Vector3 SteerForDirection(Vector3 direction)
         {
             // Unlike seek, this ignores current velocity and returns a full maxSpeed vector.
-            var steering = (direction - transform.forward).normalized * maxSpeed;
-            return steering;
+            return (direction - transform.forward).normalized * maxSpeed;
         }
         
         private float ScalarRandomWalk(float current, float speed, float min, float max)
