@@ -94,7 +94,7 @@ public class DragMorphObject : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
 		// Simulate the started dragging object by spawning a copy of the prefab 2D and
 		// make it become to the top hierarchy so that it would be rendered on the top of canvas.
-		draggingTransform = (Instantiate(simulateIn2D ? prefab2D.gameObject : prefab3D) as GameObject).transform;
+		draggingTransform = Instantiate(simulateIn2D ? prefab2D.gameObject : prefab3D).transform;
 
 		// Parented without keeping its world position so it takes canvas layout; the last sibling
 		// renders on top. SetNativeSize needs an Image on prefab2D.

@@ -33,7 +33,7 @@ namespace Lanvano.BurgerMaker {
 			text = GetComponentInChildren<Text>();
 
 			// Uses the monitor resolution, not the game window, to pick text margins.
-			float aspectRatio = (float)Screen.currentResolution.width/(float)Screen.currentResolution.height;
+			float aspectRatio = (float)Screen.currentResolution.width/Screen.currentResolution.height;
 
 			RectTransform textRect = text.GetComponent<RectTransform>();
 

@@ -45,7 +45,7 @@ namespace Lanvano.BurgerMaker
 			// Floating text appears 50 units above the coin.
 			floatText.anchoredPosition = this.GetComponent<RectTransform>().anchoredPosition + Vector2.up * 50f;
 			
-			FloatingTextAnimationUI floatAnim = (floatText.GetComponent<FloatingTextAnimationUI>() as FloatingTextAnimationUI);
+			FloatingTextAnimationUI floatAnim = floatText.GetComponent<FloatingTextAnimationUI>();
 			floatAnim.text.text = "+" + quantity.ToString();
 			
 			ParticleSystemSucker coinParticles = Instantiate(coinParticlesPrefab);

@@ -301,7 +301,7 @@ namespace Lanvano.BurgerMaker
 			Vector3 world;
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(mainCanvas.transform as RectTransform, screen, Camera.main, out world);
 
-            RectTransform rt = Instantiate(coinPilePrefab) as RectTransform;
+            RectTransform rt = Instantiate(coinPilePrefab);
 			rt.SetParent(inGameInstantiatedParent, false);
 			rt.position = world;
 			BurgerCoins coins = rt.GetComponent<BurgerCoins>();
@@ -322,7 +322,7 @@ namespace Lanvano.BurgerMaker
 			earnedText.Fill(coinsEarned);
 			// If coinsTarget is 0 this divides by zero and gives Infinity or NaN; Begin sets the
 			// target before any coins can be earned.
-			progressBar.Fill((float)coinsEarned/(float)coinsTarget);
+			progressBar.Fill((float)coinsEarned/coinsTarget);
 
 			// Cleanup, just in case. The hiding at OnDragEnd(...) is not enough.
 			SingletonMonoBehaviour<BurgerGameController>.Instance.tutorial.Hide();

@@ -11,7 +11,7 @@ namespace Lanvano.BurgerMaker
 		{
 			// A ratio above 1.34 counts as wide (16:9); up to that it counts as 4:3, which is
 			// about 1.333.
-			float ratio = ((float)Screen.currentResolution.width) / ((float)Screen.currentResolution.height);
+			float ratio = ((float)Screen.currentResolution.width) / Screen.currentResolution.height;
 
 			if (ratio > 1.34)
 			{
