@@ -131,16 +131,16 @@ namespace Lanvano.BurgerMaker
             int index = 0;
             for (int i = 0; i < activeCustomers.Length; i++)
             {
-                var newObj = activeCustomers[i];
-                var controller = newObj.GetComponent<BurgerCustomerController>();
+                var customer = activeCustomers[i];
+                var controller = customer.GetComponent<BurgerCustomerController>();
                 controller.ResetCustomer();
 
                 var trans = startPositions[index];
-                newObj.transform.position = trans.position;
-                newObj.transform.rotation = trans.rotation;
+                customer.transform.position = trans.position;
+                customer.transform.rotation = trans.rotation;
 
                 AddToQueue(controller);
-                newObj.SetActive(false);
+                customer.SetActive(false);
 
                 index = (index + 1) % startPositions.Length;
             }
@@ -162,7 +162,7 @@ namespace Lanvano.BurgerMaker
             for (int i = 0; i < maxNumOfCustomers; i++)
             {
                 int randomSex = UnityEngine.Random.Range(0, 2);
-                GameObject obj = null;
+                GameObject customer = null;
 
                 if (randomSex == 0)
                 {
@@ -172,7 +172,7 @@ namespace Lanvano.BurgerMaker
                         continue;
                     }
 
-                    obj = maleCustomerPrefab;
+                    customer = maleCustomerPrefab;
                     numMale++;
                 }
                 else
@@ -183,26 +183,26 @@ namespace Lanvano.BurgerMaker
                         continue;
                     }
 
-                    obj = femaleCustomerPrefab;
+                    customer = femaleCustomerPrefab;
                     numFemale++;
                 }
 
-                obj = Instantiate<GameObject>(obj);
-                obj.name = "Customer " + i.ToString();
+                customer = Instantiate<GameObject>(customer);
+                customer.name = "Customer " + i.ToString();
 
-                var component = obj.GetComponent<BurgerCustomerController>();
-                component.maxWaitForOrderTime = waitForOrderTime;
+                var controller = customer.GetComponent<BurgerCustomerController>();
+                controller.maxWaitForOrderTime = waitForOrderTime;
                 // maxWaitForOrderTime is set before Initialize because Initialize resets the wait
                 // timer from it.
-                component.Initialize();
+                controller.Initialize();
 
                 var trans = startPositions[startPositionIndex];
-                obj.transform.position = trans.position;
-                obj.transform.rotation = trans.rotation;
+                customer.transform.position = trans.position;
+                customer.transform.rotation = trans.rotation;
 
-                customerQueue.Enqueue(component);
-                activeCustomers[i] = obj;
-                obj.SetActive(false);
+                customerQueue.Enqueue(controller);
+                activeCustomers[i] = customer;
+                customer.SetActive(false);
                 startPositionIndex = (startPositionIndex + 1) % startPositions.Length;
             }
         }
