@@ -21,7 +21,7 @@ public class CharacterNavigator : MonoBehaviour
     /// Not read by the shown code; ProcessData switches on the same tag strings directly.
     /// </summary>
     private static Dictionary<string, int> tagIndices = new Dictionary<string, int>() { 
-        { "Player", 0 }, { "Building", 1 }, { "NPC", 2 } };
+        { Tags.player, 0 }, { Tags.building, 1 }, { Tags.npc, 2 } };
 
     private CHARACTER_STATE currentState;
     private GameObject interactionTarget;
@@ -99,10 +99,10 @@ public class CharacterNavigator : MonoBehaviour
         // arrival; any other surface is a plain move, passing the double-press flag.
         switch(eventData.pointerCurrent.tag)
         {
-            case "Player":
+            case Tags.player:
                 break;
-            case "Building":
-            case "NPC":
+            case Tags.building:
+            case Tags.npc:
                 currentState = CHARACTER_STATE.Interacting;
                 interactionTarget = eventData.pointerCurrent;
                 agent.SetDestination(eventData.raycastResult.position);

@@ -16,7 +16,7 @@ public class DoorTrigger : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player") return; // skip my self
+        if (other.tag == Tags.player) return; // skip my self
 
         // The two doors turn 90 degrees in opposite directions about local Y, so the pair swings
         // apart.
@@ -29,7 +29,7 @@ public class DoorTrigger : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-		if (other.tag == "Player") return; // skip my self
+		if (other.tag == Tags.player) return; // skip my self
 
 		// Both doors return to their captured rotations over 0.3 s; colliders tagged Player are
 		// ignored on enter and exit.
