@@ -75,8 +75,7 @@ public class AnimationEnableObject : MonoBehaviour
         
         if (!objectsCollection.ContainsKey(hash)) return;
         
-        var gObj = objectsCollection[hash];
-        gObj.gameObject.SetActive(true);
+        objectsCollection[hash].gameObject.SetActive(true);
     }
 
     public void DisableAnimationObject(string name)
@@ -85,8 +84,7 @@ public class AnimationEnableObject : MonoBehaviour
         
         if (!objectsCollection.ContainsKey(hash)) return;
         
-        var gObj = objectsCollection[hash];
-        gObj.gameObject.SetActive(false);
+        objectsCollection[hash].gameObject.SetActive(false);
     }
 
     public void CreateAnimationObject(string name)
@@ -97,10 +95,10 @@ public class AnimationEnableObject : MonoBehaviour
         
         // The cast throws if the name belongs to an entry from activeObjects rather than
         // createdObjects.
-        var gObj = (AnimationCreatedObject)objectsCollection[hash];
+        var createdObject = (AnimationCreatedObject)objectsCollection[hash];
         // Create returns the live instance when one already exists, so repeated calls only
         // re-activate it.
-        gObj.Create().SetActive(true);
+        createdObject.Create().SetActive(true);
     }
 
     public void DestroyAnimationObject(string name)
@@ -109,8 +107,8 @@ public class AnimationEnableObject : MonoBehaviour
 
         if (!objectsCollection.ContainsKey(hash)) return;
         
-        var gObj = (AnimationCreatedObject)objectsCollection[hash];
-        gObj.Destroy();
+        var createdObject = (AnimationCreatedObject)objectsCollection[hash];
+        createdObject.Destroy();
     }
 
     // Builds the lookup tables.
@@ -118,21 +116,21 @@ public class AnimationEnableObject : MonoBehaviour
     {
         for (int i = 0; i < objects.Length; i++)
         {
-            var obj = objects[i];
-            var code = obj.HashCode;
-            var name = obj.name;
+            var animationObject = objects[i];
+            var code = animationObject.HashCode;
+            var name = animationObject.name;
 
             var append = 1;
             // Duplicate names are renamed by appending 1, 2 and so on until unique, e.g. a second
             // "Sword" becomes "Sword1"; callers must use the new name.
             while (objectsCollection.ContainsKey(code))
             {
-                obj.name = name + append.ToString();
-                code = obj.HashCode;
+                animationObject.name = name + append.ToString();
+                code = animationObject.HashCode;
                 append += 1;
             }
             
-            objectsCollection.Add(code, obj);
+            objectsCollection.Add(code, animationObject);
         }
     }
 }
