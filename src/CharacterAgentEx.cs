@@ -129,9 +129,9 @@ public class CharacterAgentEx : MonoBehaviour
         // The ray starts at half height, one diameter ahead, and points straight down. For height
         // 1.2 and radius 0.2 it starts 0.6 up and 0.4 ahead.
         float halfHeight = playerHeight * 0.5f;
-        float coef = this.playerRadius * 2;
+        float diameter = this.playerRadius * 2;
 
-        Vector3 forwardDelta = transform.forward * coef;
+        Vector3 forwardDelta = transform.forward * diameter;
         Vector3 origin = transform.position + transform.up * halfHeight + forwardDelta;
         Vector3 destination = transform.position + forwardDelta;
 

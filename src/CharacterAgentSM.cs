@@ -192,8 +192,8 @@ public class CharacterAgentSM : MonoBehaviour {
         Vector3 playerCenter = playerHeight * 0.5f * Vector3.up,
             forwardVector = transform.forward * playerRadius * 2f, 
             shiftedCenterStart = transform.position + transform.up * playerCenter.y + forwardVector, shiftedCenterEnd = transform.position + forwardVector;
-        Ray ray2 = new Ray(shiftedCenterStart, shiftedCenterEnd - shiftedCenterStart);
-        if (Physics.Raycast(ray2, out slopeHit, Mathf.Infinity, groundCheckMask)) {
+        Ray ray = new Ray(shiftedCenterStart, shiftedCenterEnd - shiftedCenterStart);
+        if (Physics.Raycast(ray, out slopeHit, Mathf.Infinity, groundCheckMask)) {
             if((transform.position.y - slopeHit.point.y) > playerHeight) {
                 jump = true;
             }
