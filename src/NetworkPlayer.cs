@@ -171,13 +171,13 @@ public class NetworkPlayer : Photon.MonoBehaviour
 			timestampCount = Mathf.Min(timestampCount + 1, bufferedStates.Length);
 
 			// Calculate movement
-			float timeSinceLastPos = 1.0F/(Time.time - lastTime);
-			// timeSinceLastPos holds the reciprocal of the seconds since the previous packet: 0.5
+			float inverseTimeSinceLastPos = 1.0F/(Time.time - lastTime);
+			// inverseTimeSinceLastPos holds the reciprocal of the seconds since the previous packet: 0.5
 			// units over 0.1 s gives 5 units per second. A packet in the same frame as the previous
 			// one keeps the last movement.
 			if (Time.time > lastTime)
 			{
-				lastMovement = (realPosition - lastCorrectPosition)*timeSinceLastPos;
+				lastMovement = (realPosition - lastCorrectPosition)*inverseTimeSinceLastPos;
 			}
 			lastTime = Time.time;
 			lastCorrectPosition = realPosition;
