@@ -59,9 +59,9 @@ public class CharacterEquipment : MonoBehaviour
 
                 if (slot.SlotType == slots[i])
                 {
-                    var temp = slot.Unequip();
-                    if (temp != null)
-                        res.Add(temp);
+                    var unequipped = slot.Unequip();
+                    if (unequipped != null)
+                        res.Add(unequipped);
                     break;
                 }
             }

@@ -43,11 +43,11 @@ public class InventoryView : MonoBehaviour {
 		}
 
 		// The enumerable is copied into a list once before the slots are built.
-		List<ItemStack> itemStack = new List<ItemStack> (itemStacks);
+		List<ItemStack> stacks = new List<ItemStack> (itemStacks);
 		
 		itemStacks = null;
 
-		inventorySlotPanel.SetupSlots(itemStack);
+		inventorySlotPanel.SetupSlots(stacks);
 		
 	}
 

@@ -16,7 +16,7 @@ public class RandomAnimationPicker : StateMachineBehaviour
     /// <summary>
     /// From multiplier 2 up, RandomIdle is forced to 6. Otherwise any index except 6 is picked.
     /// </summary>
-    override public void OnStateMachineEnter(Animator anim, int index)
+    override public void OnStateMachineEnter(Animator anim, int stateMachinePathHash)
     {
         if(controller.multiplier >= 2)
         {
