@@ -563,7 +563,7 @@ namespace Lanvano.ExplorationGame
       /// </summary>
       public void GenerateImages()
       {
-         int inGameImages = Random.Range(0, usedImages.Length);
+         int imageIndex = Random.Range(0, usedImages.Length);
          int correctImage = Random.Range(0, img.Length);
 
          takenSprites = new WordToSprite[img.Length];
@@ -572,13 +572,13 @@ namespace Lanvano.ExplorationGame
          {
             // ArrayItemContain compares references, so two distinct entries with the same itemName
             // both pass. The null slots of the new array match nothing.
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[i] = usedImages[inGameImages];
-            img[i].sprite = usedImages[inGameImages].sprite;
+            takenSprites[i] = usedImages[imageIndex];
+            img[i].sprite = usedImages[imageIndex].sprite;
          }
 
          // Rerolls only the chosen slot until it holds the word's entry. It ignores the other
@@ -586,87 +586,87 @@ namespace Lanvano.ExplorationGame
          // and each one re-picks the lower slot of a pair sharing an item name.
          while (generateWord.Element("Item").Attribute("name").Value != takenSprites[correctImage].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            takenSprites[correctImage] = usedImages[inGameImages];
-            img[correctImage].sprite = usedImages[inGameImages].sprite;
+            imageIndex = Random.Range(0, usedImages.Length);
+            takenSprites[correctImage] = usedImages[imageIndex];
+            img[correctImage].sprite = usedImages[imageIndex].sprite;
          }
 
          // 0 - 1
          if (takenSprites[0].itemName == takenSprites[1].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            imageIndex = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[0] = usedImages[inGameImages];
-            img[0].sprite = usedImages[inGameImages].sprite;
+            takenSprites[0] = usedImages[imageIndex];
+            img[0].sprite = usedImages[imageIndex].sprite;
          }
 
          // 0 - 2
          if (takenSprites[0].itemName == takenSprites[2].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            imageIndex = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[0] = usedImages[inGameImages];
-            img[0].sprite = usedImages[inGameImages].sprite;
+            takenSprites[0] = usedImages[imageIndex];
+            img[0].sprite = usedImages[imageIndex].sprite;
          }
 
          // 0 - 3
          if (takenSprites[0].itemName == takenSprites[3].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            imageIndex = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[0] = usedImages[inGameImages];
-            img[0].sprite = usedImages[inGameImages].sprite;
+            takenSprites[0] = usedImages[imageIndex];
+            img[0].sprite = usedImages[imageIndex].sprite;
          }
 
          // 1 - 2
          if (takenSprites[1].itemName == takenSprites[2].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            imageIndex = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[1] = usedImages[inGameImages];
-            img[1].sprite = usedImages[inGameImages].sprite;
+            takenSprites[1] = usedImages[imageIndex];
+            img[1].sprite = usedImages[imageIndex].sprite;
          }
 
          // 1 - 3
          if (takenSprites[1].itemName == takenSprites[3].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            imageIndex = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[1] = usedImages[inGameImages];
-            img[1].sprite = usedImages[inGameImages].sprite;
+            takenSprites[1] = usedImages[imageIndex];
+            img[1].sprite = usedImages[imageIndex].sprite;
          }
 
          // 2 - 3
          if (takenSprites[2].itemName == takenSprites[3].itemName)
          {
-            inGameImages = Random.Range(0, usedImages.Length);
-            while (ArrayItemContain(takenSprites, usedImages[inGameImages]))
+            imageIndex = Random.Range(0, usedImages.Length);
+            while (ArrayItemContain(takenSprites, usedImages[imageIndex]))
             {
-               inGameImages = Random.Range(0, usedImages.Length);
+               imageIndex = Random.Range(0, usedImages.Length);
             }
 
-            takenSprites[2] = usedImages[inGameImages];
-            img[2].sprite = usedImages[inGameImages].sprite;
+            takenSprites[2] = usedImages[imageIndex];
+            img[2].sprite = usedImages[imageIndex].sprite;
          }
       }
       
@@ -1174,9 +1174,9 @@ namespace Lanvano.ExplorationGame
          HighlitedCorrectWord();
 
          string correctWord = generateWord.Element("Item").Attribute("name").Value;
-         string correctWord2 = takenSprites[0].itemName;
+         string pickedWord = takenSprites[0].itemName;
 
-         if (correctWord == correctWord2)
+         if (correctWord == pickedWord)
          {
             RoundCheckAndCorrect();
          }
@@ -1193,9 +1193,9 @@ namespace Lanvano.ExplorationGame
          HighlitedCorrectWord();
 
          string correctWord = generateWord.Element("Item").Attribute("name").Value;
-         string correctWord2 = takenSprites[1].itemName;
+         string pickedWord = takenSprites[1].itemName;
 
-         if (correctWord == correctWord2)
+         if (correctWord == pickedWord)
          {
             RoundCheckAndCorrect();
          }
@@ -1212,9 +1212,9 @@ namespace Lanvano.ExplorationGame
          HighlitedCorrectWord();
 
          string correctWord = generateWord.Element("Item").Attribute("name").Value;
-         string correctWord2 = takenSprites[2].itemName;
+         string pickedWord = takenSprites[2].itemName;
 
-         if (correctWord == correctWord2)
+         if (correctWord == pickedWord)
          {
             RoundCheckAndCorrect();
          }
@@ -1231,9 +1231,9 @@ namespace Lanvano.ExplorationGame
          HighlitedCorrectWord();
 
          string correctWord = generateWord.Element("Item").Attribute("name").Value;
-         string correctWord2 = takenSprites[3].itemName;
+         string pickedWord = takenSprites[3].itemName;
 
-         if (correctWord == correctWord2)
+         if (correctWord == pickedWord)
          {
             RoundCheckAndCorrect();
          }
@@ -1279,11 +1279,11 @@ namespace Lanvano.ExplorationGame
 
       public void SoundCheckAndPlay()
       {
-         string eachWord = generateWord.Element("Item").Attribute("name").Value;
+         string correctWord = generateWord.Element("Item").Attribute("name").Value;
 
          for (int i = 0; i < usedImages.Length; i++)
          {
-            if (eachWord == usedImages[i].itemName)
+            if (correctWord == usedImages[i].itemName)
             {
                // A request is dropped while any clip is still playing on this source, rather than
                // cutting that clip off.
