@@ -456,7 +456,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	public void GenerateImages () // generates unrepeted images and fills the internal structure that connects the name to the dpecific sprite
 	{
 		int rnd = Random.Range (0, usedImages.Count); // rand between 0 and count of items in the unred list
-		int rnd2 = Random.Range (0, img.Length); // rand between 0 and count of image slots
+		int correctImage = Random.Range (0, img.Length); // rand between 0 and count of image slots
 		
 		// Needs at least as many usedImages entries as img slots. With fewer, every entry is
 		// already taken, no unused one exists, and the while loop below never ends.
@@ -478,11 +478,11 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 		}
 
 		//exception - item count is smaller than answer button count
-		while (pickedWord != takenSprites [rnd2].itemName) 
+		while (pickedWord != takenSprites [correctImage].itemName) 
 		{
 			rnd = Random.Range (0, usedImages.Count);
-			takenSprites [rnd2] = usedImages [rnd];
-			img [rnd2].sprite = usedImages [rnd].sprite;
+			takenSprites [correctImage] = usedImages [rnd];
+			img [correctImage].sprite = usedImages [rnd].sprite;
 		}
 		//exception - taken sprites are the same in two buttons
 		if (takenSprites[0].itemName == takenSprites[1].itemName)
@@ -717,7 +717,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 
 	void CorrectParticle(GameObject particleSystem, RectTransform positionToSpawn, float particlesDestroyTime, bool particleOn)
 	{
-		newParticles = Instantiate(particleSystem, positionToSpawn.position, Quaternion.identity) as GameObject;
+		newParticles = Instantiate(particleSystem, positionToSpawn.position, Quaternion.identity);
 		Destroy (newParticles, particlesDestroyTime);
 		// Passing false clears playParticle, so the summary burst plays once until
 		// WaitSecondsAfter5Round sets the flag again. newParticles keeps only the latest instance.
@@ -853,9 +853,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 		// Marks the correct slot first, so after a wrong pick the player sees both the wrong and
 		// the right picture.
 		HighlitedCorrectWord();
-		string _pickedWord = pickedWord;
-		string _takenSpriteItemName = takenSprites [0].itemName;
-			if(_pickedWord == _takenSpriteItemName)
+			if(pickedWord == takenSprites [0].itemName)
 			{
 				RoundCheckAndCorrect();
 			}
@@ -871,9 +869,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	public void CheckForCorrection1()
 	{
 		HighlitedCorrectWord();
-		string _pickedWord = pickedWord;
-		string _takenSpriteItemName = takenSprites [1].itemName;
-			if(_pickedWord == _takenSpriteItemName)
+			if(pickedWord == takenSprites [1].itemName)
 			{
 				RoundCheckAndCorrect();
 			}
@@ -886,9 +882,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	public void CheckForCorrection2()
 	{
 		HighlitedCorrectWord();
-		string _pickedWord = pickedWord;
-		string _takenSpriteItemName = takenSprites [2].itemName;
-			if(_pickedWord == _takenSpriteItemName)
+			if(pickedWord == takenSprites [2].itemName)
 			{
 				RoundCheckAndCorrect();
 			}
@@ -901,9 +895,7 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	public void CheckForCorrection3()
 	{
 		HighlitedCorrectWord();
-		string _pickedWord = pickedWord;
-		string _takenSpriteItemName = takenSprites [3].itemName;
-			if(_pickedWord == _takenSpriteItemName)
+			if(pickedWord == takenSprites [3].itemName)
 			{
 				RoundCheckAndCorrect();
 			}
@@ -946,11 +938,10 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	
 	public void SoundCheckAndPlay()
 	{
-	string _pickedWord = pickedWord;
 		for (int i = 0; i < usedImages.Count; i++) 
 		{
 		// The !isPlaying check keeps a new press from cutting off a clip that is still playing.
-		if (_pickedWord == usedImages[i].itemName && !audioSource.isPlaying)
+		if (pickedWord == usedImages[i].itemName && !audioSource.isPlaying)
 			{
 				audioSource.clip = usedImages[i].sound;
 				audioSource.Play();  
@@ -1104,12 +1095,12 @@ public class PW2_GameManager : SingletonMonoBehaviour<PW2_GameManager>
 	if (cloneHint == null)
 		{
 		
-		cloneHint = Instantiate(unlockTabelaHintPrefab) as GameObject;
+		cloneHint = Instantiate(unlockTabelaHintPrefab);
 		Text hintText = cloneHint.GetComponentInChildren<Text>();	
 		hintText.text = "Unlock by completing more signboards on this language.";
 		Image imageButton = objectParent.GetComponent<Image>();
-		Button buttonImage = objectParent.gameObject.GetComponent<Button>();
-		buttonImage.image.sprite = buttonImage.spriteState.pressedSprite;
+		Button button = objectParent.gameObject.GetComponent<Button>();
+		button.image.sprite = button.spriteState.pressedSprite;
 		cloneHint.transform.SetParent(objectParent, false);
 		Image imageHint = cloneHint.GetComponent<Image>();
 		Text textHint = cloneHint.GetComponentInChildren<Text>();
