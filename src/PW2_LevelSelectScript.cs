@@ -145,9 +145,9 @@ public class PW2_LevelSelectScript : SingletonMonoBehaviour<PW2_LevelSelectScrip
 
 		// GameObject.Find returns only active objects; if the named object is missing or inactive
 		// the next line throws.
-		GameObject star = GameObject.Find("upperPart" + index.ToString());
-		Image[] images = star.GetComponentsInChildren<Image>();
-		Text[] texts = star.GetComponentsInChildren<Text>();
+		GameObject upperPart = GameObject.Find("upperPart" + index.ToString());
+		Image[] images = upperPart.GetComponentsInChildren<Image>();
+		Text[] texts = upperPart.GetComponentsInChildren<Text>();
 
 		GameObject lockImageObj = GameObject.Find("LockImage" + index.ToString());
 		lockImageObj.GetComponent<Image>().enabled = false;

@@ -40,14 +40,14 @@ public class PW2_LockLevel : MonoBehaviour {
 
 		VR_LanguageSelect tempChangeLanguage = changeLanguage.GetComponent<VR_LanguageSelect>();
 
-		bool isOneKeyValid = PlayerPrefs.HasKey("VR_LangModeLevel" + lvlIndex.ToString() + "us");
-		bool isTwoKeyValid = PlayerPrefs.HasKey("VR_LangModeLevel" + lvlIndex.ToString() + "es");
-		bool isThreeKeyValid = PlayerPrefs.HasKey("VR_LangModeLevel" + lvlIndex.ToString() + "zh");
+		bool isEnglishKeyValid = PlayerPrefs.HasKey("VR_LangModeLevel" + lvlIndex.ToString() + "us");
+		bool isSpanishKeyValid = PlayerPrefs.HasKey("VR_LangModeLevel" + lvlIndex.ToString() + "es");
+		bool isChineseKeyValid = PlayerPrefs.HasKey("VR_LangModeLevel" + lvlIndex.ToString() + "zh");
 
 		switch (tempChangeLanguage.VR_CurrentLanguage) {
 			case VR_LanguageSelect.VR_Language.English:
 				int one = 1;
-				isOneKeyValid = (one != 0);
+				isEnglishKeyValid = (one != 0);
 				if (one != 0) {
 					LockChildren();
 				}
@@ -55,14 +55,14 @@ public class PW2_LockLevel : MonoBehaviour {
 				break;
 			case VR_LanguageSelect.VR_Language.Spanish:
 				int two = 1;
-				isTwoKeyValid = (two != 0);
+				isSpanishKeyValid = (two != 0);
 				if (two != 0) {
 					LockChildren();
 				}
 				break;
 			case VR_LanguageSelect.VR_Language.Chinese:
 				int three = 1;
-				isThreeKeyValid = (three != 0);
+				isChineseKeyValid = (three != 0);
 				if (three != 0) {
 					LockChildren();
 				}
