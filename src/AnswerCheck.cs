@@ -302,8 +302,8 @@ public class AnswerCheck : SingletonMonoBehaviour<AnswerCheck>, IAnswersOnClick 
 		foreach (var col in busBoxCollider) {
 			col.enabled = true;
 		}
-		foreach (var col in busIcon) {
-			col.enabled = true;
+		foreach (var icon in busIcon) {
+			icon.enabled = true;
 		}
 	}
 

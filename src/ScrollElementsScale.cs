@@ -23,9 +23,7 @@ public class ScrollElementsScale : MonoBehaviour {
         // The scale is 1 + 1/(1 + dist), so it is 2 at zero gap, then clamped. For example, a gap
         // of 0.1 gives dist 1 and scale 1.5, clamped to 1.3.
         float dist = Mathf.Abs(grandParentObj.transform.position.x - gameObject.transform.position.x - sensitivity) * 10;
-        float scale = 1 + (1 / (1 + dist));
-
-        float scales = scale;
+        float scales = 1 + (1 / (1 + dist));
 
         if (scales > maxScale)
         {
