@@ -144,9 +144,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.LoginUser(request, OnLoginSuccess, OnLoginError);
     }
 
-    void OnLoginSuccess(LocalUserResult obj)
+    void OnLoginSuccess(LocalUserResult result)
     {
-        Debug.Log($"Login successful: {obj.ToString()}");
+        Debug.Log($"Login successful: {result.ToString()}");
     }
 
     void OnLoginError(ErrorResponse error)
@@ -197,9 +197,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.SetUserEmailAddress(request, OnSetEmailSuccess, OnSetEmailFail);
     }
 
-    void OnSetEmailSuccess(SetUserEmailResult obj)
+    void OnSetEmailSuccess(SetUserEmailResult result)
     {
-        Debug.Log($"Email success: {obj}");
+        Debug.Log($"Email success: {result}");
     }
 
     void OnSetEmailFail(ErrorResponse error)
@@ -238,9 +238,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.LogoutUser(OnLogoutSuccess, OnLogoutFailed);
     }
 
-    void OnLogoutSuccess(string obj)
+    void OnLogoutSuccess(string result)
     {
-        Debug.Log($"Logout Successful: {obj}");
+        Debug.Log($"Logout Successful: {result}");
     }
 
     void OnLogoutFailed(ErrorResponse error)
@@ -264,9 +264,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.GetMe(OnGetMeSuccess, OnGetMeFailed);
     }
 
-    void OnGetMeSuccess(LocalUserResult obj)
+    void OnGetMeSuccess(LocalUserResult result)
     {
-        Debug.Log($"GetMe Successful: {obj}");
+        Debug.Log($"GetMe Successful: {result}");
     }
 
     void OnGetMeFailed(ErrorResponse error)
@@ -290,11 +290,11 @@ public class BackendTests : MonoBehaviour
         ClientApi.GetRemoteUser(userId, OnGetUserSuccess, OnGetUserFailed);
     }
 
-    void OnGetUserSuccess(object obj)
+    void OnGetUserSuccess(object result)
     {
         // The messages here say "Logout" although this handles the remote-user lookup, so log
         // searches for this call need those words.
-        Debug.Log($"Logout Successful: {obj}");
+        Debug.Log($"Logout Successful: {result}");
     }
 
     void OnGetUserFailed(ErrorResponse error)
@@ -336,9 +336,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.ForgottenPassword(request, OnForgottenPasswordSuccess, OnForgottenPasswordFailed);
     }
 
-    void OnForgottenPasswordSuccess(object obj)
+    void OnForgottenPasswordSuccess(object result)
     {
-        Debug.Log($"Forgotten Password Successful: {obj}");
+        Debug.Log($"Forgotten Password Successful: {result}");
     }
 
     void OnForgottenPasswordFailed(ErrorResponse error)
@@ -399,9 +399,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.SetProfile(request, OnSetProfileSuccess, OnSetProfileFailed);
     }
 
-    void OnSetProfileSuccess(object obj)
+    void OnSetProfileSuccess(object result)
     {
-        Debug.Log($"Set Profile Successful: {obj}");
+        Debug.Log($"Set Profile Successful: {result}");
     }
 
     void OnSetProfileFailed(ErrorResponse error)
@@ -431,9 +431,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.AddFriend(request, OnAddFriendSuccess, OnAddFriendFailed);
     }
 
-    void OnAddFriendSuccess(object obj)
+    void OnAddFriendSuccess(object result)
     {
-        Debug.Log($"Add Friend Successful: {obj}");
+        Debug.Log($"Add Friend Successful: {result}");
     }
 
     void OnAddFriendFailed(ErrorResponse error)
@@ -473,9 +473,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.GetFriends(OnGetFriendsSuccess, OnGetFriendsError);
     }
 
-    void OnGetFriendsSuccess(GetFriendsResult obj)
+    void OnGetFriendsSuccess(GetFriendsResult result)
     {
-        Debug.Log($"Get Friends Successful: {obj}");
+        Debug.Log($"Get Friends Successful: {result}");
     }
 
     void OnGetFriendsError(ErrorResponse error)
@@ -542,9 +542,9 @@ public class BackendTests : MonoBehaviour
         ClientApi.GetPendingInvites(OnGetPendingInvitesSuccess, OnGetPendingInvitesFailed);
     }
         
-    void OnGetPendingInvitesSuccess(GetPendingInvitesResult obj)
+    void OnGetPendingInvitesSuccess(GetPendingInvitesResult result)
     {
-        Debug.Log($"Get Pending Invites Success: {obj}");
+        Debug.Log($"Get Pending Invites Success: {result}");
     }
 
     void OnGetPendingInvitesFailed(ErrorResponse error)
@@ -574,10 +574,10 @@ public class BackendTests : MonoBehaviour
         ClientApi.AcceptInvite(request, OnAcceptInviteSuccess, OnAcceptInviteFailed);
     }
 
-    void OnAcceptInviteSuccess(AcceptInviteResult obj)
+    void OnAcceptInviteSuccess(AcceptInviteResult result)
     {
         // Logs only the InviteId of the result rather than the whole object.
-        Debug.Log($"Accept Invite Success: {obj.InviteId}");
+        Debug.Log($"Accept Invite Success: {result.InviteId}");
     }
 
     void OnAcceptInviteFailed(ErrorResponse error)
