@@ -23,10 +23,10 @@ public static class Endpoint
 
     public static WWW MakeWWW(string endpoint, params string[] parameters)
     {
-        string str = serverBase + endpoint;
+        string url = serverBase + endpoint;
 
         // The endpoint is joined to the base first, so any {0} placeholders in it are filled from
         // parameters.
-        return new WWW(string.Format(str, parameters));
+        return new WWW(string.Format(url, parameters));
     }
 }
