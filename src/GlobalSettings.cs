@@ -27,9 +27,9 @@ public class GlobalSettings
     public static void AddLocalSessionCount(string key)
     {
         // Each call adds exactly one; a new key starts at one after the first call.
-        int bonus = PlayerPrefs.GetInt(key, 0);
-        bonus++;
-        PlayerPrefs.SetInt(key, bonus);
+        int sessionCount = PlayerPrefs.GetInt(key, 0);
+        sessionCount++;
+        PlayerPrefs.SetInt(key, sessionCount);
     }
 
     public static int GetLocalSessionCount(string key)
