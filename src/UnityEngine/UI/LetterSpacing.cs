@@ -39,20 +39,20 @@ namespace UnityEngine.UI
             // Disabled effect leaves the mesh unchanged.
             if (this.IsActive())
             {
-                Text component = base.GetComponent<Text>();
+                Text text = base.GetComponent<Text>();
                 List<UIVertex> stream = new List<UIVertex>();
                 helper.GetUIVertexStream(stream);
                 // The vertex stream is assumed to hold one quad of six vertices per character of
                 // the text, newlines included.
-                string[] lines = component.text.Split(new char[] { '\n' });
+                string[] lines = text.text.Split(new char[] { '\n' });
                 // Spacing is a percentage of font size: spacing 10 at fontSize 20 gives 2 units
                 // per character.
-                float magnitude = (this.spacing * component.fontSize) / 100f;
+                float magnitude = (this.spacing * text.fontSize) / 100f;
                 // Alignments that match no case, such as a value outside these nine, keep the
                 // left-aligned factor of 0.
                 float alignmentFactor = 0f;
                 int charIndex = 0;
-                switch (component.alignment)
+                switch (text.alignment)
                 {
                     case TextAnchor.UpperLeft:
                     case TextAnchor.MiddleLeft:
