@@ -80,7 +80,6 @@ public class LoginSceneCamera : MonoBehaviour
     public void Return()
     {
 
-        Vector3 worldStartPosition = transform.localPosition;
 		// Flip the follow offset's x sign so the camera returns on the side of the chosen
 		// character: negative x is flipped for index 0, positive x for index 1.
 		if (
