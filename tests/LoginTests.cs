@@ -93,7 +93,6 @@ public class LoginTests
         return Camera.main;
     }
 
-    // Job 1
     [Fact]
     public void LoginWithTheBackendClearsThePopupsAndFliesTheCameraOut()
     {
@@ -141,7 +140,6 @@ public class LoginTests
         Assert.NotEqual(EndPoint, SceneCamera().transform.position);
     }
 
-    // Job 2
     [Fact]
     public void RegisterCreatesTheAccountAndHandsTheDetailsToCharacterCreation()
     {
@@ -223,7 +221,6 @@ public class LoginTests
             Assert.Equal(error, field.errorText.text);
     }
 
-    // Job 3
     [Fact]
     public void StatesMoveTheCameraAndReportEachArrival()
     {
@@ -276,7 +273,6 @@ public class LoginTests
         Assert.True(Vector3.Distance(EndPoint, SceneCamera().transform.position) < 0.01f);
     }
 
-    // Job 4
     [Fact]
     public void EachBackendPanelButtonReachesTheServerAndLogsTheAnswer()
     {
@@ -405,7 +401,6 @@ public class LoginTests
         Assert.False(string.IsNullOrEmpty(error.Message));
     }
 
-    // Job 5
     [Fact]
     public void PopupsStackCloseBackToTheOneTheyCoveredAndGiveBackTheSelection()
     {
@@ -458,7 +453,6 @@ public class LoginTests
         Assert.True(Host.Find("Canvas/HelpPopup").activeSelf);
     }
 
-    // Job 6
     [Fact]
     public void SplashShowsTheLoginSceneOnceTheLogoHasFinished()
     {
@@ -476,7 +470,6 @@ public class LoginTests
         Assert.True(Host.Find("Canvas/TapToLogin").activeSelf);
     }
 
-    // Job 7
     [Fact]
     public void GeneralUiPiecesWork()
     {
