@@ -1,4 +1,4 @@
-// The frame loop that stands in for Unity's player loop (stub-only API, see the team contract): simulated time,
+// The frame loop that stands in for Unity's player loop (stub-only API): simulated time,
 // the messages in Unity's order, coroutines, Invoke, end-of-frame destroys, scenes by name, and the input feed.
 using System;
 using System.Collections;
