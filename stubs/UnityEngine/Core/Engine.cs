@@ -171,15 +171,15 @@ namespace UnityEngine
         #endregion
 
         #region Messages
-        static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int argCount)
         {
-            var key = (type, name, args);
+            var key = (type, name, argCount);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type t = type; m == null && t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
                 var found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length <= args).OrderByDescending(x => x.GetParameters().Length);
+                    .Where(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length <= argCount).OrderByDescending(x => x.GetParameters().Length);
                 m = found.FirstOrDefault();
             }
             methods[key] = m;
