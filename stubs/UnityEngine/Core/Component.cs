@@ -58,8 +58,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            object result = Engine.CallMethod(this, methodName, value == null ? null : new[] { value });
-            var routine = result as IEnumerator;
+            var routine = Engine.CallMethod(this, methodName, value == null ? null : new[] { value }) as IEnumerator;
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
