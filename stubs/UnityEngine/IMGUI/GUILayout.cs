@@ -80,11 +80,11 @@ namespace UnityEngine
             string label = prev != null && prev.Kind == "Label" ? prev.Label : null;
             Control c = Record("TextField", label, text ?? "");
             string index = (s_TextFields++).ToString();
-            foreach (string pair in new List<string>(GUI.PendingText.Keys))
+            foreach (string pendingKey in new List<string>(GUI.PendingText.Keys))
             {
-                if (pair != index && (label == null || Key(pair) != Key(label))) continue;
-                if (GUI.enabled) c.Value = GUI.PendingText[pair];
-                GUI.PendingText.Remove(pair);
+                if (pendingKey != index && (label == null || Key(pendingKey) != Key(label))) continue;
+                if (GUI.enabled) c.Value = GUI.PendingText[pendingKey];
+                GUI.PendingText.Remove(pendingKey);
                 break;
             }
             return c.Value;
