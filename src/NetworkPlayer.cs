@@ -69,8 +69,8 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		// past that point, otherwise extrapolate.
 		double interpolationTime = currentTime - rewindTime;
 		
-		// We have a window of interpolationBackTime where we basically play 
-		// By having interpolationBackTime the average ping, you will usually use interpolation.
+		// We have a window of rewindTime where we basically play 
+		// By having rewindTime the average ping, you will usually use interpolation.
 		if (bufferedStates[0].timestamp > interpolationTime)
 		{
 			InterpolateStates(interpolationTime);
@@ -81,8 +81,8 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		}
 	}
 	
-	//We have a window of interpolationBackTime where we basically play 
-	//By having interpolationBackTime the average ping, you will usually use interpolation.
+	//We have a window of rewindTime where we basically play 
+	//By having rewindTime the average ping, you will usually use interpolation.
 	void InterpolateStates(double interpolationTime)
 	{
 		for (int i = 0; i < timestampCount; i++)
