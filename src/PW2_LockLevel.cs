@@ -46,24 +46,21 @@ public class PW2_LockLevel : MonoBehaviour {
 
 		switch (tempChangeLanguage.VR_CurrentLanguage) {
 			case VR_LanguageSelect.VR_Language.English:
-				int one = 1;
-				isEnglishKeyValid = (one != 0);
-				if (one != 0) {
+				isEnglishKeyValid = true;
+				if (isEnglishKeyValid) {
 					LockChildren();
 				}
 
 				break;
 			case VR_LanguageSelect.VR_Language.Spanish:
-				int two = 1;
-				isSpanishKeyValid = (two != 0);
-				if (two != 0) {
+				isSpanishKeyValid = true;
+				if (isSpanishKeyValid) {
 					LockChildren();
 				}
 				break;
 			case VR_LanguageSelect.VR_Language.Chinese:
-				int three = 1;
-				isChineseKeyValid = (three != 0);
-				if (three != 0) {
+				isChineseKeyValid = true;
+				if (isChineseKeyValid) {
 					LockChildren();
 				}
 				break;
