@@ -67,7 +67,7 @@ public class BuoyancySolver : MonoBehaviour
 		Vector3 buoyancyForce = fluid.density*volume*-Physics.gravity;
 		// Split evenly, so all points fully submerged add up to the full lift; with no points the
 		// loop applies nothing.
-		buoyancyForce /= (float)buoyancySamplePoints.Length;
+		buoyancyForce /= buoyancySamplePoints.Length;
 		
 		float dampingFactor = DAMPING_COEF*rigidbody.mass;
 

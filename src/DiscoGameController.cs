@@ -334,7 +334,7 @@ public class DiscoGameController : SingletonMonoBehaviour<DiscoGameController>
 
         // Progress is score / targetScore scaled by 1.6, so 1500 points against a 2400 target
         // already reads 1.0 and earns all three stars. The bands are 0.33, 0.66 and 0.99.
-        float percentageDone = ((float)score / targetScore) * targetScoreModifier;
+        float percentageDone = (score / targetScore) * targetScoreModifier;
         progressBar.Fill(percentageDone);
         keyForSong = levelDiff + songIndex;
         if (percentageDone >= 0.33 && percentageDone < 0.66)

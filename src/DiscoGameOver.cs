@@ -59,7 +59,7 @@ public class DiscoGameOver : MonoBehaviour {
 			
 			for (int i = 0; i < starsToShowAtGameOver; i++) {
 				// Stars start half a second apart: 0s, 0.5s, 1s for three stars.
-				StartCoroutine(StarEffectPlay (i, (float)i * 0.5f));	
+				StartCoroutine(StarEffectPlay (i, i * 0.5f));	
 			}
 		}
 		
